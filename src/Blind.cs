@@ -69,7 +69,7 @@ public class Blind : MonoBehaviour
 	/// フェードを開始する
 	/// </summary>
 	/// <param name="fade">If set to <c>true</c>.</param>
-	public static void StartFade ( bool fade , GameObject deleObj = null , string method = "" , float speed = 0.05f ){
+	public static void StartFade ( bool fade = true , GameObject deleObj = null , string method = "" , float speed = 0.05f ){
 
 		blind.gameObject.SetActive(true);
 
@@ -115,7 +115,7 @@ public class Blind : MonoBehaviour
 	/// フェードを強制キャンセル。使用者まかせ
 	/// </summary>
 	/// <param name="flg">If set to <c>true</c>.</param>
-	public static void CancelFade ( bool flg ){
+	public static void CancelFade ( bool flg = true ){
 		if( flg ){
 			blind.alpha = 0.0f;
 			blind.gameObject.SetActive(false);

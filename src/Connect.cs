@@ -1554,7 +1554,7 @@ public class Connect : MonoBehaviour
 	/// later skills find nothing left to replace. targetAttribute and Attribute must be valid
 	/// indexes into Texts.ATTRIBUTE whenever the string contains the matching placeholder.
 	/// </summary>
-	public static string ChangeSkillText(string str, bool mainSkill, int value, int targetAttribute, int persistency_from, int Attribute)
+	public static string ChangeSkillText(string str, bool mainSkill, int value, int targetAttribute, int persistency_from, int Attribute = 0)
 	{
 		if (mainSkill)
 		{

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Param;
+using static Param;
 
 /// <summary>
 /// インスタンス作成時
@@ -284,7 +284,7 @@ public class FollowList : ListController {
 					Share.get().param.HelperList[i].follow = false;
 					
 					//クエスト助っ人選択画面で開かれている場合の更新
-					GameObject findObj = GameObject.Find("quest_sukettoSelect");
+					findObj = GameObject.Find("quest_sukettoSelect");
 					if(findObj != null){
 						findObj.GetComponentInChildren<HelperList>().Init(true , 0.0f , true );
 					}

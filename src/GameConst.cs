@@ -190,6 +190,22 @@ static class GameConst
 
 	public static float ITEM_DROP_TIME = 3.0f;
 
+	/// <summary>
+	/// PROGRESS are tutorialFlag indices (Param.TUTORIAL_FLG); CLEAR_FIRST_QUEST (6) is also the
+	/// tutorial_progress sent when the raid is found (Param.TUTORIAL_KPI.SECONDQUEST). STEP is the
+	/// server's step sent as "tu" with the quest result.
+	/// </summary>
+	/// <summary>The quest kinds under the names the battle and the missions use; the values are Param.QUEST_TYPE's.</summary>
+	public enum QUEST_TYPE { NORMAL_ID = (int)Param.QUEST_TYPE.NORMAL, WEEKLY_ID = (int)Param.QUEST_TYPE.WEEK, EVENT_ID = (int)Param.QUEST_TYPE.LIMITED }
+	public enum QUESTTYPE { NORMAL_QUEST = (int)Param.QUEST_TYPE.NORMAL, WEEKLY_QUEST = (int)Param.QUEST_TYPE.WEEK, EVENT_QUEST = (int)Param.QUEST_TYPE.LIMITED }
+	public class MISSION_CATEGORY { public enum TYPE { QUEST_RANK_NUM2 = 2 } }
+	public class CLEAR_CONDITION { public enum ID { ITEM_BOX_ONE = 1 } }
+	public class TUTORIAL
+	{
+		public enum PROGRESS { ITEMBOX = (int)Param.TUTORIAL_FLG.FIRSTQUEST, CLEAR_FIRST_QUEST = (int)Param.TUTORIAL_FLG.QUESTSELECT, SPIN, BATTLE }
+		public enum STEP { ITEM_BOX = (int)Param.TUTORIAL_KPI.FIRSTQUEST, QUEST = (int)Param.TUTORIAL_KPI.SECONDQUEST }
+	}
+
 	//ゲーム本編のシーン定義
 	public class SCENE
 	{
@@ -576,8 +592,13 @@ static class GameConst
 			public static int SE_MAX = 13;
 
 			public static int TOTAL = 14;
+			public static int SE = SE1;
 		}
 	}
+	/// <summary>The Sound channels that the battle's players use, as SEQ_QUEST names them for the player.</summary>
+	public enum SOUND_PLAYER_ID { QUEST = 1, FRIEND_SKILL = (int)SEQ_QUEST.SE_SKILL, FRIEND_VOICE = (int)SEQ_QUEST.VOICE_SKILL }
+	public class SOUND_TYPE { public const int SE = SoundManager.TYPE.SE; }
+	public class FADE_TYPE { public const int NONE = 0; }
 	public class ANIMATORPARAM
 	{
 		/// <summary>

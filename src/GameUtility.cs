@@ -2341,7 +2341,7 @@ public class GameUtility {
 	/// <summary>
 	/// ページ移動、フェードの有無、スライドの方向
 	/// </summary>
-	public static void PageMove(GameObject tweenObj,bool fade,bool vector,MonoBehaviour delegateObj=null,string method="")
+	public static void PageMove(GameObject tweenObj,bool fade=false,bool vector=false,MonoBehaviour delegateObj=null,string method="")
 	{
 		if(delegateObj!=null&&method!=string.Empty)
 		{
@@ -2671,7 +2671,7 @@ public class GameUtility {
 	}
 	
 	// カードマスターから対象のカードマスターを引っ張ってくる
-	public static Param.CardData GetCardMasterData(int no, int lv, int limit) {
+	public static Param.CardData GetCardMasterData(int no, int lv, int limit = 0) {
 		Param.CardData c = new Param.CardData ();
 		c.No = no;
 		c.lv = lv;

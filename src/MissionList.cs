@@ -1,5 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
+using ItemData = ITEM;
+using CardData = CARD_DATA;
+using MycharacterData = MYCHAR;
 
 /// <summary>
 /// Mission dialog built on ListController, with tabs for open missions (flg true) and finished

@@ -193,7 +193,8 @@ public class Param {
         NOT_RELEASE = 0,
         NEW = 1,
         PLAY = 2,
-        CLEAR = 3 };
+        CLEAR = 3,
+        RELEASE2 = NEW };
 
     [Serializable]
     public class QuestData{
@@ -285,7 +286,7 @@ public class Param {
         public int limit;		    //制限時間
         public int maxHp;			//ボスの最大HP
         public int nowHp;			//ボスの現在HP
-        public int people;			//挑戦人数
+        public float people;			//挑戦人数
         public bool request;		//フォローリクエスト
         public bool relife;		    //リライフができたか
         public bool release;		//モード解放
@@ -738,6 +739,8 @@ public class Param {
         NIJI,
         FRIEND,
     };
+
+    public enum ImageType { Item, SpotItem, Character, Pet };
 
     public enum IMAGE {
         NIJI,

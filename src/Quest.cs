@@ -6,6 +6,8 @@ using System;
 /// </summary>
 [System.Serializable]
 public class QUEST{
+	/// <summary>The tutorial quest: map, quest and dungeon 1, as OpeningStory starts it.</summary>
+	public const int TUTORIAL_MAP = 1, TUTORIAL_QUEST = 1, TUTORIAL_DUNGEON = 1;
 	public int	id;
 	public int		dungeon_id;
 	public int		dungeon_level;

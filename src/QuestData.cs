@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class QuestData
 {
+    public enum SE { CLICK_S = (int)global::SE.COMMON.CLICK, CLICK_OK = 26, CLICK_S2 = (int)global::SE.COMMON.CANCEL }
     int questId;
     int difficulty;
     int wave;

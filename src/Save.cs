@@ -48,6 +48,8 @@ public class Save
 	public byte[] showId = new byte[32];
 	public byte[] dommein = new byte[128];
 	public byte[] tutorialFlag = new byte[10];
+	/// <summary>The indices of tutorialFlag that Title reads, named after Param.TUTORIAL_FLG's steps.</summary>
+	public enum TUTORIAL_FLAG { NICKNAME = (int)Param.TUTORIAL_FLG.NAME, LAST = (int)Param.TUTORIAL_FLG.MYCHAR, QUESTTUTORIAL = (int)Param.TUTORIAL_FLG.FIRSTQUEST, RAID_TUTO1 = (int)Param.TUTORIAL_FLG.RAIDSTART, RAID_TUTO2 = (int)Param.TUTORIAL_FLG.RAIDEND }
 	public byte[] noticeTutorial = new byte[10];
 	public int [] friendID =  new int[128]; 
 	public byte[] newCard = new byte[5000];

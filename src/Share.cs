@@ -56,6 +56,8 @@ public class Share : DpBaseShare
         return (Share)_obj;
     }
 
+    public static Share Instance { get { return get(); } }
+
     /// <summary>
     /// ローカル変数の初期化
     /// </summary>

@@ -8,6 +8,8 @@ using System;
 /// </summary>
 public class SkillUtility
 {
+	/// <summary>The attributes by GameConst.SKILLPROPERTY_ID's numbers; Ave (0) is none.</summary>
+	public enum PROPERTY_ID { Ave, Sin, Giko, Taitai, Inyo, Youki }
     /// <summary>
     /// カードスキルデータ一覧取得
     /// </summary>

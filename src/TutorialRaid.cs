@@ -43,7 +43,7 @@ public class TutorialRaid : MonoBehaviour {
         {
             // Only slots whose first skill is an attack count. The score is the skill value plus
             // the character's attack, and ties keep the lower slot.
-            if (player.deck[i].data[0].cardId != -1 && player.deck[i].data[0].skill[0].skill_subjectType == RaidCardSkill.SUBJECT_TYPE.ATTACK)
+            if (player.deck[i].data[0].cardId != -1 && player.deck[i].data[0].skill[0].skill_subjectType == GameConst.SKILLSUBJECTTYPE_ID.ATTACK)
             {
                 int cardDamage = player.deck[i].data[0].skill[0].value;
                 cardDamage += player.myChara.GetAtk();
@@ -73,7 +73,7 @@ public class TutorialRaid : MonoBehaviour {
         QuestPlayer player = gm.GetQuestPlayer();
         // The tapped slot goes through handCard_id to a deck index, and only an attack card kills
         // the enemy outright.
-        if (player.deck[player.handCard_id[QuestManager.tapCardPos]].data[0].skill[0].skill_subjectType == RaidCardSkill.SUBJECT_TYPE.ATTACK)
+        if (player.deck[player.handCard_id[QuestManager.tapCardPos]].data[0].skill[0].skill_subjectType == GameConst.SKILLSUBJECTTYPE_ID.ATTACK)
         {
             gm.GetQuestEnemey().Instantdeath(false);
             return true;

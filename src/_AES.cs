@@ -84,7 +84,6 @@ public class _AES
 		byte[] objPlainTextByteArray = new byte[objEncryptedByteArray.Length];
 		MemoryStream objMemoryStream = new MemoryStream(objEncryptedByteArray);
 		CryptoStream objCryptoStream = new CryptoStream(objMemoryStream, objTransform, CryptoStreamMode.Read);
-		objCryptoStream.FlushFinalBlock();
 		objCryptoStream.Read(objPlainTextByteArray, 0, objPlainTextByteArray.Length);
 		return Encoding.UTF8.GetString(objPlainTextByteArray);
 		

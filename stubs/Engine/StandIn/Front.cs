@@ -1,0 +1,88 @@
+// Stand-in for the device's screen and touch: the player front reads typed commands and shows the active objects as text.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+namespace StandIn
+{
+    /// <summary>
+    /// Commands, one a line: tap PATH | type PATH TEXT | wait SECONDS | pause | resume | show | quit.
+    /// A PATH is an active object's name, or a path from a root object ("PageParent/Title/Start").
+    /// </summary>
+    public static class Front
+    {
+        public static void Run(TextReader input)
+        {
+            string line;
+            while (Runtime.ended == null && (line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                Console.WriteLine("> " + line);
+                Execute(line);
+            }
+        }
+
+        public static void Execute(string line)
+        {
+            var parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            switch (parts[0])
+            {
+                case "tap": Tap(Object(parts)); Runtime.Frame(); break;
+                case "type":
+                    var go = Object(parts);
+                    var input = go ? go.GetComponent<UIInput>() : null;
+                    if (input != null) input.value = parts.Length > 2 ? parts[2] : "";
+                    else Console.WriteLine("no input at " + (parts.Length > 1 ? parts[1] : ""));
+                    Runtime.Frame();
+                    break;
+                case "wait": Runtime.Run(parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1f); break;
+                case "pause": Runtime.Pause(true); Runtime.Frame(); break;
+                case "resume": Runtime.Pause(false); Runtime.Frame(); break;
+                case "show": Console.Write(Show()); break;
+                case "quit": Runtime.ended = "quit"; break;
+                default: Console.WriteLine("unknown command: " + parts[0]); break;
+            }
+        }
+
+        static GameObject Object(string[] parts)
+        {
+            var go = parts.Length > 1 ? Runtime.Find(parts[1]) : null;
+            if (go == null) Console.WriteLine("no active object " + (parts.Length > 1 ? parts[1] : ""));
+            return go;
+        }
+
+        /// <summary>A press, a release and a click on the object, as NGUI's camera sends them for a tap.</summary>
+        public static void Tap(GameObject go)
+        {
+            if (go == null) return;
+            UICamera.Notify(go, "OnPress", true);
+            UICamera.Notify(go, "OnPress", false);
+            UICamera.Notify(go, "OnClick", null);
+        }
+
+        /// <summary>The active objects that show a text or take a tap, by path, with the loaded scene's name first.</summary>
+        public static string Show()
+        {
+            var w = new StringWriter();
+            w.WriteLine("== " + Runtime.loadedLevelName + " ==");
+            foreach (var root in Runtime.Roots().Where(r => r.activeInHierarchy)) Show(root, root.name, w);
+            return w.ToString();
+        }
+
+        static void Show(GameObject go, string path, StringWriter w)
+        {
+            var label = go.GetComponents<UILabel>().FirstOrDefault();
+            var input = go.GetComponents<UIInput>().FirstOrDefault();
+            bool button = go.GetComponents<UIButton>().Any() || go.GetComponents<UIButtonMessage>().Any();
+            if (input != null) w.WriteLine(path + " [input] \"" + input.value + "\"");
+            else if (label != null && !string.IsNullOrEmpty(label.text)) w.WriteLine(path + (button ? " [button]" : "") + " \"" + label.text.Replace("\n", "\\n") + "\"");
+            else if (button) w.WriteLine(path + " [button]");
+            foreach (Transform c in go.transform)
+                if (c.gameObject.activeSelf) Show(c.gameObject, path + "/" + c.name, w);
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace Tests
+{
+	/// <summary>Runs the program as a player would, with typed commands, and the game server stand-in beside it.</summary>
+	public sealed class Play : IDisposable
+	{
+		static readonly string Here = AppDomain.CurrentDomain.BaseDirectory;
+		static readonly string Root = Path.GetFullPath(Path.Combine(Here, "../../../.."));
+		public readonly string Data = Path.Combine(Path.GetTempPath(), "play-" + Guid.NewGuid().ToString("N"));
+		public readonly int Port = FreePort();
+		Process server;
+		public string ServerLog = "";
+
+		public Play() { Directory.CreateDirectory(Data); }
+
+		static int FreePort()
+		{
+			var l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+
+		public string Players { get { return Path.Combine(Data, "players.json"); } }
+
+		/// <summary>Starts the server stand-in on this play's port, keeping its players in this play's folder.</summary>
+		public Play WithServer()
+		{
+			string exe = Path.Combine(Root, "stubs/GameServer/bin/Debug/net48/GameServer.exe");
+			server = Start(exe, Port + " " + Players, null);
+			server.OutputDataReceived += (s, e) => { lock (this) ServerLog += e.Data + "\n"; };
+			server.BeginOutputReadLine();
+			for (int i = 0; i < 100; i++)
+			{
+				try { using (var c = new TcpClient("127.0.0.1", Port)) return this; }
+				catch (SocketException) { Thread.Sleep(100); }
+			}
+			throw new Exception("the server stand-in did not start");
+		}
+
+		/// <summary>Plays the commands from the program's start and returns what it printed.</summary>
+		public string Run(string commands)
+		{
+			var p = Start(Path.Combine(Here, "Game.exe"), "", Data);
+			p.StandardInput.Write(commands.Replace("; ", "\n") + "\nquit\n");
+			p.StandardInput.Close();
+			var error = p.StandardError.ReadToEndAsync();
+			string output = p.StandardOutput.ReadToEnd();
+			if (!p.WaitForExit(120000)) p.Kill();
+			return output + error.Result;
+		}
+
+		Process Start(string exe, string args, string data)
+		{
+			var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + args)
+			{
+				UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = data != null, WorkingDirectory = Data,
+			};
+			info.EnvironmentVariables["GAME_SERVER"] = "http://127.0.0.1:" + Port;
+			if (data != null) info.EnvironmentVariables["GAME_DATA"] = data;
+			return Process.Start(info);
+		}
+
+		public void Dispose()
+		{
+			if (server != null && !server.HasExited) server.Kill();
+			try { Directory.Delete(Data, true); } catch (IOException) { }
+		}
+	}
+}
