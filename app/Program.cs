@@ -7,6 +7,7 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		Scenes.Register();
+		Scenes.RegisterPrefabs();
 		Runtime.Start("Title");
 		Front.Run(Console.In);
 	}

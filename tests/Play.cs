@@ -31,10 +31,10 @@ namespace Tests
 		public string Players { get { return Path.Combine(Data, "players.json"); } }
 
 		/// <summary>Starts the server stand-in on this play's port, keeping its players in this play's folder.</summary>
-		public Play WithServer()
+		public Play WithServer(string args = "")
 		{
 			string exe = Path.Combine(Root, "stubs/GameServer/bin/Debug/net48/GameServer.exe");
-			server = Start(exe, Port + " " + Players, null);
+			server = Start(exe, Port + " \"" + Players + "\" " + args, null);
 			server.OutputDataReceived += (s, e) => { lock (this) ServerLog += e.Data + "\n"; };
 			server.BeginOutputReadLine();
 			for (int i = 0; i < 100; i++)
@@ -66,6 +66,21 @@ namespace Tests
 			info.EnvironmentVariables["GAME_SERVER"] = "http://127.0.0.1:" + Port;
 			if (data != null) info.EnvironmentVariables["GAME_DATA"] = data;
 			return Process.Start(info);
+		}
+
+		/// <summary>The commands that take a returning player (made by the server with --returning) onto a fresh
+		/// install through Title's data handover, then start the game: the Menu home loads.</summary>
+		public const string Handover = "wait 8; tap InheritingButton; wait 1; "
+			+ "type PopUpParent/Inheriting/popupBody/Invitation/BG/Field CODE1; type PopUpParent/Inheriting/popupBody/name/BG/Field pass1; "
+			+ "tap SendButton; wait 3; tap OkButton; wait 10; tap Start; wait 15";
+
+		/// <summary>Starts the server with a returning player named Tester, waiting on the handover code CODE1.</summary>
+		public Play WithReturningPlayer() { return WithServer("--returning Tester CODE1 pass1"); }
+
+		public void StopServer()
+		{
+			server.Kill();
+			server.WaitForExit();
 		}
 
 		public void Dispose()

@@ -1,5 +1,17 @@
+using System;
+using System.Linq;
+using System.Reflection;
 using StandIn;
 using UnityEngine;
+
+/// <summary>Marks a scene builder with the scene's name and its index in the build settings.</summary>
+[AttributeUsage(AttributeTargets.Method)]
+public class SceneAttribute : Attribute
+{
+	public readonly string name;
+	public readonly int index;
+	public SceneAttribute(string name, int index) { this.name = name; this.index = index; }
+}
 
 /// <summary>
 /// The scene builders: each makes the root objects of one scene, named as the scripts look them up, with the
@@ -8,10 +20,14 @@ using UnityEngine;
 /// </summary>
 public static partial class Scenes
 {
+	/// <summary>Registers every builder marked [Scene], in build order: Title first, as the player starts it.</summary>
 	public static void Register()
 	{
-		Runtime.RegisterScene("Title", Title);
-		Runtime.RegisterScene("Loading", Loading);
+		var builders = typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic)
+			.Select(m => new { m, scene = (SceneAttribute)Attribute.GetCustomAttribute(m, typeof(SceneAttribute)) })
+			.Where(b => b.scene != null).OrderBy(b => b.scene.index);
+		foreach (var b in builders)
+			Runtime.RegisterScene(b.scene.name, (Action)Delegate.CreateDelegate(typeof(Action), b.m));
 	}
 
 	static GameObject Make(string path, Transform parent = null)
@@ -46,6 +62,7 @@ public static partial class Scenes
 		blind.transform.parent.gameObject.AddComponent<Blind>();
 	}
 
+	[Scene("Title", 0)]
 	static void Title()
 	{
 		Make("Camera");
@@ -61,13 +78,18 @@ public static partial class Scenes
 		Transform inheriting = Make("PopUpParent/Inheriting").transform;
 		Button("popupBody/SendButton", inheriting, controller, "OnButtonFirst");
 		Button("popupBody/ExitButton", inheriting, controller, "OnButtonFirst");
-		Make("popupBody/name/BG/Field", inheriting).AddComponent<UIInput>();
+		foreach (string field in new[] { "popupBody/Invitation/BG/Field", "popupBody/name/BG/Field" })
+		{
+			Make(field, inheriting).AddComponent<UILabel>();
+			Make(field, inheriting).AddComponent<UIInput>();
+		}
 		Make("ObjParent/Logo/obvirex").AddComponent<UISprite>();
 		Make("ObjParent/Logo/dp").AddComponent<UISprite>();
 		controller.AddComponent<TitleController>();
 	}
 
 	/// <summary>The loading overlay: progress bar, connecting texts and the scene shutter.</summary>
+	[Scene("Loading", 2)]
 	static void Loading()
 	{
 		Transform camera = Make("Loading UI Root/Camera").transform;

@@ -17,6 +17,8 @@ public class Call
 	public readonly PlayerStore Store;
 	public readonly DateTime Now = DateTime.Now;
 	public bool Changed;
+	// The id that followed the handler's path, if any ("3" of "/event_quest/event_quest/start/3").
+	public string PathId;
 	Player player;
 
 	public Call(JSONObject inner, Master m, PlayerStore store)
@@ -87,7 +89,16 @@ public class Call
 	public int Int(string name) { return Int(Req, name); }
 }
 
-public static class Handlers
+// Marks a handler in any part of Handlers with the path it answers; a path that ends in '/' also
+// answers that path followed by an id ("/quest/event/start/" + id), which the handler reads with c.PathId.
+[AttributeUsage(AttributeTargets.Method)]
+public class EndpointAttribute : Attribute
+{
+	public readonly string Path;
+	public EndpointAttribute(string path) { Path = path; }
+}
+
+public static partial class Handlers
 {
 	public const int NG_PARAM = 2010;
 	public const int NG_NULL_STRING = 2009;
@@ -125,6 +136,27 @@ public static class Handlers
 		{ "/user/nickname/", Nickname },
 		{ "/tutorial/tutorial/initial_deck/", InitialDeck },
 	};
+
+	static Handlers()
+	{
+		foreach (System.Reflection.MethodInfo m in typeof(Handlers).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+			foreach (EndpointAttribute e in m.GetCustomAttributes(typeof(EndpointAttribute), false))
+				Table[e.Path] = (Handler)Delegate.CreateDelegate(typeof(Handler), m);
+	}
+
+	// The handler for a path: its own, or that of the path without a trailing id.
+	public static Handler Find(string path, out string id)
+	{
+		Handler h;
+		id = null;
+		if (Table.TryGetValue(path, out h))
+			return h;
+		string trimmed = path.TrimEnd('/');
+		int cut = trimmed.LastIndexOf('/');
+		if (cut > 0 && Table.TryGetValue(trimmed.Substring(0, cut + 1), out h))
+			id = trimmed.Substring(cut + 1);
+		return h;
+	}
 
 	// ---- JSON helpers ----
 

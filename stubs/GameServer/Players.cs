@@ -24,6 +24,7 @@ public class Player
 	public long stamina_at, energy_at;
 	public int login_days, calendar_period;
 	public string last_login = "";
+	public string move_id = "", move_password = "";
 	public List<int> calendar_days = new List<int>();
 	public int next_id = 1;
 	public List<Card> cards = new List<Card>();

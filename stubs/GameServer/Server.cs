@@ -34,12 +34,17 @@ public static class Server
 		int port;
 		if (args.Length < 1 || !int.TryParse(args[0], out port))
 		{
-			Console.Error.WriteLine("usage: mono GameServer.exe <port> [players-file]");
+			Console.Error.WriteLine("usage: mono GameServer.exe <port> [players-file [--returning NAME HANDOVER-CODE PASSWORD]]");
 			return 2;
 		}
 		storePath = args.Length > 1 ? args[1] : "players.json";
 		master = new Master(FindMasterDir());
 		store = PlayerStore.Load(storePath);
+		if (args.Length > 5 && args[2] == "--returning")
+		{
+			Handlers.Returning(master, store, args[3], args[4], args[5]);
+			store.Save(storePath);
+		}
 		HttpListener listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		listener.Start();
@@ -133,8 +138,8 @@ public static class Server
 			if (!inner.IsObject)
 				throw new ApiError(NG_REQUEST, "data is not a JSON object");
 			call = new Call(inner, master, store);
-			Handler handler;
-			if (!Handlers.Table.TryGetValue(path, out handler))
+			Handler handler = Handlers.Find(path, out call.PathId);
+			if (handler == null)
 				throw new ApiError(NG_REQUEST, "unknown path");
 			res = handler(call);
 			if (call.Changed)

@@ -68,7 +68,7 @@ namespace StandIn
         public static string Show()
         {
             var w = new StringWriter();
-            w.WriteLine("== " + Runtime.loadedLevelName + " ==");
+            w.WriteLine("== " + string.Join(" + ", Runtime.loadedScenes) + " ==");
             foreach (var root in Runtime.Roots().Where(r => r.activeInHierarchy)) Show(root, root.name, w);
             return w.ToString();
         }

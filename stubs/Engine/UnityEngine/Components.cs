@@ -19,7 +19,8 @@ namespace UnityEngine
     {
         /// <summary>Every clip lasts this nominal time: the art that would say otherwise is missing.</summary>
         public const float NominalLength = 0.5f;
-        public float length { get { return NominalLength; } }
+        internal float lengthField = NominalLength;
+        public float length { get { return lengthField; } }
         public WrapMode wrapMode { get; set; }
         public void AddEvent(AnimationEvent e) { }
     }
@@ -31,7 +32,7 @@ namespace UnityEngine
         internal bool playing;
         public string name { get; internal set; }
         public AnimationClip clip { get; internal set; }
-        public float length { get { return AnimationClip.NominalLength; } }
+        public float length { get { return clip.length; } }
         public float speed { get; set; } = 1f;
         public bool enabled { get { return playing; } set { playing = value; } }
         public float weight { get; set; } = 1f;
@@ -41,7 +42,12 @@ namespace UnityEngine
         internal float Elapsed { get { return Time.time - startTime; } }
         public float time
         {
-            get { return playing ? Mathf.Clamp(startAt + Elapsed * speed, 0, length) : startAt; }
+            get
+            {
+                if (!playing) return startAt;
+                float t = startAt + Elapsed * speed;
+                return wrapMode == WrapMode.Loop ? t : Mathf.Clamp(t, 0, length);
+            }
             set { startAt = value; startTime = Time.time; }
         }
         public float normalizedTime { get { return time / length; } set { time = value * length; } }

@@ -16,6 +16,8 @@ namespace StandIn
         public static float time, unscaledTime;
         public static int frameCount;
         public static string loadedLevelName = "";
+        /// <summary>The scenes loaded since the last single load, the additive ones after it.</summary>
+        public static readonly List<string> loadedScenes = new List<string>();
         public static int loadedLevel = -1;
         /// <summary>Set when the program should stop, with the reason.</summary>
         public static string ended;
@@ -35,6 +37,14 @@ namespace StandIn
 
         public static void RegisterScene(string name, Action build) { if (!scenes.ContainsKey(name)) sceneOrder.Add(name); scenes[name] = build; }
         public static bool HasScene(string name) { return scenes.ContainsKey(name); }
+
+        /// <summary>Plays a clip of the given length, looping, as the art of a scene would (a builder's call).</summary>
+        public static void LoopClip(Animation anim, string clip, float seconds)
+        {
+            anim[clip].clip.lengthField = seconds;
+            anim[clip].wrapMode = WrapMode.Loop;
+            anim.Play(clip);
+        }
 
         /// <summary>Makes (or finds) the object at a '/' path, from a root or below a parent, as a blank placeholder
         /// standing in for a scene's art: Find below it makes the paths the code asks for, GetComponent adds what it asks for.</summary>
@@ -189,22 +199,22 @@ namespace StandIn
         }
 
         // ---- finding ----
+        /// <summary>An active object by name; with '/', the object at the end of that path of names
+        /// (from a root when the path starts with '/').</summary>
         public static GameObject Find(string name)
         {
             if (name == null) return null;
-            if (name.Contains("/"))
+            var parts = name.Trim('/').Split('/');
+            bool fromRoot = name.StartsWith("/");
+            foreach (var go in Roots().SelectMany(Hierarchy))
             {
-                var parts = name.Trim('/').Split('/');
-                foreach (var root in Roots().Where(r => r.name == parts[0] && r.activeInHierarchy))
-                {
-                    Transform t = root.transform;
-                    for (int i = 1; i < parts.Length && t != null; i++)
-                        t = t.children.FirstOrDefault(c => c.name == parts[i] && c.gameObject.activeInHierarchy);
-                    if (t != null) return t.gameObject;
-                }
-                return null;
+                if (go.name != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
+                Transform t = go.transform;
+                int i = parts.Length - 1;
+                while (i > 0 && t.parent != null && t.parent.name == parts[i - 1]) { t = t.parent; i--; }
+                if (i == 0 && (!fromRoot || t.parent == null)) return go;
             }
-            return Roots().SelectMany(Hierarchy).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+            return null;
         }
 
         // ---- copies and destruction ----
@@ -263,7 +273,7 @@ namespace StandIn
                     if (f.DeclaringType == typeof(Behaviour) || f.DeclaringType == typeof(MonoBehaviour) || f.DeclaringType == typeof(Object)) continue;
                     f.SetValue(dst, Remap(f.GetValue(src), map));
                 }
-            ((Behaviour)dst).enabledField = (src as Behaviour)?.enabledField ?? true;
+            if (dst is Behaviour) ((Behaviour)dst).enabledField = ((Behaviour)src).enabledField;
         }
 
         static object Remap(object v, Dictionary<object, object> map)
@@ -423,6 +433,9 @@ namespace StandIn
                 l.op.isDone = true;
                 return;
             }
+            if (!l.additive) loadedScenes.Clear();
+            loadedScenes.Remove(l.name);
+            loadedScenes.Add(l.name);
             if (!l.additive)
             {
                 foreach (var root in Roots().Where(r => !r.keepOnLoad).ToList()) DestroyNow(root);

@@ -1,0 +1,81 @@
+using StandIn;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	/// <summary>The pages under MenuParent, named "tab_sub" as MenuController.PageChange switches them.</summary>
+	static readonly string[] MenuPages = {
+		"home_top",
+		"quest_top", "quest_questSelect", "quest_sukettoSelect", "quest_deckSelect", "quest_raidSelect", "quest_eventSelect", "quest_dayEvent", "quest_limitedEvent",
+		"deck_top", "deck_edit", "deck_mychara", "deck_grow", "deck_sale", "deck_cardbox",
+		"gacha_top", "battle_top", "shop_top",
+		"other", "card_detail", "mychara_detail", "user_detail",
+	};
+
+	/// <summary>The pop-ups under PopUpParent.</summary>
+	static readonly string[] MenuPopUps = {
+		"PopBlind", "presentbox", "mission_list", "menu_news", "menu_help", "TutorialPop", "LoginBonus_ResultItem",
+		"quest_event_rules", "quest_event_ranking", "quest_event_reward",
+	};
+
+	static readonly string[] FooterTabs = { "home", "quest", "deck", "gacha", "battle", "shop" };
+	static readonly string[] HeaderButtons = { "presentbox_but", "mission_but", "menu_but", "touchStetus" };
+
+	[Scene("Menu", 1)]
+	static void Menu()
+	{
+		Transform camera = Make("UI Root/Camera").transform;
+		Make("UI Root").AddComponent<UIRoot>();
+		camera.gameObject.AddComponent<UICamera>();
+		Blind();
+		GameObject controller = Make("Controller");
+		Make("LocalNotifi").AddComponent<gameLocalNotifi>();
+
+		Transform footer = Make("Footer", camera).transform;
+		footer.gameObject.AddComponent<UIAnchor>();
+		foreach (string tab in FooterTabs)
+		{
+			Button(tab, footer, controller, "OnButtonFooter").AddComponent<UISprite>();
+			Hidden("bang", footer.Find(tab));
+		}
+		Transform header = Make("Header/header_bg", camera).transform;
+		foreach (string name in HeaderButtons)
+			Make(name, header).AddComponent<UIButton>();
+		Hidden("presentbox_but/bang", header);
+		Hidden("mission_but/bang", header);
+		foreach (string label in new[] { "user_name", "coin_num", "nijidama_num", "rank_text", "exp_text", "stamina_text", "energy_text" })
+			Make(label, header).AddComponent<UILabel>();
+
+		Transform pages = Make("MenuParent", camera).transform;
+		foreach (string page in MenuPages)
+			Make(page, pages);
+		Make("home_top/card", pages);
+		// The nine cards of the home page turn on a 45 s loop, each 5 s apart (MenuHome).
+		for (int i = 1; i <= 9; i++)
+			Runtime.LoopClip(Make("home_top/cardanm/card" + i, pages).AddComponent<Animation>(), "HomeCard", 45f);
+		Make("home_top/bg", pages).AddComponent<UITexture>();
+		Make("home_top/tips/tips_text", pages).AddComponent<UILabel>();
+		Make("home_top/flag/card_name", pages).AddComponent<UILabel>();
+		Transform popUps = Make("PopUpParent", camera).transform;
+		foreach (string popUp in MenuPopUps)
+			Make(popUp, popUps);
+		Make("PopBlind/popBlind", popUps).AddComponent<UISprite>();
+		Make("TutorialPop", popUps).AddComponent<TutorialDialog>();
+		Make("presentbox", popUps).AddComponent<PresentList>();
+		Make("mission_list", popUps).AddComponent<MissionList>();
+		Make("StrongParent/mission_get", camera);
+		Make("touchAccount", camera);
+
+		controller.AddComponent<MenuController>();
+		controller.AddComponent<LoginBonus>();
+		controller.AddComponent<TutorialMenu>();
+		controller.AddComponent<MenuHome>();
+		controller.AddComponent<MenuQuest>();
+		controller.AddComponent<MenuDeck>();
+		controller.AddComponent<MenuGacha>();
+		controller.AddComponent<MenuButtle>();
+		controller.AddComponent<MenuShop>();
+		controller.AddComponent<OtherPage>();
+		controller.AddComponent<WebViewController>();
+	}
+}
