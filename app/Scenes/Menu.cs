@@ -21,6 +21,14 @@ public static partial class Scenes
 	static readonly string[] FooterTabs = { "home", "quest", "deck", "gacha", "battle", "shop" };
 	static readonly string[] HeaderButtons = { "presentbox_but", "mission_but", "menu_but", "touchStetus" };
 
+	// What each tab's pages hold beyond blank art, in the files of their issues (Menu.Quest.cs, ...).
+	static partial void MenuQuestParts(Transform pages, Transform popUps, GameObject controller);
+	static partial void MenuDeckParts(Transform pages, Transform popUps, GameObject controller);
+	static partial void MenuGachaParts(Transform pages, Transform popUps, GameObject controller);
+	static partial void MenuShopParts(Transform pages, Transform popUps, GameObject controller);
+	static partial void MenuPresentParts(Transform pages, Transform popUps, GameObject controller);
+	static partial void MenuOtherParts(Transform pages, Transform popUps, GameObject controller);
+
 	[Scene("Menu", 1)]
 	static void Menu()
 	{
@@ -65,6 +73,13 @@ public static partial class Scenes
 		Make("mission_list", popUps).AddComponent<MissionList>();
 		Make("StrongParent/mission_get", camera);
 		Make("touchAccount", camera);
+
+		MenuQuestParts(pages, popUps, controller);
+		MenuDeckParts(pages, popUps, controller);
+		MenuGachaParts(pages, popUps, controller);
+		MenuShopParts(pages, popUps, controller);
+		MenuPresentParts(pages, popUps, controller);
+		MenuOtherParts(pages, popUps, controller);
 
 		controller.AddComponent<MenuController>();
 		controller.AddComponent<LoginBonus>();

@@ -13,7 +13,21 @@ public static partial class Scenes
 		Resources.RegisterPrefab("Prefab/pop01_2D", p => Dialog(p, "pop", "OkButton"));
 		Resources.RegisterPrefab("Prefab/pop00", p => Dialog(p, "pop", "OkButton", "CanselButton"));
 		Resources.RegisterPrefab("Prefab/PopUpYesNo", p => Dialog(p, "PopUpBody", "YesButton", "NoButton"));
+		QuestPrefabs();
+		MenuPrefabs();
+		GachaPrefabs();
+		ShopPrefabs();
+		DeckPrefabs();
+		OtherPrefabs();
 	}
+
+	// The prefabs of each part, in the files of their issues.
+	static partial void QuestPrefabs();
+	static partial void MenuPrefabs();
+	static partial void GachaPrefabs();
+	static partial void ShopPrefabs();
+	static partial void DeckPrefabs();
+	static partial void OtherPrefabs();
 
 	static void Dialog(GameObject prefab, string body, params string[] buttons)
 	{

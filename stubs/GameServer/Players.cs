@@ -13,7 +13,7 @@ public class Deck { public int id, mychar; public int[] cards = new int[9]; }
 public class Owned { public int item_id, count; }
 public class MissionState { public int mission_id, count, end_flag, item_get_flag; public string update_at = ""; }
 
-public class Player
+public partial class Player
 {
 	public int user_id;
 	public string show_id = "", device_id = "", app_ver = "", nickname = "";
@@ -35,7 +35,7 @@ public class Player
 	public List<int> book = new List<int>();
 }
 
-public class PlayerStore
+public partial class PlayerStore
 {
 	public int next_user_id = 1;
 	public List<Player> players = new List<Player>();

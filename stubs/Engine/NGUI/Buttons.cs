@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIButton : MonoBehaviour
+public partial class UIButton : MonoBehaviour
 {
     /// <summary>The button whose onClick is running.</summary>
     public static UIButton current;
@@ -46,7 +46,7 @@ public class UIButton : MonoBehaviour
 }
 
 /// <summary>A button drawn with its own sprites; turning it off turns off its collider.</summary>
-public class UIImageButton : MonoBehaviour
+public partial class UIImageButton : MonoBehaviour
 {
     public bool isEnabled
     {
@@ -64,7 +64,7 @@ public class UIImageButton : MonoBehaviour
 }
 
 /// <summary>Sends functionName to target (its own object when target is null), with the button's object as the argument.</summary>
-public class UIButtonMessage : MonoBehaviour
+public partial class UIButtonMessage : MonoBehaviour
 {
     public enum Trigger { OnClick, OnPress, OnRelease }
 
@@ -92,7 +92,7 @@ public class UIButtonMessage : MonoBehaviour
 }
 
 /// <summary>Relays the press and click messages its object gets to delegates set from code.</summary>
-public class UIEventListener : MonoBehaviour
+public partial class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);

@@ -5,7 +5,7 @@ using UnityEngine;
 /// The camera that turns touches into OnPress/OnClick messages. Here the player front does the touching:
 /// it calls Notify for the object it taps.
 /// </summary>
-public class UICamera : MonoBehaviour
+public partial class UICamera : MonoBehaviour
 {
     public enum EventType { World_3D, UI_3D, World_2D, UI_2D }
 
@@ -26,7 +26,7 @@ public class UICamera : MonoBehaviour
     }
 }
 
-public static class NGUITools
+public static partial class NGUITools
 {
     /// <summary>The type's name without a "UI" prefix: "Sprite" for a UISprite.</summary>
     public static string GetTypeName(Object obj)

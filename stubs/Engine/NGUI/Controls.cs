@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIProgressBar : MonoBehaviour
+public partial class UIProgressBar : MonoBehaviour
 {
     /// <summary>The bar whose onChange is running.</summary>
     public static UIProgressBar current;
@@ -36,13 +36,13 @@ public class UIProgressBar : MonoBehaviour
     }
 }
 
-public class UISlider : UIProgressBar
+public partial class UISlider : UIProgressBar
 {
     public float sliderValue { get { return value; } set { this.value = value; } }
 }
 
 /// <summary>A text field. Its value shows on its label (its own or the first below it); Submit runs onSubmit.</summary>
-public class UIInput : MonoBehaviour
+public partial class UIInput : MonoBehaviour
 {
     public static UIInput current;
 

@@ -7,7 +7,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 [Serializable]
-public class EventDelegate
+public partial class EventDelegate
 {
     public delegate void Callback();
 

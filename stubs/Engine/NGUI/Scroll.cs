@@ -7,7 +7,7 @@ using UnityEngine;
 /// A panel that scrolls by moving its object and shifting its clip offset the other way, so the clip stays put
 /// on screen. Nothing drags here (the player front only taps); momentum set by a script carries it and dies out.
 /// </summary>
-public class UIScrollView : MonoBehaviour
+public partial class UIScrollView : MonoBehaviour
 {
     const float MomentumDecay = 9f;
 
@@ -79,7 +79,7 @@ public class UIScrollView : MonoBehaviour
 }
 
 /// <summary>Lays its active children out in cells, row by row (or column by column), maxPerLine to a line.</summary>
-public class UIGrid : MonoBehaviour
+public partial class UIGrid : MonoBehaviour
 {
     public enum Arrangement { Horizontal, Vertical }
 
@@ -135,7 +135,7 @@ public class UIGrid : MonoBehaviour
 }
 
 /// <summary>Moves a panel to a target position, slowing as it nears it, then calls onFinished.</summary>
-public class SpringPanel : MonoBehaviour
+public partial class SpringPanel : MonoBehaviour
 {
     public delegate void OnFinished();
 
@@ -174,7 +174,7 @@ public class SpringPanel : MonoBehaviour
 }
 
 /// <summary>Springs the scroll view above it so that a child of this object sits in the middle of its panel.</summary>
-public class UICenterOnChild : MonoBehaviour
+public partial class UICenterOnChild : MonoBehaviour
 {
     const float SpringStrength = 8f;
 
@@ -203,10 +203,10 @@ public class UICenterOnChild : MonoBehaviour
 }
 
 /// <summary>Lets a drag on its object scroll the view; nothing drags here.</summary>
-public class UIDragScrollView : MonoBehaviour { }
+public partial class UIDragScrollView : MonoBehaviour { }
 
 /// <summary>Lays its children side by side, itemSize apart, when it starts.</summary>
-public class UIWrapContent : MonoBehaviour
+public partial class UIWrapContent : MonoBehaviour
 {
     public int itemSize = 100;
 

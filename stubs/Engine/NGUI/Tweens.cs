@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public abstract class UITweener : MonoBehaviour
+public abstract partial class UITweener : MonoBehaviour
 {
     public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
     public enum Style { Once, Loop, PingPong }
@@ -144,7 +144,7 @@ public abstract class UITweener : MonoBehaviour
     }
 }
 
-public class TweenPosition : UITweener
+public partial class TweenPosition : UITweener
 {
     public Vector3 from;
     public Vector3 to;
@@ -165,7 +165,7 @@ public class TweenPosition : UITweener
     }
 }
 
-public class TweenScale : UITweener
+public partial class TweenScale : UITweener
 {
     public Vector3 from = Vector3.one;
     public Vector3 to = Vector3.one;
@@ -187,7 +187,7 @@ public class TweenScale : UITweener
 }
 
 /// <summary>Tweens the alpha of the widget or panel on its object, or else of the first one below it.</summary>
-public class TweenAlpha : UITweener
+public partial class TweenAlpha : UITweener
 {
     public float from = 1f;
     public float to = 1f;
@@ -222,7 +222,7 @@ public class TweenAlpha : UITweener
 /// Types out its label's text when enabled or Reset, at 20 letters a second of game time. The label keeps its whole
 /// text all along (nothing is drawn here); onFinished runs when the typing time is over, or at once on Finish.
 /// </summary>
-public class TypewriterEffect : MonoBehaviour
+public partial class TypewriterEffect : MonoBehaviour
 {
     const float LettersPerSecond = 20f;
 

@@ -2,7 +2,7 @@
 using UnityEngine;
 
 /// <summary>Anything with an alpha: a widget or a panel.</summary>
-public abstract class UIRect : MonoBehaviour
+public abstract partial class UIRect : MonoBehaviour
 {
     public abstract float alpha { get; set; }
 
@@ -10,7 +10,7 @@ public abstract class UIRect : MonoBehaviour
     public void Update() { }
 }
 
-public class UIWidget : UIRect
+public partial class UIWidget : UIRect
 {
     public Color color = Color.white;
     public int depth;
@@ -24,7 +24,7 @@ public class UIWidget : UIRect
     }
 }
 
-public class UILabel : UIWidget
+public partial class UILabel : UIWidget
 {
     string mText = "";
 
@@ -35,14 +35,14 @@ public class UILabel : UIWidget
     }
 }
 
-public class UISprite : UIWidget
+public partial class UISprite : UIWidget
 {
     public string spriteName;
     public UIAtlas atlas;
     public float fillAmount = 1f;
 }
 
-public class UITexture : UIWidget
+public partial class UITexture : UIWidget
 {
     public Texture mainTexture;
 
@@ -55,9 +55,9 @@ public class UITexture : UIWidget
     }
 }
 
-public class UIAtlas : MonoBehaviour { }
+public partial class UIAtlas : MonoBehaviour { }
 
-public class UIPanel : UIRect
+public partial class UIPanel : UIRect
 {
     public delegate void OnClippingMoved(UIPanel panel);
 
@@ -90,10 +90,10 @@ public class UIPanel : UIRect
     public float height { get { return baseClipRegion.w; } }
 }
 
-public class UIRoot : MonoBehaviour
+public partial class UIRoot : MonoBehaviour
 {
     public int manualWidth;
 }
 
 /// <summary>Keeps an object at a side of the screen; the screen does not change here, so it does nothing.</summary>
-public class UIAnchor : MonoBehaviour { }
+public partial class UIAnchor : MonoBehaviour { }
