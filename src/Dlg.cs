@@ -13,6 +13,7 @@ public class Dlg : MonoBehaviour {
 		// GameObject.Find("") runs, and the Clone line then fails.
 		switch(Share.get().sceneManager.nowScene){
 		case "Title":
+		case "gacha":
 			pattern = "Camera";
 			pattern2 = "ErrorDialog";
 			break;

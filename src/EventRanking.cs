@@ -164,7 +164,7 @@ public class EventRanking : ListController
 			break;
 		case "ButtonGetRankingReward":
             // Colliders are turned off so nothing can be pressed while the claim request is
-            // running. PopUpButton or GetPresented turns them back on.
+            // running. GetPresented (through PopUpButton) turns them back on.
             DpUtility.SetColliderInChildren(this.gameObject, false);
 			GameUtility.SendEventRankingItem( this.gameObject, "ConnectRankingItem", string.Empty ,eventId);
             Share.Instance.sound.PlaySound(ConfigSoundArea.SCENE, (int)AssetTable.SoundEnum.system03, 0);
@@ -231,7 +231,7 @@ public class EventRanking : ListController
         case "card_master":
             data.name = Share.Instance.dataTableManager.GetCardData(data.param1).name;
             break;
-        case "item_charge_master":
+        case "item_master":
             data.name = Share.Instance.dataTableManager.GetItemMaster(data.param1).name;
             break;
         }
@@ -267,6 +267,7 @@ public class EventRanking : ListController
     private void GetPresented()
     {
         DpUtility.SetColliderInChildren(GameObject.Find("UI Root/Camera"), true);
+        PopUpButton();
     }
 
 	//----------------------------------

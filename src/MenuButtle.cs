@@ -417,15 +417,15 @@ public class MenuButtle : MonoBehaviour
 	void DeckButtleDataUpdate(int count, GameObject parent = null)
 	{
 		Transform parentTrans = parent.transform.Find ("deckbase00");
-		int showDeck = Share.get().save.useButtleDeck;
+		int showDeck = count;
 		int HP = 0;
 		int SP = 0;
 		int ATK = 0;
 		// Walks all 9 slots: index 0 is the leader and index i is "sub" + (i - 1), so the work
 		// deck must hold at least 9 cards in its array.
 		for (int i = 0; i < cardData.Length; i++) {
-			// Cards come from useButtleDeck, while the deck number label shows the count argument,
-			// which callers pass as useDeck.
+			// Cards come from the deck the count argument names (callers pass useDeck), the one the
+			// deck number label shows.
 			Param.CardData cd = workDeckData [showDeck].card [i];
 			GameObject Obj = parentTrans.Find ("leader").gameObject;
 			if (i != 0) {

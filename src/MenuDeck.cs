@@ -533,6 +533,11 @@ public class MenuDeck : MonoBehaviour
 	{
 		// 返ってきたツリー情報(NetUtility.jsonData)はスキルツリーで読む
 		Share.get().sceneManager.ConnectScreenFinish ();
+		Blind.StartFade (false, gameObject, "MycharTreeSceneChange", 0.05f);
+	}
+
+	void MycharTreeSceneChange()
+	{
 		Share.get().sceneManager.SetScene ("SkillTree");
 	}
 

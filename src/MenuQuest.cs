@@ -417,6 +417,7 @@ public class MenuQuest : MonoBehaviour {
 			OpenEventRules();
 			break;
 		case "ButtonRanking":
+		case "Button_64_00":
 			OpenEventRanking();
 			break;
 		case "ButtonReward":
@@ -544,6 +545,8 @@ public class MenuQuest : MonoBehaviour {
 		}
 
 		selectHelper = helper;
+		// イベントの結果送信は助っ人をこの番号で読む
+		Share.get().param.helperNum = listNum;
 		Share.get().sound.PlaySound(0, 25, 0.0f);
 		MovePage("quest_deckSelect");
 	}
@@ -856,6 +859,10 @@ public class MenuQuest : MonoBehaviour {
 		SetLabel(page, "time/Label", eventData.end_time);
 		SetLabel(page, "point/Label", string.Format("{0:N0}", eventData.eventPoint));
 		SetLabel(page, "ranking/Label", eventData.eventPoint > 0 ? string.Format("{0:N0}位", eventData.eventRanking) : "-位");
+		// 終了したイベントは最終順位と、ランキング報酬を受け取れる間はそのボタン
+		SetActive(page, "end", eventData.displayType >= 3);
+		SetLabel(page, "end/ranking", (eventData.eventPoint > 0 ? string.Format("{0:N0}", eventData.eventRanking) : "-") + "位");
+		SetActive(page, "end/Sprite/Button_64_00", eventData.displayType == 3);
 
 		SetButtons(page, list.grid, OnButtonQuestPage, OnButtonQuestSelect);
 		Share.get().sound.PlaySoundBgm(8, true);

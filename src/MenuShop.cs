@@ -522,9 +522,9 @@ public class MenuShop : MonoBehaviour
 			Share.get().sound.PlaySound(0,25,0f);
 			// The index comes from the button's grandparent name, read as the part after the first
 			// underscore. "item_3" gives 3. A name with no underscore, or with no number after it,
-			// throws. The index is used both for product_store_id and for ShopList.itemList.
+			// throws. The index is the row's place in ShopList.itemList; the product bought is that row's.
 			selItemNum			= int.Parse(UIButton.current.gameObject.transform.parent.parent.name.Split('_')[1]);
-			Share.get().store.buy( product_store_id[selItemNum] );
+			Share.get().store.buy( Array.Find( Share.get().dataTableManager.shopTable, s => s.id == ((ShopList.ItemBuy)gameObject.GetComponent<ShopList>().itemList[selItemNum]).num ).product_id );
 			gameObject.GetComponent<MenuController>().OpenConnectingPopup();
 			break;
 
@@ -539,7 +539,7 @@ public class MenuShop : MonoBehaviour
 				selItemNum			= itemNum;
 				// The opening paragraph says Result and error popups follow each step. The
 				// purchase outcome arrives as a status in callback_ShopConnect.
-				Share.get().store.buy( product_store_id[selItemNum] );
+				Share.get().store.buy( Array.Find( Share.get().dataTableManager.shopTable, s => s.id == ((ShopList.ItemBuy)gameObject.GetComponent<ShopList>().itemList[selItemNum]).num ).product_id );
 				gameObject.GetComponent<MenuController>().OpenConnectingPopup();
 				ShopConnect();
 			}
@@ -1060,7 +1060,7 @@ public class MenuShop : MonoBehaviour
 		// アプサラーズ
 		Apsalar.SendEvent("__iap__",
 		             "ps", "project_topaz",
-		             "pk", Share.get().dataTableManager.shopTable[selItemNum].id,
+		             "pk", gItem.num,
 		             "pn", gItem.itemBuyName,
 		             "pc", "nijidama",
 		             "pcc", "JPY",
@@ -1145,8 +1145,7 @@ public class MenuShop : MonoBehaviour
 		}
 
 		// The product id array is rebuilt to hold exactly the active Android rows, in shop table
-		// order. Its indexes must line up with the item_N and nijidama buttons, because selItemNum
-		// indexes it directly.
+		// order.
 		Array.Resize( ref product_store_id, idList.Count );
 
 		for( int i=0; i<idList.Count; ++i )

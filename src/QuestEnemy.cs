@@ -163,7 +163,7 @@ public class QuestEnemy : MonoBehaviour
 		treasureConsole = new QuestAnimObject();
 		treasureConsole.Init(GameConst.OBJPATH.CONSOLE_CAMERA + "/consol/treasure");
 		getTreasure = 0;
-		GameObject.Find(GameConst.OBJPATH.UIROOT + "front_Camera/treasure/lpoint").GetComponent<UILabel>().text = getTreasure.ToString();
+		GameObject.Find(GameConst.OBJPATH.UIROOT + "/front_Camera/treasure/lpoint").GetComponent<UILabel>().text = getTreasure.ToString();
 		data = new QuestEnemy.Data[GameConst.ENEMY_MAX];
 		for (int i = 0; i < GameConst.ENEMY_MAX; i++)
 		{
@@ -1627,15 +1627,15 @@ public class QuestEnemy : MonoBehaviour
 			}
 			if (dropTreasureBox[i])
 			{
-				Transform parent = GameObject.Find(GameConst.OBJPATH.UIROOT + "front_Camera").transform;
+				Transform parent = GameObject.Find(GameConst.OBJPATH.UIROOT + "/front_Camera").transform;
 				treasureBox[i] = DpUtility.Clone(Resources.Load("Prefab/t_box_parent") as GameObject, parent);
 				LarpObject component = treasureBox[i].GetComponent<LarpObject>();
 				// The box starts above the enemy's column at a fixed height and flies to the
 				// treasure icon. That target is the sum of the counter's and the box icon's local
 				// positions.
 				Vector3 val = new Vector3(GameConst.ENEMY_POSTABLE[QuestData.PRE.ENEMY.WAVE_SIZEDATA[QuestManager.waveNum - 1], i], 114f, 1f);
-				Vector3 a = GameObject.Find(GameConst.OBJPATH.UIROOT + "front_Camera/treasure").transform.localPosition;
-				a += GameObject.Find(GameConst.OBJPATH.UIROOT + "front_Camera/treasure/treasure/treasurebox").transform.localPosition;
+				Vector3 a = GameObject.Find(GameConst.OBJPATH.UIROOT + "/front_Camera/treasure").transform.localPosition;
+				a += GameObject.Find(GameConst.OBJPATH.UIROOT + "/front_Camera/treasure/treasure/treasurebox").transform.localPosition;
 				treasureBox[i].transform.localPosition = val;
 				component.SetTarget(val, a);
 				component.SetEndDelegate(base.gameObject, "TreasureBoxEnd");
@@ -1651,7 +1651,7 @@ public class QuestEnemy : MonoBehaviour
 
 	private void TreasureBoxEnd(GameObject obj)
 	{
-		GameObject.Find(GameConst.OBJPATH.UIROOT + "front_Camera/treasure/lpoint").GetComponent<UILabel>().text = getTreasure.ToString();
+		GameObject.Find(GameConst.OBJPATH.UIROOT + "/front_Camera/treasure/lpoint").GetComponent<UILabel>().text = getTreasure.ToString();
 		UnityEngine.Object.Destroy(obj);
 	}
 
@@ -1941,7 +1941,7 @@ public class QuestEnemy : MonoBehaviour
 			damageLabel[j].GobjSetActive(false);
 			UpdateAttackTurnLabel(j);
 		}
-		GameObject.Find(GameConst.OBJPATH.UIROOT + "front_Camera/treasure/lpoint").GetComponent<UILabel>().text = getTreasure.ToString();
+		GameObject.Find(GameConst.OBJPATH.UIROOT + "/front_Camera/treasure/lpoint").GetComponent<UILabel>().text = getTreasure.ToString();
 	}
 
 	/// <summary>

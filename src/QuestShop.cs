@@ -244,7 +244,7 @@ public class QuestShop : Shop
             DpUtility.SetColliderInChildren(parent.transform.Find("shop_nijidama").gameObject, false);
             // selItemNum is kept until BuyOk and ShopBuyConnectOk, which read the same entry from
             // itemList.
-            Share.get().store.buy(product_store_id[selItemNum]);
+            Share.get().store.buy(Array.Find(Share.get().dataTableManager.shopTable, s => s.id == ((ShopList.ItemBuy)this.gameObject.GetComponent<ShopList>().itemList[selItemNum]).num).product_id);
             break;
         case "ButtonClose":
             DpUtility.AnimationPlay(parent.transform.Find("shop_nijidama/shop_nijidama").animation, "DialogMove1", true);
@@ -428,7 +428,7 @@ public class QuestShop : Shop
         ShopList.ItemBuy currentItem = (ShopList.ItemBuy)this.gameObject.GetComponent<ShopList>().itemList[selItemNum];
         // The server checks the Android purchase data and signature for the selected item; on
         // success ShopBuyConnectOk credits the gems.
-        GameUtility.SendPurchase(this.gameObject, "ShopBuyConnectOk", "ShopConnectNg", BaseIStore.buyData.android.purchaseData, BaseIStore.buyData.android.signature, currentItem.num);
+        GameUtility.SendPurchase(this.gameObject, "ShopBuyConnectOk", "ShopNg", BaseIStore.buyData.android.purchaseData, BaseIStore.buyData.android.signature, currentItem.num);
     }
     #endregion 購入ok
 

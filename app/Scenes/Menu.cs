@@ -19,7 +19,7 @@ public static partial class Scenes
 	};
 
 	static readonly string[] FooterTabs = { "home", "quest", "deck", "gacha", "battle", "shop" };
-	static readonly string[] HeaderButtons = { "presentbox_but", "mission_but", "menu_but", "touchStetus" };
+	static readonly string[] HeaderButtons = { "presentbox_but", "mission_but", "menu_but", "touchStetus", "touchAccount" };
 
 	// What each tab's pages hold beyond blank art, in the files of their issues (Menu.Quest.cs, ...).
 	static partial void MenuQuestParts(Transform pages, Transform popUps, GameObject controller);
@@ -34,10 +34,12 @@ public static partial class Scenes
 	{
 		Transform camera = Make("UI Root/Camera").transform;
 		Make("UI Root").AddComponent<UIRoot>();
+		camera.gameObject.AddComponent<Camera>();
 		camera.gameObject.AddComponent<UICamera>();
 		Blind();
 		GameObject controller = Make("Controller");
-		Make("LocalNotifi").AddComponent<gameLocalNotifi>();
+		// A new object each load: gameLocalNotifi keeps the first one across scenes and destroys a later copy.
+		new GameObject("LocalNotifi").AddComponent<gameLocalNotifi>();
 
 		Transform footer = Make("Footer", camera).transform;
 		footer.gameObject.AddComponent<UIAnchor>();
@@ -49,6 +51,12 @@ public static partial class Scenes
 		Transform header = Make("Header/header_bg", camera).transform;
 		foreach (string name in HeaderButtons)
 			Make(name, header).AddComponent<UIButton>();
+		// The account area: a press shows the time to full stamina and energy (subHeaderStatus), its release hides it.
+		Button("touchAccount", header, controller, "OnButtonHeaderAccountPress").GetComponent<UIButtonMessage>().trigger = UIButtonMessage.Trigger.OnPress;
+		UIButtonMessage release = header.Find("touchAccount").gameObject.AddComponent<UIButtonMessage>();
+		release.target = controller;
+		release.functionName = "OnButtonHeaderAccountRelease";
+		release.trigger = UIButtonMessage.Trigger.OnRelease;
 		Hidden("presentbox_but/bang", header);
 		Hidden("mission_but/bang", header);
 		foreach (string label in new[] { "user_name", "coin_num", "nijidama_num", "rank_text", "exp_text", "stamina_text", "energy_text" })
@@ -68,11 +76,12 @@ public static partial class Scenes
 		foreach (string popUp in MenuPopUps)
 			Make(popUp, popUps);
 		Make("PopBlind/popBlind", popUps).AddComponent<UISprite>();
-		Make("TutorialPop", popUps).AddComponent<TutorialDialog>();
+		MenuTutorialPop(popUps.Find("TutorialPop"));
+		LoginBonusResult(popUps.Find("LoginBonus_ResultItem/parent"));
 		Make("presentbox", popUps).AddComponent<PresentList>();
 		Make("mission_list", popUps).AddComponent<MissionList>();
-		Make("StrongParent/mission_get", camera);
-		Make("touchAccount", camera);
+		// The mission-clear banner shows only while a cleared mission is announced.
+		Hidden("StrongParent/mission_get", camera);
 
 		MenuQuestParts(pages, popUps, controller);
 		MenuDeckParts(pages, popUps, controller);
@@ -92,5 +101,32 @@ public static partial class Scenes
 		controller.AddComponent<MenuShop>();
 		controller.AddComponent<OtherPage>();
 		controller.AddComponent<WebViewController>();
+	}
+
+	/// <summary>The tutorial's text window (TutorialDialog): the button laid over what the text points at, and the barrier.</summary>
+	static void MenuTutorialPop(Transform pop)
+	{
+		Make("Parent/Text", pop).AddComponent<UILabel>();
+		GameObject button = Make("ReplicaButton/button", pop);
+		button.AddComponent<BoxCollider>();
+		button.AddComponent<UIButton>();
+		Make("Barrier", pop).AddComponent<BoxCollider>();
+		Make("Frame/frame", pop).AddComponent<UISprite>();
+		pop.gameObject.AddComponent<TutorialDialog>();
+	}
+
+	/// <summary>The login and calendar bonus result: a title, the slots LoginBonus fills with the issued items
+	/// (every object named "Item..." under parent, with its "comment") and the button that closes it.</summary>
+	static void LoginBonusResult(Transform parent)
+	{
+		Make("title", parent).AddComponent<UILabel>();
+		for (int i = 1; i <= 3; i++)
+		{
+			Make("Item" + i, parent).AddComponent<UITexture>();
+			Make("Item" + i + "/comment", parent).AddComponent<UILabel>();
+		}
+		GameObject ok = Make("OkButton", parent);
+		ok.AddComponent<BoxCollider>();
+		ok.AddComponent<UIButton>();
 	}
 }

@@ -114,8 +114,9 @@ public static partial class Handlers
 	const int DeckSlots = 9;
 	// ITEM_ISSUE rows with this issue_id are what a new player starts with.
 	const int StarterIssue = 900;
-	// The opening's character carousel offers MYCHAR 1 to 3.
-	static readonly int[] StarterChars = { 1, 2, 3 };
+	// The opening's starter decks 1 to 3 (deck_info) and their MYCHAR: the client sends the carousel's
+	// first two characters as decks 2 and 1 (OpeningStory.OpeningEnd).
+	static readonly int[] StarterChars = { 2, 1, 3 };
 	// ITEM_CATEGORY 3 (AP points) is an item_master category, but it is kept as a balance.
 	const int ApCategory = 3;
 	static readonly string[] OtherBundles = { "BGM", "BGM_MENU", "SE", "VOICE", "skillEff", "dungeonicon", "Map", "Mychara", "MycharaIcon", "CM", "RaidIcon", "MycharaSkill", "Item" };
@@ -305,14 +306,15 @@ public static partial class Handlers
 	{
 		int skill = c.M.Find("CARD_DATA", "id", card.cid).Int("skill_id");
 		return Obj("id", card.id, "cid", card.cid, "crd_lv", card.lv, "favorite_flag", card.favorite, "card_exp", card.exp,
-			"picup_flag", 0, "brk_ct", 0, "crd_sk", Arr(c.M.Where("CARD_SKILL", "skill_id", skill).Select(cs => CardSkill(c, cs, card.lv))));
+			"picup_flag", 0, "brk_ct", card.brk_ct, "crd_sk", Arr(c.M.Where("CARD_SKILL", "skill_id", skill).Select(cs => CardSkill(c, cs, card.lv))));
 	}
 
 	static JSONObject MyCharJson(Call c, MyChar m)
 	{
 		Row r = c.M.Find("MYCHAR", "id", m.chara_id);
-		return Obj("id", m.id, "chara_id", m.chara_id, "offense_pw", r.Int("base_offense_power"), "def_pw", r.Int("base_defense_power"),
-			"recuperative_pw", r.Int("base_recuperative_power"), "hp", r.Int("base_hp"), "total_lv", m.lv,
+		return Obj("id", m.id, "chara_id", m.chara_id, "offense_pw", r.Int("base_offense_power") + TreeBonus(c, m, SubjectAtk),
+			"def_pw", r.Int("base_defense_power") + TreeBonus(c, m, SubjectDef), "recuperative_pw", r.Int("base_recuperative_power") + TreeBonus(c, m, SubjectRecov),
+			"hp", r.Int("base_hp") + TreeBonus(c, m, SubjectHp), "total_lv", m.lv,
 			"chara_skill", Arr(new object[] { Obj("skill_id", r.Int("mycharacter_skill_id"), "level", m.skill_lv) }),
 			"chara_passive_skill", Arr(new object[0]));
 	}
@@ -439,13 +441,13 @@ public static partial class Handlers
 		Refresh(c, p);
 		Row rank = Rank(c, p);
 		JSONObject home = Obj("nickname", p.nickname, "user_rank", p.rank, "user_exp", p.exp, "user_stamina", p.stamina,
-			"user_coin", p.coin, "present_count", 0, "info", 0, "user_energy", p.energy, "max_stamina", rank.Int("max_stamina"),
+			"user_coin", p.coin, "present_count", p.presents.Count, "info", 0, "user_energy", p.energy, "max_stamina", rank.Int("max_stamina"),
 			"max_card", p.max_card, "max_deck", rank.Int("deck_count"), "user_follow", p.max_follow,
 			"user_deck_cost", rank.Int("deck_cost"), "comp_ball", p.comp_ball, "free_ball", p.free_ball);
 		JSONObject items = Obj("del_flag", 0, "item", Arr(p.items.Where(i => i.count > 0).Select(i => Obj("item_id", i.item_id, "item_count", i.count))));
 		return Arr(new object[] { Obj("home", home, "card", Arr(p.cards.Select(x => CardJson(c, x))),
 			"mychar", Arr(p.mychars.Select(m => MyCharJson(c, m))), "deck", Arr(p.decks.Select(DeckJson)),
-			"mission", Arr(p.missions.Select(MissionJson)), "item", items, "get_present", 0) });
+			"mission", Arr(p.missions.Select(MissionJson)), "item", items, "get_present", p.presents.Count > 0 ? 1 : 0) });
 	}
 
 	static JSONObject PictureBook(Call c)
@@ -545,9 +547,10 @@ public static partial class Handlers
 	static JSONObject InitialDeck(Call c)
 	{
 		Player p = c.P;
-		int chara = c.Int("deck_info");
-		if (Array.IndexOf(StarterChars, chara) < 0 || c.M.Find("MYCHAR", "id", chara) == null)
-			throw new ApiError(NG_PARAM, "deck_info " + chara);
+		int deck = c.Int("deck_info");
+		if (deck < 1 || deck > StarterChars.Length || c.M.Find("MYCHAR", "id", StarterChars[deck - 1]) == null)
+			throw new ApiError(NG_PARAM, "deck_info " + deck);
+		int chara = StarterChars[deck - 1];
 		if (p.mychars.Count > 0 && !p.mychars.Any(m => m.chara_id == chara))
 			throw new ApiError(NG_PARAM, "starter already chosen");
 		if (p.mychars.Count == 0)

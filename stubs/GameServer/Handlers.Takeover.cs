@@ -60,7 +60,7 @@ public static partial class Handlers
 		Call c = new Call(Obj("regist_code", "returning", "app_ver", ""), m, store);
 		Regist(c);
 		Player p = c.P;
-		c = new Call(Obj("req", Arr(new object[] { Obj("deck_info", StarterChars[0]) })), m, store);
+		c = new Call(Obj("req", Arr(new object[] { Obj("deck_info", Array.IndexOf(StarterChars, 1) + 1) })), m, store);
 		c.SetPlayer(p);
 		InitialDeck(c);
 		p.nickname = name;

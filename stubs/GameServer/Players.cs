@@ -7,7 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 
-public class Card { public int id, cid, lv = 1, exp, favorite; }
+public class Card { public int id, cid, lv = 1, exp, favorite, brk_ct; }
 public class MyChar { public int id, chara_id, lv = 1, skill_lv = 1; }
 public class Deck { public int id, mychar; public int[] cards = new int[9]; }
 public class Owned { public int item_id, count; }

@@ -71,18 +71,33 @@ public class IStore_android : MonoBehaviour
 	/// "bought" answers 3 with fake purchase data and holds the purchase until it is consumed.</summary>
 	public static string testPurchaseResult = "cancel";
 
-	/// <summary>Prices to report by product id; a product not listed here is reported at 0.</summary>
-	public static readonly Dictionary<string, int> knownPrices = new Dictionary<string, int>();
+	/// <summary>Prices to report by product id: the store's catalogue of the game's gem packs (the server stand-in's
+	/// SHOP table); a product not listed here is reported at 0.</summary>
+	public static readonly Dictionary<string, int> knownPrices = new Dictionary<string, int>
+	{
+		{ "com.example.game.gem001", 120 },
+		{ "com.example.game.gem006", 600 },
+		{ "com.example.game.gem012", 1200 },
+		{ "com.example.game.gem025", 2400 },
+		{ "com.example.game.gem052", 4800 },
+	};
 
-	/// <summary>Every call made to the store, for tests to read, e.g. "Buy(id)".</summary>
+	/// <summary>Every call made to the store, for tests to read, e.g. "Buy(id)"; each is logged too.</summary>
 	public static readonly List<string> calls = new List<string>();
+
+	/// <summary>Keeps a call in calls and logs it ("IStore: Buy(id)"), for a test that plays the program to read.</summary>
+	static void Record(string call)
+	{
+		calls.Add(call);
+		Debug.Log("IStore: " + call);
+	}
 
 	static bool connected;
 	static string licenceKey = "";
 
 	public static void Create(GameObject obj, string method, string key)
 	{
-		calls.Add("Create(" + method + ")");
+		Record("Create(" + method + ")");
 		BaseIStore.delegateObj = obj;
 		BaseIStore.methodName = method;
 		licenceKey = key;
@@ -92,7 +107,7 @@ public class IStore_android : MonoBehaviour
 
 	public static void Release()
 	{
-		calls.Add("Release()");
+		Record("Release()");
 		connected = false;
 	}
 
@@ -101,7 +116,7 @@ public class IStore_android : MonoBehaviour
 	/// <summary>Lists each product asked for, named by its id, at its known price.</summary>
 	public static void Prices(string[] products)
 	{
-		calls.Add("Prices(" + string.Join(",", products ?? new string[0]) + ")");
+		Record("Prices(" + string.Join(",", products ?? new string[0]) + ")");
 		var list = new ArrayList();
 		if (products != null)
 			foreach (string id in products)
@@ -116,7 +131,7 @@ public class IStore_android : MonoBehaviour
 
 	public static void Buy(string product)
 	{
-		calls.Add("Buy(" + product + ")");
+		Record("Buy(" + product + ")");
 		switch (testPurchaseResult)
 		{
 		case "bought":
@@ -138,7 +153,7 @@ public class IStore_android : MonoBehaviour
 	/// <summary>Consumes a held purchase; with none held for the product it answers the consume failure.</summary>
 	public static void Consume(string product)
 	{
-		calls.Add("Consume(" + product + ")");
+		Record("Consume(" + product + ")");
 		foreach (GooglePurchase p in BaseIStore.nonconsumeList)
 			if (p.productId == product)
 			{
@@ -154,7 +169,7 @@ public class IStore_android : MonoBehaviour
 	/// <summary>Reports the purchases still held: none, unless a test bought one.</summary>
 	public static void Restore(string[] products)
 	{
-		calls.Add("Restore(" + string.Join(",", products ?? new string[0]) + ")");
+		Record("Restore(" + string.Join(",", products ?? new string[0]) + ")");
 		Answer(OK_NONCONSUMES);
 	}
 

@@ -9,7 +9,7 @@ using UnityEngine;
 namespace StandIn
 {
     /// <summary>
-    /// Commands, one a line: tap PATH | type PATH TEXT | wait SECONDS | pause | resume | show | quit.
+    /// Commands, one a line: tap PATH | hold [PATH] SECONDS | type PATH TEXT | wait SECONDS | pause | resume | show | quit.
     /// A PATH is an active object's name, or a path from a root object ("PageParent/Title/Start").
     /// </summary>
     public static class Front
@@ -40,6 +40,7 @@ namespace StandIn
                     Runtime.Frame();
                     break;
                 case "wait": Runtime.Run(parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1f); break;
+                case "hold": Hold(parts); break;
                 case "pause": Runtime.Pause(true); Runtime.Frame(); break;
                 case "resume": Runtime.Pause(false); Runtime.Frame(); break;
                 case "show": Console.Write(Show()); break;
@@ -55,13 +56,35 @@ namespace StandIn
             return go;
         }
 
-        /// <summary>A press, a release and a click on the object, as NGUI's camera sends them for a tap.</summary>
+        /// <summary>A press, a release and a click on the object, as NGUI's camera sends them for a tap; Input sees the
+        /// button down in the next frame.</summary>
         public static void Tap(GameObject go)
         {
             if (go == null) return;
+            Input.tapFrame = Runtime.frameCount + 1;
             UICamera.Notify(go, "OnPress", true);
             UICamera.Notify(go, "OnPress", false);
             UICamera.Notify(go, "OnClick", null);
+        }
+
+        /// <summary>hold [PATH] SECONDS: a finger on the object (or on the bare screen) for that long, then lifted, with no click.</summary>
+        static void Hold(string[] parts)
+        {
+            float seconds = 0;
+            bool bare = parts.Length == 2 && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
+            if (!bare && (parts.Length < 3 || !float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)))
+            {
+                Console.WriteLine("hold needs [PATH] SECONDS");
+                return;
+            }
+            var go = bare ? null : Object(parts);
+            if (!bare && go == null) return;
+            if (go != null) UICamera.Notify(go, "OnPress", true);
+            Input.held = true;
+            Runtime.Run(seconds);
+            Input.held = false;
+            if (go != null) UICamera.Notify(go, "OnPress", false);
+            Runtime.Frame();
         }
 
         /// <summary>The active objects that show a text or take a tap, by path, with the loaded scene's name first.</summary>

@@ -129,13 +129,17 @@ namespace UnityEngine
     }
     public partial class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } }
 
-    /// <summary>The Android bridge: records each call; calls that return give the type's default.</summary>
+    /// <summary>The Android bridge: records each call and logs it; calls that return give the type's default.</summary>
     public partial class AndroidJavaObject : IDisposable
     {
         public static readonly List<string> calls = new List<string>();
         readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-        void Record(string kind, string method, object[] args) { calls.Add(className + "." + method + "(" + string.Join(",", args.Select(a => a == null ? "null" : a.ToString())) + ")"); }
+        void Record(string kind, string method, object[] args)
+        {
+            calls.Add(className + "." + method + "(" + string.Join(",", args.Select(a => a == null ? "null" : a.ToString())) + ")");
+            Debug.Log("Android: " + calls[calls.Count - 1]);
+        }
         public void Call(string method, params object[] args) { Record("call", method, args); }
         public T Call<T>(string method, params object[] args) { Record("call", method, args); return default(T); }
         public void CallStatic(string method, params object[] args) { Record("static", method, args); }

@@ -98,18 +98,21 @@ namespace UnityEngine
         public int tapCount { get; set; }
     }
 
-    /// <summary>No pointer or keys here: the player front sends taps straight to the objects.</summary>
+    /// <summary>No keys here: the player front sends taps straight to the objects, and a tap holds the mouse
+    /// button down in the frame it runs and lets it up in the next.</summary>
     public static partial class Input
     {
+        /// <summary>The frame the player front's last tap pressed in.</summary>
+        public static int tapFrame = -2;
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
         public static bool multiTouchEnabled { get; set; }
         public static Vector3 acceleration { get { return Vector3.zero; } }
         public static Touch GetTouch(int i) { return new Touch(); }
-        public static bool GetMouseButton(int b) { return false; }
-        public static bool GetMouseButtonDown(int b) { return false; }
-        public static bool GetMouseButtonUp(int b) { return false; }
+        public static bool GetMouseButton(int b) { return b == 0 && (held || Time.frameCount == tapFrame); }
+        public static bool GetMouseButtonDown(int b) { return b == 0 && Time.frameCount == tapFrame; }
+        public static bool GetMouseButtonUp(int b) { return b == 0 && Time.frameCount == tapFrame + 1; }
         public static bool GetKey(KeyCode k) { return false; }
         public static bool GetKeyDown(KeyCode k) { return false; }
         public static bool GetKeyUp(KeyCode k) { return false; }

@@ -1,0 +1,162 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The quest tab (MenuQuest): the map, a quest, a helper and a deck, the card box gate, and the events.</summary>
+	public class QuestSelectTests
+	{
+		const string ToQuestMap = "; tap quest; wait 3";
+		const string ToEventList = ToQuestMap + "; tap eventButton; wait 3";
+
+		/// <summary>A server with two players who have played the tutorial: Friend (user 1), who can help, and Tester
+		/// (user 2), the returning player the program takes up.</summary>
+		static Play TwoPlayers()
+		{
+			Play play = new Play().WithServer("--returning Friend CODE2 pass2");
+			play.StopServer();
+			return play.WithReturningPlayer();
+		}
+
+		/// <summary>Where the saved record of a player lies in the server's players file: an object of its
+		/// "players" array.</summary>
+		static void Record(string json, string nickname, out int start, out int end)
+		{
+			int depth = 0;
+			bool quoted = false;
+			start = end = -1;
+			for (int i = 0; i < json.Length; i++)
+			{
+				char ch = json[i];
+				if (quoted)
+				{
+					if (ch == '\\') i++;
+					else if (ch == '"') quoted = false;
+					continue;
+				}
+				if (ch == '"') quoted = true;
+				else if (ch == '{' || ch == '[')
+				{
+					if (++depth == 3) start = i;
+				}
+				else if ((ch == '}' || ch == ']') && depth-- == 3 && json.Substring(start, i - start).Contains("\"nickname\":\"" + nickname + "\""))
+				{
+					end = i + 1;
+					return;
+				}
+			}
+		}
+
+		static string Player(Play play, string nickname)
+		{
+			string json = File.ReadAllText(play.Players);
+			int start, end;
+			Record(json, nickname, out start, out end);
+			return json.Substring(start, end - start);
+		}
+
+		/// <summary>How many of item 1 (覚醒の結晶) Tester holds.</summary>
+		static int Crystals(Play play)
+		{
+			Match m = Regex.Match(Player(play, "Tester"), "\\{\"item_id\":1,\"count\":(\\d+)\\}");
+			return m.Success ? int.Parse(m.Groups[1].Value) : 0;
+		}
+
+		/// <summary>Changes the saved state of one player while the server is stopped.</summary>
+		static void EditPlayer(Play play, string nickname, string pattern, string replacement)
+		{
+			play.StopServer();
+			string json = File.ReadAllText(play.Players);
+			int start, end;
+			Record(json, nickname, out start, out end);
+			json = json.Substring(0, start) + new Regex(pattern).Replace(json.Substring(start, end - start), replacement, 1) + json.Substring(end);
+			File.WriteAllText(play.Players, json);
+			play.WithServer();
+		}
+
+		[Fact]
+		public void AReturningPlayerPicksAQuestAHelperAndADeckAndTheQuestStarts()
+		{
+			using (Play play = TwoPlayers())
+			{
+				string output = play.Run(Play.Handover + ToQuestMap + "; show; tap map01_0001; wait 2; show; tap item_1/quest; wait 2; show"
+					+ "; tap item_0/helper; wait 2; show; tap questStart; wait 10");
+				// The map shows the first area only: quest 1 is the one open.
+				Assert.Contains("quest_top/map_01/ScrollView/ScrollObj/map01_0001 [button]", output);
+				Assert.DoesNotContain("map01_0002", output);
+				Assert.Contains("quest_questSelect/scroll/grid/item_1/quest/name \"はじめての戦い\"", output);
+				Assert.DoesNotContain("grid/item_2/quest", output);
+				// The helpers are the server's other players.
+				Assert.Contains("quest_sukettoSelect/Scroll View/grid/item_0/helper/name \"Friend\"", output);
+				Assert.Contains("quest_deckSelect/helper/name \"Friend\"", output);
+				Assert.Contains("LoadLevel: QuestMain", output);
+				Assert.Contains("POST /quest/start/ user=2 cod=0", play.ServerLog);
+				Assert.Contains("\"playing_quest\":1,\"playing_level\":0,\"playing_deck\":1,\"playing_helper\":1", Player(play, "Tester"));
+				Assert.DoesNotContain("Exception: System.NullReference", output);
+			}
+		}
+
+		[Fact]
+		public void WithTheCardBoxFullTheQuestTabShowsTheCardBoxPopUpInsteadOfTheMap()
+		{
+			using (Play play = TwoPlayers())
+			{
+				EditPlayer(play, "Tester", "\"max_card\":100", "\"max_card\":1");
+				string output = play.Run(Play.Handover + ToQuestMap + "; show");
+				string map = output.Substring(output.IndexOf("> tap quest"));
+				Assert.Contains("PopUpParent/PopUpCardMax(Clone)/popupBody/CardEdit [button]", map);
+				Assert.Contains("PopUpParent/PopUpCardMax(Clone)/popupBody/Extension [button]", map);
+				Assert.DoesNotContain("quest_top/", map);
+				Assert.DoesNotContain("/quest/info/", play.ServerLog);
+			}
+		}
+
+		[Fact]
+		public void AnEventQuestStartsForItsPointsAndTheRankingShowsThePlayersPoints()
+		{
+			using (Play play = TwoPlayers())
+			{
+				EditPlayer(play, "Friend", "\"events\":\\[\\]", "\"events\":[{\"event_id\":2,\"point\":40,\"reward_claimed\":0}]");
+				string output = play.Run(Play.Handover + ToEventList + "; show; tap item_2/Banner; wait 3; show; tap ButtonRanking; wait 3; show"
+					+ "; tap ButtonClose; wait 2; tap item_2/quest; wait 2; tap item_0/helper; wait 2; tap questStart; wait 10");
+				// Only the running event is on the list; the ended one holds nothing for this player.
+				Assert.Contains("quest_eventSelect/scroll/grid/item_2/Banner [button]", output);
+				Assert.DoesNotContain("grid/item_3/", output);
+				Assert.Contains("quest_limitedEvent/title/Label \"秋の収穫祭\"", output);
+				Assert.Contains("quest_limitedEvent/ranking/Label \"-位\"", output);
+				Assert.Contains("quest_event_ranking/Parent/Scroll View/grid/item_1/bar_follow00/name \"Friend\"", output);
+				Assert.Contains("item_1/rank_other/ranking \"1位\"", output);
+				Assert.Contains("item_1/rank_other/point \"40Pt\"", output);
+				Assert.Contains("LoadLevel: QuestMain", output);
+				Assert.Contains("POST /event_quest/event_quest/start/2 user=2 cod=0", play.ServerLog);
+				// The quest's point (5) is spent from the stamina.
+				string tester = Player(play, "Tester");
+				Assert.Contains("\"playing_event_quest\":2,\"playing_event\":2,\"playing_event_helper\":1", tester);
+				Assert.Contains("\"stamina\":15,", tester);
+			}
+		}
+
+		[Fact]
+		public void AnEndedEventsRankingRewardIsClaimedOnce()
+		{
+			using (Play play = TwoPlayers())
+			{
+				EditPlayer(play, "Tester", "\"events\":\\[\\]", "\"events\":[{\"event_id\":3,\"point\":30,\"reward_claimed\":0}]");
+				int crystals = Crystals(play);
+				string output = play.Run(Play.Handover + ToEventList + "; tap item_3/Banner; wait 3; show; tap Button_64_00; wait 3; show"
+					+ "; tap ButtonGetRankingReward; wait 2; show; tap errorDialog/Ok; wait 2; tap ButtonClose; wait 2; tap ButtonRanking; wait 3; show");
+				Assert.Contains("quest_limitedEvent/end/ranking \"1位\"", output);
+				Assert.Contains("quest_event_ranking/Parent/ButtonGetRankingReward [button]", output);
+				Assert.Contains("ランキング報酬\\n覚醒の結晶 3個\\nをプレゼントボックスに送りました。", output);
+				Assert.Contains("\"events\":[{\"event_id\":3,\"point\":30,\"reward_claimed\":1}]", Player(play, "Tester"));
+				// The reward can't be claimed again: the ranking opens without its button, and one reward of 3 came.
+				string again = output.Substring(output.LastIndexOf("> show"));
+				Assert.Contains("quest_event_ranking/Parent/ButtonClose [button]", again);
+				Assert.DoesNotContain("ButtonGetRankingReward", again);
+				Assert.Single(Regex.Matches(play.ServerLog, "rank_reward_get"));
+				Assert.Equal(crystals + 3, Crystals(play));
+			}
+		}
+	}
+}
