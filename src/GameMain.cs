@@ -1073,14 +1073,16 @@ public class GameMain : MonoBehaviour
                     {
                         debugRightStr += "\n------------ ENEMY ATTACK pos=[" + thisTurnAttackEnemyPos + "]----------------\n";
 
-                        // The skill is the first one whose odds exceed the enemy's lottery number,
-                        // or index 0 when none do. For example, with odds 30, 70, 100 and a number
-                        // of 50, index 1 is chosen.
+                        // The skill is the first one whose running sum of odds exceeds the enemy's
+                        // lottery number (drawn below the sum of all odds). For example, with odds
+                        // 30, 40, 30 and a number of 50, index 1 is chosen.
                         Param.EnemySkill[] sk = enemy.GetSkillData(thisTurnAttackEnemyPos);
                         int skillNum = 0;
+                        int odds = 0;
                         for (int i = 0; i < sk.Length; i++)
                         {
-                            if (enemy.thisTurnLotNum[thisTurnAttackEnemyPos] < sk[i].odds)
+                            odds += sk[i].odds;
+                            if (enemy.thisTurnLotNum[thisTurnAttackEnemyPos] < odds)
                             {
                                 skillNum = i;
                                 break;

@@ -1115,6 +1115,7 @@ public class RaidResult : MonoBehaviour {
     }
 
     private void EndTutorial() {
+        gameObject.GetComponent<TutorialRaidResult>().TutorialEnd();
         Share.get().sound.FadeOutBgm(13);
         Share.get().param.MenuTop = "quest_raidSelect";
         Share.get().sceneManager.SetScene("Menu");

@@ -92,9 +92,8 @@ public class SerialList : ListController {
 			// Row names are objName followed by the id, so this assumes objName is "item_" and the
 			// rest parses as an int.
 			selectCode = int.Parse(UIButton.current.transform.parent.name.Substring("item_".Length));
-			// The list is hidden before the entry pop-up opens, so only one of the two takes input
-			// at a time.
-			Close(this.gameObject, true);
+			// The list stays open under the entry pop-up: the reply to SendButton comes back to this
+			// object, and a message does not reach an inactive one.
 			Open( this.transform.parent.Find ("menu_pop02").gameObject );
 			Share.get().sound.PlaySound(0, 25);
 			break;

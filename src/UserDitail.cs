@@ -123,10 +123,7 @@ public class UserDitail : MonoBehaviour
 		switch (UIButton.current.name) {
 		case "FollowButton":
 			Share.get().sound.PlaySound(0, 25);
-			if (Share.get().param.userData.followMax > 0 && Share.get().param.userData.follow >= Share.get().param.userData.followMax) {
-				OpenPopup("pop01", Texts.MENU_SHOP_FOLLOW_LIMIT);
-				break;
-			}
+			// フォロー枠の上限はサーバーが判定する（NG_FOLLOW_MAX はエラーダイアログで知らせる）
 			followRequest = true;
 			OpenPopup("pop00", string.Format(Texts.RESULT_FOLLOW, Share.get().param.userDetailData.user.nickName));
 			break;
@@ -176,12 +173,12 @@ public class UserDitail : MonoBehaviour
 			return;
 		}
 		Share.get().sound.PlaySound(0, 26);
-		DpUtility.SetColliderInChildren(pageObj.gameObject, false);
-		Share.get().sceneManager.ConnectScreen();
+		// 通信中はページの入力を止める。エラーはエラーダイアログが出て、通信画面の終了で入力が戻る
+		Share.get().sceneManager.ConnectScreen(pageObj.gameObject);
 		if (followRequest) {
-			GameUtility.SendFollowerRegist(gameObject, "UserDetailFollowOk", "UserDetailFollowNg", Share.get().param.userDetailData.userId);
+			GameUtility.SendFollowerRegist(gameObject, "UserDetailFollowOk", string.Empty, Share.get().param.userDetailData.userId);
 		} else {
-			GameUtility.SendFollowerErase(gameObject, "UserDetailFollowOk", "UserDetailFollowNg", Share.get().param.userDetailData.userId);
+			GameUtility.SendFollowerErase(gameObject, "UserDetailFollowOk", string.Empty, Share.get().param.userDetailData.userId);
 		}
 	}
 
@@ -190,25 +187,15 @@ public class UserDitail : MonoBehaviour
 		Share.get().sceneManager.ConnectScreenFinish();
 		if (followRequest) {
 			isFollow = true;
-			Share.get().param.userData.follow++;
 			followSteteus = (int)PartyParam.HelperTabType.FOLLOW;
 		} else {
 			isFollow = false;
-			if (Share.get().param.userData.follow > 0) {
-				Share.get().param.userData.follow--;
-			}
 			followSteteus = (int)PartyParam.HelperTabType.FOLLOW_OUT;
 		}
 		Share.get().param.userDetailData.isFollow = isFollow;
 		DrawFollow();
 		// 結果を呼び出し元に反映させるため閉じる
 		Close();
-	}
-
-	void UserDetailFollowNg()
-	{
-		Share.get().sceneManager.ConnectScreenFinish();
-		DpUtility.SetColliderInChildren(pageObj.gameObject, true);
 	}
 
 	void Close()

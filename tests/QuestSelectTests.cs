@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -75,25 +76,36 @@ namespace Tests
 			play.WithServer();
 		}
 
+		/// <summary>Taps on whatever the battle shows for SECONDS, a second apart (as QuestTests plays it).</summary>
+		static string Battle(int seconds)
+		{
+			return string.Concat(Enumerable.Repeat("; tap ReplicaButton/button; tap root_2; tap collision_quad; tap last_attack; wait 1", seconds));
+		}
+
 		[Fact]
-		public void AReturningPlayerPicksAQuestAHelperAndADeckAndTheQuestStarts()
+		public void AReturningPlayerPicksAQuestAHelperAndADeckWinsItAndFindsItClearedAndTheNextOpen()
 		{
 			using (Play play = TwoPlayers())
 			{
 				string output = play.Run(Play.Handover + ToQuestMap + "; show; tap map01_0001; wait 2; show; tap item_1/quest; wait 2; show"
-					+ "; tap item_0/helper; wait 2; show; tap questStart; wait 10");
-				// The map shows the first area only: quest 1 is the one open.
-				Assert.Contains("quest_top/map_01/ScrollView/ScrollObj/map01_0001 [button]", output);
-				Assert.DoesNotContain("map01_0002", output);
-				Assert.Contains("quest_questSelect/scroll/grid/item_1/quest/name \"はじめての戦い\"", output);
-				Assert.DoesNotContain("grid/item_2/quest", output);
+					+ "; tap item_0/helper; wait 2; show; tap questStart; wait 10" + Battle(300) + "; tap Next; wait 3; tap NO; wait 15"
+					+ "; tap map01_0001; wait 2; show");
+				string before = output.Substring(0, output.IndexOf("LoadLevel: QuestMain"));
+				// The map shows the first area only, where quest 1 is the one open.
+				Assert.Contains("quest_top/map_01/ScrollView/ScrollObj/map01_0001 [button]", before);
+				Assert.Contains("quest_questSelect/scroll/grid/item_1/quest/name \"はじめての戦い\"", before);
+				Assert.DoesNotContain("grid/item_2/quest", before);
 				// The helpers are the server's other players.
-				Assert.Contains("quest_sukettoSelect/Scroll View/grid/item_0/helper/name \"Friend\"", output);
-				Assert.Contains("quest_deckSelect/helper/name \"Friend\"", output);
-				Assert.Contains("LoadLevel: QuestMain", output);
+				Assert.Contains("quest_sukettoSelect/Scroll View/grid/item_0/helper/name \"Friend\"", before);
+				Assert.Contains("quest_deckSelect/helper/name \"Friend\"", before);
 				Assert.Contains("POST /quest/start/ user=2 cod=0", play.ServerLog);
-				Assert.Contains("\"playing_quest\":1,\"playing_level\":0,\"playing_deck\":1,\"playing_helper\":1", Player(play, "Tester"));
-				Assert.DoesNotContain("Exception: System.NullReference", output);
+				// Won, its result, and back on the map: quest 1 cleared, quest 2 open.
+				string after = output.Substring(output.IndexOf("LoadLevel: QuestResult"));
+				Assert.Contains("LoadLevel: Menu", after);
+				Assert.Contains("quest_questSelect/scroll/grid/item_1/quest/clear \"CLEAR\"", after);
+				Assert.Contains("quest_questSelect/scroll/grid/item_2/quest/name \"草原の奥\"", after);
+				Assert.Contains("\"cleared_quests\":[1]", Player(play, "Tester"));
+				Assert.DoesNotContain("Exception", output.Substring(output.IndexOf("> tap quest")));
 			}
 		}
 

@@ -89,6 +89,7 @@ public static partial class Scenes
 		MenuShopParts(pages, popUps, controller);
 		MenuPresentParts(pages, popUps, controller);
 		MenuOtherParts(pages, popUps, controller);
+		MenuComponentParts(pages, popUps, controller);
 
 		controller.AddComponent<MenuController>();
 		controller.AddComponent<LoginBonus>();

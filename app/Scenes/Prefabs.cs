@@ -19,6 +19,7 @@ public static partial class Scenes
 		ShopPrefabs();
 		DeckPrefabs();
 		OtherPrefabs();
+		ComponentPrefabs();
 	}
 
 	// The prefabs of each part, in the files of their issues.

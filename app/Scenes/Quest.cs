@@ -155,12 +155,36 @@ public static partial class Scenes
 		Transform popUps = Make("PopUpParent").transform;
 		Make("TutorialPop", popUps);
 		QuestTutorialPop(popUps.Find("TutorialPop"));
+		QuestDialogs(popUps);
+		ShopPopUps(popUps);
 
 		controler.AddComponent<QuestManager>();
 		controler.AddComponent<GameMain>();
 		controler.AddComponent<QuestTouchController>();
 		controler.AddComponent<QuestDialog>();
 		controler.AddComponent<TutorialQuest>();
+	}
+
+	/// <summary>QuestDialog's pop-ups, hidden until it opens them: the menu, the question (give up, the gem shop) and
+	/// the continue, each with the buttons that DialogButton switches on by name.</summary>
+	static void QuestDialogs(Transform popUps)
+	{
+		Hidden("BackGuard", popUps);
+		foreach (string[] popUp in new[] {
+			new[] { "MenuPop/menuPop", "Interruption", "Giveup", "Back" },
+			new[] { "NormalPop/normalPop", "Yes", "No" },
+			new[] { "Continue/continue", "HPSPMAX", "HPMAX", "Giveup" } })
+		{
+			Transform body = Make(popUp[0], popUps).transform;
+			for (int i = 1; i < popUp.Length; i++)
+				ShopButton(popUp[i], body);
+			body.parent.gameObject.AddComponent<NormalDialog>();
+			body.parent.gameObject.SetActive(false);
+		}
+		foreach (string label in new[] { "MenuPop/menuPop/QuestName", "MenuPop/menuPop/Turn", "MenuPop/menuPop/Wave", "MenuPop/menuPop/Challenge/0",
+			"MenuPop/menuPop/Challenge/1", "MenuPop/menuPop/Challenge/2", "NormalPop/normalPop/Text", "NormalPop/normalPop/Treasure/num",
+			"Continue/continue/HPSPMAX/LabelCount", "Continue/continue/HPMAX/LabelCount" })
+			Make(label, popUps).AddComponent<UILabel>();
 	}
 
 	/// <summary>The tutorial's text window: the button that stands over what the text points at, and the barrier.</summary>

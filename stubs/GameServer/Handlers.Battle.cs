@@ -7,8 +7,7 @@ public static partial class Handlers
 {
 	public const int NG_QUEST_PLAY = 7000;
 	public const int NG_QUEST_STONE = 7001;
-	// ITEM_CATEGORY of the rainbow gems and of coins, as the battle reports its drops.
-	const int BattleGemCategory = 1;
+	// ITEM_CATEGORY of coins, as the battle reports its drops (gems are GemCategory).
 	const int BattleCoinCategory = 2;
 	// The MISSION rows of a quest's challenges.
 	const int BattleChallengeMission = 1;
@@ -45,7 +44,7 @@ public static partial class Handlers
 			int count = Math.Max(0, c.Int(i, "item_count"));
 			if (c.Int(i, "category_id") == BattleCoinCategory)
 				coin += count;
-			else if (c.Int(i, "category_id") == BattleGemCategory)
+			else if (c.Int(i, "category_id") == GemCategory)
 				gems += count;
 		}
 		p.coin += coin;
@@ -57,8 +56,8 @@ public static partial class Handlers
 			p.cleared_quests.Add(quest.Int("id"));
 		p.playing_quest = 0;
 		c.Changed = true;
-		return Arr(new object[] { Obj("get_exp", exp, "get_coin", coin, "user_rank", p.rank, "user_exp", p.exp, "raidboss_id", 0,
-			"item", Arr(gems > 0 ? new object[] { Obj("category_id", BattleGemCategory, "item_id", 1, "item_count", gems) } : new object[0])) });
+		return Arr(new object[] { Obj("get_exp", exp, "get_coin", coin, "user_rank", p.rank, "user_exp", p.exp, "raidboss_id", RaidFound(c, p, quest),
+			"item", Arr(gems > 0 ? new object[] { Obj("category_id", GemCategory, "item_id", 1, "item_count", gems) } : new object[0])) });
 	}
 
 	[Endpoint("/quest/result/")]

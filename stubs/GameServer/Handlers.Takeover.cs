@@ -1,5 +1,6 @@
 // The game server stand-in's data handover: a code and a password issued on one device, taken up on another.
 using System;
+using System.Globalization;
 using System.Linq;
 
 public static partial class Handlers
@@ -7,6 +8,8 @@ public static partial class Handlers
 	// The last step of the tutorial (the raid tutorial's result) that the client reports.
 	const int TutorialDone = 7;
 	public const int NG_TAKEOVER = 2013;
+	// Days a handover password stays good.
+	const int TakeOverDays = 30;
 
 	[Endpoint("/system/takeover/")]
 	static JSONObject TakeOver(Call c)
@@ -17,7 +20,7 @@ public static partial class Handlers
 			p.move_id = "M" + p.show_id;
 			c.Changed = true;
 		}
-		return Obj("move_id", p.move_id);
+		return Arr(new object[] { Obj("move_id", p.move_id) });
 	}
 
 	[Endpoint("/system/takeover/regist/")]
@@ -28,8 +31,9 @@ public static partial class Handlers
 		if (!c.Req.GetField(ref password, "password") || password == "" || p.move_id == "")
 			throw new ApiError(NG_TAKEOVER, "no handover code or password");
 		p.move_password = password;
+		p.move_expire = c.Now.AddDays(TakeOverDays).ToString("yyyy/MM/dd HH:mm", CultureInfo.InvariantCulture);
 		c.Changed = true;
-		return Obj("move_id", p.move_id);
+		return Arr(new object[] { Obj("move_id", p.move_id, "expiration_date", p.move_expire) });
 	}
 
 	// The player of the code and password moves to this device: a new device_id, the old one stops working.
@@ -40,13 +44,14 @@ public static partial class Handlers
 		c.Req.GetField(ref code, "move_id");
 		c.Req.GetField(ref password, "password");
 		c.Req.GetField(ref app, "app_ver");
-		Player p = c.Store.players.FirstOrDefault(x => x.move_id != "" && x.move_id == code && x.move_password == password);
+		Player p = c.Store.players.FirstOrDefault(x => x.move_id != "" && x.move_id == code && x.move_password == password
+			&& (x.move_expire == "" || DateTime.ParseExact(x.move_expire, "yyyy/MM/dd HH:mm", CultureInfo.InvariantCulture) >= c.Now));
 		if (p == null)
 			throw new ApiError(NG_TAKEOVER, "unknown handover code or password");
 		c.SetPlayer(p);
 		p.device_id = Guid.NewGuid().ToString("N");
 		p.app_ver = app ?? p.app_ver;
-		p.move_id = p.move_password = "";
+		p.move_id = p.move_password = p.move_expire = "";
 		c.Changed = true;
 		return Arr(new object[] { Obj("user_id", p.user_id, "device_id", p.device_id, "tuto_flg", p.tutorial_progress >= TutorialDone ? 1 : 0, "show_id", p.show_id) });
 	}

@@ -9,7 +9,7 @@ using UnityEngine;
 namespace StandIn
 {
     /// <summary>
-    /// Commands, one a line: tap PATH | hold [PATH] SECONDS | type PATH TEXT | wait SECONDS | pause | resume | show | quit.
+    /// Commands, one a line: tap PATH | hold [PATH] SECONDS | swipe PATH DX DY | type PATH TEXT | wait SECONDS | pause | resume | show | quit.
     /// A PATH is an active object's name, or a path from a root object ("PageParent/Title/Start").
     /// </summary>
     public static class Front
@@ -41,6 +41,7 @@ namespace StandIn
                     break;
                 case "wait": Runtime.Run(parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1f); break;
                 case "hold": Hold(parts); break;
+                case "swipe": Swipe(parts); break;
                 case "pause": Runtime.Pause(true); Runtime.Frame(); break;
                 case "resume": Runtime.Pause(false); Runtime.Frame(); break;
                 case "show": Console.Write(Show()); break;
@@ -61,6 +62,7 @@ namespace StandIn
         public static void Tap(GameObject go)
         {
             if (go == null) return;
+            Input.touched = go;
             Input.tapFrame = Runtime.frameCount + 1;
             UICamera.Notify(go, "OnPress", true);
             UICamera.Notify(go, "OnPress", false);
@@ -79,11 +81,43 @@ namespace StandIn
             }
             var go = bare ? null : Object(parts);
             if (!bare && go == null) return;
+            Input.touched = go;
             if (go != null) UICamera.Notify(go, "OnPress", true);
             Input.held = true;
             Runtime.Run(seconds);
             Input.held = false;
             if (go != null) UICamera.Notify(go, "OnPress", false);
+            Runtime.Frame();
+        }
+
+        /// <summary>swipe PATH DX DY: a finger goes down on the object, moves DX, DY screen pixels over 0.2 s and is lifted,
+        /// with no click.</summary>
+        static void Swipe(string[] parts)
+        {
+            string[] d = parts.Length > 2 ? parts[2].Split(' ') : new string[0];
+            float dx = 0, dy = 0;
+            if (d.Length != 2 || !float.TryParse(d[0], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)
+                || !float.TryParse(d[1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
+            {
+                Console.WriteLine("swipe needs PATH DX DY");
+                return;
+            }
+            var go = Object(parts);
+            if (go == null) return;
+            Input.position = Vector3.zero;
+            Input.touched = go;
+            Input.tapFrame = Runtime.frameCount + 1;
+            Input.held = true;
+            UICamera.Notify(go, "OnPress", true);
+            Runtime.Frame();
+            for (int i = 1; i <= 12; i++)
+            {
+                Input.position = new Vector3(dx * i / 12, dy * i / 12, 0);
+                Runtime.Frame();
+            }
+            Input.held = false;
+            Input.upFrame = Runtime.frameCount + 1;
+            UICamera.Notify(go, "OnPress", false);
             Runtime.Frame();
         }
 
@@ -104,6 +138,8 @@ namespace StandIn
             if (input != null) w.WriteLine(path + " [input] \"" + input.value + "\"");
             else if (label != null && !string.IsNullOrEmpty(label.text)) w.WriteLine(path + (button ? " [button]" : "") + " \"" + label.text.Replace("\n", "\\n") + "\"");
             else if (button) w.WriteLine(path + " [button]");
+            var particles = go.GetComponents<ParticleSystem>().FirstOrDefault();
+            if (particles != null && particles.emitted > 0) w.WriteLine(path + " [emitted " + particles.emitted + "]");
             foreach (Transform c in go.transform)
                 if (c.gameObject.activeSelf) Show(c.gameObject, path + "/" + c.name, w);
         }

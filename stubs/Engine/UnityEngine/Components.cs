@@ -292,7 +292,7 @@ namespace UnityEngine
         public void Clear(bool withChildren) { }
         public void Simulate(float t) { }
         public void Simulate(float t, bool withChildren, bool restart = true) { }
-        public void Emit(int count) { }
+        public void Emit(int count) { emitted += count; }
     }
 
     public partial class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }

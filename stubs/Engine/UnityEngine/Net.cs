@@ -43,9 +43,15 @@ namespace UnityEngine
             string server = Environment.GetEnvironmentVariable("GAME_SERVER");
             Uri u;
             if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url, UriKind.Absolute, out u) || !u.Host.EndsWith(".example")) return url;
+            // The code's own WebRequests to that host (a HEAD for a bundle's size) go the same way.
+            lock (hooked)
+                if (hooked.Add(u.Scheme + "://" + u.Authority + "/")) WebRequest.RegisterPrefix(u.Scheme + "://" + u.Authority + "/", new Redirecting());
             int start = url.IndexOf(u.Authority, StringComparison.Ordinal) + u.Authority.Length;
             return server.TrimEnd('/') + url.Substring(start);
         }
+
+        static readonly HashSet<string> hooked = new HashSet<string>();
+        class Redirecting : IWebRequestCreate { public WebRequest Create(Uri uri) { return WebRequest.Create(Redirect(uri.OriginalString)); } }
 
         void Send(string url, byte[] body, Dictionary<string, string> headers)
         {
@@ -129,7 +135,8 @@ namespace UnityEngine
     }
     public partial class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } }
 
-    /// <summary>The Android bridge: records each call and logs it; calls that return give the type's default.</summary>
+    /// <summary>The Android bridge: records each call and logs it, and runs a runnable handed to it (runOnUiThread);
+    /// calls and fields that give a Java object give one named by the call, others the type's default.</summary>
     public partial class AndroidJavaObject : IDisposable
     {
         public static readonly List<string> calls = new List<string>();
@@ -139,13 +146,15 @@ namespace UnityEngine
         {
             calls.Add(className + "." + method + "(" + string.Join(",", args.Select(a => a == null ? "null" : a.ToString())) + ")");
             Debug.Log("Android: " + calls[calls.Count - 1]);
+            foreach (var runnable in args.OfType<AndroidJavaRunnable>()) runnable();
         }
+        T Java<T>(string name) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + name) : default(T); }
         public void Call(string method, params object[] args) { Record("call", method, args); }
-        public T Call<T>(string method, params object[] args) { Record("call", method, args); return default(T); }
+        public T Call<T>(string method, params object[] args) { Record("call", method, args); return Java<T>(method); }
         public void CallStatic(string method, params object[] args) { Record("static", method, args); }
-        public T CallStatic<T>(string method, params object[] args) { Record("static", method, args); return default(T); }
-        public T Get<T>(string field) { return default(T); }
-        public T GetStatic<T>(string field) { return default(T); }
+        public T CallStatic<T>(string method, params object[] args) { Record("static", method, args); return Java<T>(method); }
+        public T Get<T>(string field) { return Java<T>(field); }
+        public T GetStatic<T>(string field) { return Java<T>(field); }
         public void Set<T>(string field, T value) { }
         public void SetStatic<T>(string field, T value) { }
         public void Dispose() { }

@@ -104,7 +104,7 @@ namespace UnityEngine
     {
         /// <summary>The frame the player front's last tap pressed in.</summary>
         public static int tapFrame = -2;
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static Vector3 mousePosition { get { return position; } }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
         public static bool multiTouchEnabled { get; set; }
@@ -112,7 +112,7 @@ namespace UnityEngine
         public static Touch GetTouch(int i) { return new Touch(); }
         public static bool GetMouseButton(int b) { return b == 0 && (held || Time.frameCount == tapFrame); }
         public static bool GetMouseButtonDown(int b) { return b == 0 && Time.frameCount == tapFrame; }
-        public static bool GetMouseButtonUp(int b) { return b == 0 && Time.frameCount == tapFrame + 1; }
+        public static bool GetMouseButtonUp(int b) { return b == 0 && (Time.frameCount == tapFrame + 1 && !held || Time.frameCount == upFrame); }
         public static bool GetKey(KeyCode k) { return false; }
         public static bool GetKeyDown(KeyCode k) { return false; }
         public static bool GetKeyUp(KeyCode k) { return false; }
@@ -201,12 +201,12 @@ namespace UnityEngine
         public static long maximumAvailableDiskSpace { get; set; }
     }
 
-    /// <summary>No colliders are simulated: a raycast hits nothing.</summary>
+    /// <summary>No colliders are simulated: a ray hits only the collider of the object under the front's finger.</summary>
     public static partial class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hit) { hit = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int mask) { hit = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hit) { return Touched(out hit); }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Touched(out hit); }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int mask) { return Touched(out hit); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity) { return false; }
         public static RaycastHit[] RaycastAll(Ray ray, float distance = float.PositiveInfinity, int mask = -1) { return new RaycastHit[0]; }
     }
