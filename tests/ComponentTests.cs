@@ -31,8 +31,8 @@ namespace Tests
 				string output = play.Run("wait 8; tap Start; wait 15; tap SkipButton; tap SkipOk; wait 10; "
 					+ "type NickName/popupName/name/BG/Field Alice; tap NameButton; wait 1; tap NickNameOk; wait 13; "
 					+ "swipe MycharaIcon01 -9 0; wait 2; show; swipe MycharaIcon01 -100 0; wait 2; show; swipe MycharaIcon01 100 0; wait 2; show");
-				string[] shows = output.Split(new[] { "== Opening" }, System.StringSplitOptions.None);
-				Assert.Equal(4, shows.Length);
+				string[] shows = output.Split(new[] { "Opening ==" }, System.StringSplitOptions.None);
+				Assert.True(shows.Length == 4, output);
 				Assert.Contains(Name + " \"レオン\"", shows[1]);
 				Assert.Contains(Name + " \"ミナ\"", shows[2]);
 				Assert.Contains(Name + " \"レオン\"", shows[3]);

@@ -37,10 +37,13 @@ public static partial class Scenes
 		foreach (string name in new[] { "takeSend", "takeStart", "takeClose" })
 			OtherButton("Parent/" + name, take);
 
-		// The settings: the BGM and SE sliders and the push toggles.
+		// The settings: the BGM and SE sliders (dragged by their thumbs) and the push toggles.
 		Transform option = popUps.Find("menu_option/Parent");
-		Make("music", option).AddComponent<UISlider>();
-		Make("se", option).AddComponent<UISlider>();
+		foreach (string name in new[] { "music", "se" })
+		{
+			Make(name, option).AddComponent<UISlider>();
+			Make(name, option).AddComponent<BoxCollider>();
+		}
 		foreach (string push in new[] { "Stamina", "Sprit", "News" })
 			foreach (string side in new[] { "ButtonOn", "ButtonOff" })
 			{

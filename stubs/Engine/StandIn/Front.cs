@@ -9,7 +9,7 @@ using UnityEngine;
 namespace StandIn
 {
     /// <summary>
-    /// Commands, one a line: tap PATH | hold [PATH] SECONDS | swipe PATH DX DY | type PATH TEXT | wait SECONDS | pause | resume | show | quit.
+    /// Commands, one a line: tap PATH | hold [PATH] SECONDS | swipe PATH DX DY | slide PATH VALUE | type PATH TEXT | wait SECONDS | pause | resume | show | quit.
     /// A PATH is an active object's name, or a path from a root object ("PageParent/Title/Start").
     /// </summary>
     public static class Front
@@ -42,6 +42,7 @@ namespace StandIn
                 case "wait": Runtime.Run(parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1f); break;
                 case "hold": Hold(parts); break;
                 case "swipe": Swipe(parts); break;
+                case "slide": Slide(parts); break;
                 case "pause": Runtime.Pause(true); Runtime.Frame(); break;
                 case "resume": Runtime.Pause(false); Runtime.Frame(); break;
                 case "show": Console.Write(Show()); break;
@@ -121,6 +122,22 @@ namespace StandIn
             Runtime.Frame();
         }
 
+        /// <summary>slide PATH VALUE: the slider's thumb is dragged to VALUE, from 0 to 1 (its onChange runs).</summary>
+        static void Slide(string[] parts)
+        {
+            float value;
+            if (parts.Length < 3 || !float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                Console.WriteLine("slide needs PATH VALUE");
+                return;
+            }
+            var go = Object(parts);
+            var slider = go ? go.GetComponent<UISlider>() : null;
+            if (slider != null) slider.value = value;
+            else if (go) Console.WriteLine("no slider at " + parts[1]);
+            Runtime.Frame();
+        }
+
         /// <summary>The active objects that show a text or take a tap, by path, with the loaded scene's name first.</summary>
         public static string Show()
         {
@@ -138,6 +155,8 @@ namespace StandIn
             if (input != null) w.WriteLine(path + " [input] \"" + input.value + "\"");
             else if (label != null && !string.IsNullOrEmpty(label.text)) w.WriteLine(path + (button ? " [button]" : "") + " \"" + label.text.Replace("\n", "\\n") + "\"");
             else if (button) w.WriteLine(path + " [button]");
+            var slider = go.GetComponents<UISlider>().FirstOrDefault();
+            if (slider != null && go.GetComponents<Collider>().Any()) w.WriteLine(path + " [slider] " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
             var particles = go.GetComponents<ParticleSystem>().FirstOrDefault();
             if (particles != null && particles.emitted > 0) w.WriteLine(path + " [emitted " + particles.emitted + "]");
             foreach (Transform c in go.transform)
