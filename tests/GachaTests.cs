@@ -11,13 +11,7 @@ namespace Tests
 		const string GachaTab = "; tap Footer/gacha; wait 4";
 		const string GemPage = "MenuParent/gacha_top/reaGachaPage/scroll/scrollItem/nijidamaGacha/";
 
-		static JSONObject Stored(Play play) { return new JSONObject(File.ReadAllText(play.Players)).GetField("players").list[0]; }
-
-		static int Number(JSONObject o, string field) { return (int)o.GetField(field).n; }
-
-		static int Gems(JSONObject p) { return Number(p, "comp_ball") + Number(p, "free_ball"); }
-
-		static string After(string output, string command) { return output.Substring(output.IndexOf("> " + command)); }
+		static int Gems(JSONObject p) { return Play.Number(p, "comp_ball") + Play.Number(p, "free_ball"); }
 
 		[Fact]
 		public void AGemTenDrawFromTheGachaTabTakesTheCampaignPriceAndEndsOnTheResultPageWithElevenNewCards()
@@ -35,7 +29,7 @@ namespace Tests
 				// The reveal turns the eleven cards over in turn, each with its voice.
 				Assert.Equal(11, Regex.Matches(output, "<color=red>c_\\d+</color>").Count);
 
-				string result = After(output, "show");
+				string result = Play.After(output, "show");
 				result = result.Substring(result.LastIndexOf("== "));
 				for (int i = 0; i <= 10; i++)
 					Assert.Contains(string.Format("gacha_nijidamaResult/cardIcon/Icon_card{0:D2}/Label \"[FFFF00]★", i), result);
@@ -44,7 +38,7 @@ namespace Tests
 				Assert.Contains("gacha_nijidamaResult/TenButton/LabelItemCount \"虹玉50個\"", result);
 				Assert.DoesNotContain("Exception", output);
 
-				JSONObject p = Stored(play);
+				JSONObject p = play.Stored();
 				Assert.Equal(before - 45, Gems(p));
 				Assert.Equal(10 + 11, p.GetField("cards").list.Count);
 				Assert.Contains(8, p.GetField("gacha_limited").list.Select(j => (int)j.n));
@@ -62,14 +56,14 @@ namespace Tests
 				File.WriteAllText(play.Players, players);
 				play.WithServer();
 				string output = play.Run(Play.Handover + GachaTab + "; tap nijidamaGacha/TenButton; wait 1; tap pop/OkButton; wait 1; show; tap pop/OkButton; wait 3; show");
-				string shortOf = After(output, "show");
+				string shortOf = Play.After(output, "show");
 				Assert.Contains("pop00(Clone)/pop/text \"虹玉が足りません。\\nショップに移動します。\"", shortOf);
-				string shop = After(shortOf.Substring(1), "show");
+				string shop = Play.After(shortOf.Substring(1), "show");
 				Assert.Contains("IStore: Create(callback_ShopConnect)", shortOf);
 				Assert.Contains("shop_pop00/shop_pop00/ButtonAge0 [button]", shop);
 				Assert.DoesNotContain("LoadLevel: gacha", output);
 				Assert.DoesNotContain("Exception", output);
-				Assert.Equal(10, Stored(play).GetField("cards").list.Count);
+				Assert.Equal(10, play.Stored().GetField("cards").list.Count);
 			}
 		}
 
@@ -81,25 +75,25 @@ namespace Tests
 				string output = play.Run(Play.Handover + GachaTab + "; tap header/OtherButton; wait 1; tap apGacha/OneButton; wait 1; "
 					+ "tap pop/OkButton; wait 15; show; tap anim; wait 12; show; "
 					+ "tap gacha_apResult/OneButton; wait 1; tap pop/OkButton; wait 1; show; tap pop/OkButton; wait 1; show");
-				string reveal = After(output, "show");
+				string reveal = Play.After(output, "show");
 				Assert.StartsWith("> show\n== Loading + gacha ==", reveal.Replace("\r", ""));
 				// The card turned over plays its voice once, with no further card after it.
 				string[] voices = Regex.Matches(output, "<color=red>(c_\\d+)</color>").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
 				Assert.Single(voices);
 
-				JSONObject p = Stored(play);
-				Assert.Equal(0, Number(p, "ap"));
+				JSONObject p = play.Stored();
+				Assert.Equal(0, Play.Number(p, "ap"));
 				JSONObject card = p.GetField("cards").list.Last();
-				Assert.Equal(voices[0], string.Format("c_{0:D3}", Number(card, "cid")));
-				Assert.Contains("LoadLevel: Menu", After(output, "tap anim"));
-				string result = After(reveal.Substring(1), "show");
+				Assert.Equal(voices[0], string.Format("c_{0:D3}", Play.Number(card, "cid")));
+				Assert.Contains("LoadLevel: Menu", Play.After(output, "tap anim"));
+				string result = Play.After(reveal.Substring(1), "show");
 				Assert.Contains("gacha_apResult/detail/card_name \"", result);
 				Assert.Contains("gacha_apResult/OneButton/LabelItemCount \"AP200P\"", result);
 
 				// With the campaign price used up, the points fall short: the notice's OK only closes it.
-				string notice = After(result.Substring(1), "show");
+				string notice = Play.After(result.Substring(1), "show");
 				Assert.Contains("pop00(Clone)/pop/text \"ポイントが足りません。", notice);
-				string closed = After(notice.Substring(1), "show");
+				string closed = Play.After(notice.Substring(1), "show");
 				Assert.DoesNotContain("pop00(Clone)", closed);
 				Assert.DoesNotContain("IStore", closed);
 				Assert.Equal(1, Regex.Matches(output, "LoadLevel: gacha").Count);

@@ -60,16 +60,6 @@ namespace Tests
 			}
 		}
 
-		/// <summary>Changes the server's saved player while it is stopped.</summary>
-		static void EditPlayer(Play play, Func<string, string> edit)
-		{
-			play.StopServer();
-			File.WriteAllText(play.Players, edit(File.ReadAllText(play.Players)));
-			play.WithServer();
-		}
-
-		static string After(string output, string command) { return output.Substring(output.IndexOf("> " + command, StringComparison.Ordinal)); }
-
 		static string Label(string output, string path)
 		{
 			Match m = Regex.Match(output, Regex.Escape(path) + " \"([^\"]*)\"");
@@ -96,11 +86,11 @@ namespace Tests
 			using (var play = new Play().WithReturningPlayer())
 			{
 				// A second deck with the first card only: the battle tab must show the deck in use, the first.
-				EditPlayer(play, s => Regex.Replace(s, "(\"decks\":\\[\\{\"id\":1,\"mychar\":(\\d+),\"cards\":\\[(\\d+),[^\\]]*\\]\\})\\]",
+				play.EditPlayers(s => Regex.Replace(s, "(\"decks\":\\[\\{\"id\":1,\"mychar\":(\\d+),\"cards\":\\[(\\d+),[^\\]]*\\]\\})\\]",
 					"$1,{\"id\":2,\"mychar\":$2,\"cards\":[$3,0,0,0,0,0,0,0,0]}]"));
 				string output = play.Run(Play.Handover + "; show; " + Bonuses + "; tap deck; wait 3; show; tap battle; wait 3; show; tap home; wait 3; show");
-				Assert.Contains("MenuParent/home_top/flag/card_name", After(output, "show"));
-				string deck = After(output, "tap deck"), battle = After(output, "tap battle"), home = After(output, "tap home");
+				Assert.Contains("MenuParent/home_top/flag/card_name", Play.After(output, "show"));
+				string deck = Play.After(output, "tap deck"), battle = Play.After(output, "tap battle"), home = Play.After(output, "tap home");
 				Assert.Equal(Label(deck, "deck_top/deckbase00/HP/HP_num"), Label(battle, "battle_top/deckbase00/HP/HP_num"));
 				Assert.Equal("1", Label(battle, "battle_top/deckbase00/decknum/num"));
 				Assert.DoesNotContain("deck_top/", battle);
@@ -118,16 +108,16 @@ namespace Tests
 				string output = play.Run(Play.Handover + "; show; tap LoginBonus; wait 1; show; tap OkButton; wait 3; tap CalendarBonus; wait 1; show; tap OkButton; wait 3");
 				// The starter's 10,000 coins and the first day's bonus (BONUS 1 gives ITEM_ISSUE 1).
 				Assert.Equal("11,000", Label(output, "header_bg/coin_num"));
-				string login = After(output, "tap LoginBonus");
+				string login = Play.After(output, "tap LoginBonus");
 				Assert.Equal("本日のログインボーナス", Label(login, "LoginBonus_ResultItem/parent/title"));
 				Assert.Equal(IssueText("1"), Label(login, "LoginBonus_ResultItem/parent/Item1/comment"));
-				string calendar = After(output, "tap CalendarBonus");
+				string calendar = Play.After(output, "tap CalendarBonus");
 				DateTime now = DateTime.Now;
 				string[] today = Rows("BONUS_CALENDER").First(r => r[1] == now.ToString("yyyyMM", CultureInfo.InvariantCulture) && r[2] == now.Day.ToString(CultureInfo.InvariantCulture));
 				Assert.Equal("本日のカレンダーボーナス", Label(calendar, "LoginBonus_ResultItem/parent/title"));
 				Assert.Equal(IssueText(today[3]), Label(calendar, "LoginBonus_ResultItem/parent/Item1/comment"));
 				// Then the news.
-				Assert.Contains("WebView: http://api.game.example/home/notice/main", After(calendar, "tap OkButton"));
+				Assert.Contains("WebView: http://api.game.example/home/notice/main", Play.After(calendar, "tap OkButton"));
 				Assert.Contains("\"login_days\":1,", File.ReadAllText(play.Players));
 				Assert.DoesNotContain("Exception", output);
 			}
@@ -141,7 +131,7 @@ namespace Tests
 			{
 				game.Run(Play.Handover + "; " + Bonuses);
 				// The server's day turns while the player stays in the menu: they came last yesterday.
-				EditPlayer(play, s => Regex.Replace(s, "\"last_login\":\"[^\"]*\"", "\"last_login\":\"2000-01-01\""));
+				play.EditPlayers(s => Regex.Replace(s, "\"last_login\":\"[^\"]*\"", "\"last_login\":\"2000-01-01\""));
 				// A page's request brings the reply's "lb"; the next footer tap sends /home/startup/.
 				string output = game.Run("tap quest; wait 3; tap home; wait 3; show");
 				Assert.Equal("日付が変わりました。", Label(output, "PopUpParent/pop01/pop/text"));
@@ -163,7 +153,7 @@ namespace Tests
 				game.Run(Play.Handover + "; " + Bonuses);
 				// Three points spent, the next one due in a few seconds.
 				long at = DateTimeOffset.Now.ToUnixTimeSeconds() - 300 + 4;
-				EditPlayer(play, s => Regex.Replace(s, "\"stamina\":\\d+,(.*)\"stamina_at\":\\d+", "\"stamina\":17,${1}\"stamina_at\":" + at));
+				play.EditPlayers(s => Regex.Replace(s, "\"stamina\":\\d+,(.*)\"stamina_at\":\\d+", "\"stamina\":17,${1}\"stamina_at\":" + at));
 				string output = game.Run("tap quest; wait 2; tap home; wait 2; show");
 				Assert.Equal("17/20", Label(output, "header_bg/stamina_text/stamina_num"));
 				Assert.Matches("^00:00:0[1-4]$", Label(output, "header_bg/stamina_text/stamina_sec"));
@@ -171,8 +161,8 @@ namespace Tests
 				output = game.Run("wait 1; show; pause; resume");
 				Assert.Equal("18/20", Label(output, "header_bg/stamina_text/stamina_num"));
 				// Away from the game, the device is to tell when stamina is full again: 2 points of 300 s.
-				Assert.Contains("Android: com.obdador.localnotifi.LocalNotifi.sendNotification(スタミナが全回復しました。,600,0)", After(output, "pause"));
-				Assert.Contains("Android: com.obdador.localnotifi.LocalNotifi.stopNotification(1)", After(output, "resume"));
+				Assert.Contains("Android: com.obdador.localnotifi.LocalNotifi.sendNotification(スタミナが全回復しました。,600,0)", Play.After(output, "pause"));
+				Assert.Contains("Android: com.obdador.localnotifi.LocalNotifi.stopNotification(1)", Play.After(output, "resume"));
 			}
 		}
 
@@ -186,7 +176,7 @@ namespace Tests
 			{
 				// Back to Title by a day change, in the same run: the menu's bundles are downloaded already.
 				game.Run(Play.Handover + "; " + Bonuses);
-				EditPlayer(play, s => Regex.Replace(s, "\"last_login\":\"[^\"]*\"", "\"last_login\":\"2000-01-01\""));
+				play.EditPlayers(s => Regex.Replace(s, "\"last_login\":\"[^\"]*\"", "\"last_login\":\"2000-01-01\""));
 				game.Run("tap quest; wait 3; tap home; wait 3; tap OkButton; wait 10; tap Start");
 				// The server goes away after Title's login, before the menu's.
 				int logins = Regex.Matches(play.ServerLog, "/home/startup/").Count;

@@ -14,10 +14,6 @@ namespace Tests
 		static string Name(string name) { return "type " + Field + " " + name + "; tap NameButton; wait 1; tap NickNameOk; wait 3"; }
 
 		// The server's stored player.
-		static JSONObject Stored(Play play) { return new JSONObject(File.ReadAllText(play.Players)).GetField("players").list[0]; }
-
-		static int Number(JSONObject o, string field) { return (int)o.GetField(field).n; }
-
 		[Fact]
 		public void ANewPlayerSkipsTheStoryNamesThemselvesAndPicksACharacterAndTheTutorialQuestStartsWithThatDeck()
 		{
@@ -31,16 +27,16 @@ namespace Tests
 				Assert.True(change > 0, output);
 				Assert.DoesNotContain("Exception", output.Substring(0, change));
 
-				JSONObject p = Stored(play);
+				JSONObject p = play.Stored();
 				Assert.Equal("Alice", p.GetField("nickname").str);
 				JSONObject mychar = p.GetField("mychars").list.Single();
-				Assert.Equal(2, Number(mychar, "chara_id"));
-				Assert.Equal(Number(mychar, "id"), Number(p.GetField("decks").list[0], "mychar"));
+				Assert.Equal(2, Play.Number(mychar, "chara_id"));
+				Assert.Equal(Play.Number(mychar, "id"), Play.Number(p.GetField("decks").list[0], "mychar"));
 				// The tutorial quest was started with that deck, with no stamina spent.
-				Assert.Equal(1, Number(p, "playing_quest"));
-				Assert.Equal(1, Number(p, "playing_deck"));
-				Assert.Equal(20, Number(p, "stamina"));
-				Assert.Equal(3, Number(p, "tutorial_progress"));
+				Assert.Equal(1, Play.Number(p, "playing_quest"));
+				Assert.Equal(1, Play.Number(p, "playing_deck"));
+				Assert.Equal(20, Play.Number(p, "stamina"));
+				Assert.Equal(3, Play.Number(p, "tutorial_progress"));
 			}
 		}
 
@@ -55,7 +51,7 @@ namespace Tests
 				string after = output.Substring(output.IndexOf("tap errorDialog/Ok"));
 				Assert.Contains("InputName01/name \"\"Bob\"\"", after);
 				Assert.Contains("window00/Label \"　　　　　　キミのような生身の人間では", after);
-				Assert.Equal("Bob", Stored(play).GetField("nickname").str);
+				Assert.Equal("Bob", play.Stored().GetField("nickname").str);
 				Assert.DoesNotContain("Exception", output);
 			}
 		}
@@ -72,7 +68,7 @@ namespace Tests
 				Assert.Contains("NickName/popupName/NameButton [button]", shown);
 				Assert.DoesNotContain("InputName01", shown);
 				Assert.DoesNotContain("errorDialog", shown);
-				Assert.Equal(1, Number(Stored(play), "tutorial_progress"));
+				Assert.Equal(1, Play.Number(play.Stored(), "tutorial_progress"));
 			}
 		}
 
@@ -86,7 +82,7 @@ namespace Tests
 				Assert.Contains("2Dobj/SkipButton [button]", output.Substring(first, second - first));
 				Assert.Contains("window00/Label \"　　　　　 まずはキミの名前を教えてね！\"", output.Substring(second));
 				Assert.Contains("NickName/popupName/NameButton [button]", output.Substring(second));
-				Assert.Equal(1, Number(Stored(play), "tutorial_progress"));
+				Assert.Equal(1, Play.Number(play.Stored(), "tutorial_progress"));
 				Assert.DoesNotContain("Exception", output);
 			}
 		}

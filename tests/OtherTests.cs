@@ -22,19 +22,9 @@ namespace Tests
 			Play play = new Play().WithReturningPlayer();
 			play.StopServer();
 			play.WithServer("--returning Friend CODE2 pass2");
-			if (edit == null)
-				return play;
-			play.StopServer();
-			File.WriteAllText(play.Players, edit(File.ReadAllText(play.Players)));
-			return play.WithServer();
-		}
-
-		/// <summary>What the program printed from the n-th "show" on (1-based) to the next.</summary>
-		static string Shown(string output, int n)
-		{
-			MatchCollection shows = Regex.Matches(output, "^> show$", RegexOptions.Multiline);
-			int end = n < shows.Count ? shows[n].Index : output.Length;
-			return output.Substring(shows[n - 1].Index, end - shows[n - 1].Index);
+			if (edit != null)
+				play.EditPlayers(edit);
+			return play;
 		}
 
 		// ---- follows ----
@@ -47,16 +37,16 @@ namespace Tests
 				string output = play.Run(Play.Handover + Menu + FindFriend + FriendId + "; tap FindButton; wait 3; tap item_2; wait 3; show; "
 					+ "tap FollowButton; wait 1; show; tap OkButton; wait 4; tap menu_followlist/Parent/Close; wait 3; show; "
 					+ "tap item_2; wait 3; show; tap FollowOutButton; wait 1; tap OkButton; wait 4; show");
-				string profile = Shown(output, 1);
+				string profile = Play.Shown(output, 1);
 				Assert.Contains("user_detail/name \"Friend\"", profile);
 				Assert.Contains("user_detail/id \"125456795\"", profile);
 				Assert.Contains("user_detail/FollowButton [button]", profile);
-				Assert.Contains("pop00/pop/text \"Friendさんを\\nフォローしますか？\"", Shown(output, 2));
-				string followed = Shown(output, 3);
+				Assert.Contains("pop00/pop/text \"Friendさんを\\nフォローしますか？\"", Play.Shown(output, 2));
+				string followed = Play.Shown(output, 3);
 				Assert.Contains("FollowerObj/comment/Sprite/follow_num \"1人/20人\"", followed);
 				Assert.Contains("grid/item_2/name \"Friend\"", followed);
-				Assert.Contains("user_detail/FollowOutButton [button]", Shown(output, 4));
-				string unfollowed = Shown(output, 5);
+				Assert.Contains("user_detail/FollowOutButton [button]", Play.Shown(output, 4));
+				string unfollowed = Play.Shown(output, 5);
 				Assert.Contains("follow_num \"0人/20人\"", unfollowed);
 				Assert.DoesNotContain("item_2", unfollowed);
 				Assert.Contains("/follow/follow/user_on/ user=1 cod=0", play.ServerLog);
@@ -74,13 +64,13 @@ namespace Tests
 					+ "tap IdFindButton; wait 2; type menu_pop01/Parent/EntryForm/Label 124456792; tap FindButton; wait 3; show; "
 					+ "tap RecomendUpdateButton; wait 3; tap item_2; wait 3; tap FollowButton; wait 1; tap OkButton; wait 3; show; "
 					+ "tap errorDialog/Ok; wait 2; tap user_detail/Close; wait 3; show");
-				Assert.DoesNotContain("grid/item_", Shown(output, 1));
-				Assert.DoesNotContain("grid/item_", Shown(output, 2));
+				Assert.DoesNotContain("grid/item_", Play.Shown(output, 1));
+				Assert.DoesNotContain("grid/item_", Play.Shown(output, 2));
 				Assert.Contains("/follow/follow/search_user/ user=1 cod=0", play.ServerLog);
-				Assert.Contains("errorDialog/Text \"CODE:15003\\nフォロー枠がいっぱいのため\\nフォローできません。\"", Shown(output, 3));
+				Assert.Contains("errorDialog/Text \"CODE:15003\\nフォロー枠がいっぱいのため\\nフォローできません。\"", Play.Shown(output, 3));
 				Assert.Contains("/follow/follow/user_on/ user=1 cod=15003", play.ServerLog);
 				// The profile takes taps again after the refusal, and closes back to the search view.
-				Assert.Contains("SearchObj/RecomendUpdateButton [button]", Shown(output, 4));
+				Assert.Contains("SearchObj/RecomendUpdateButton [button]", Play.Shown(output, 4));
 				Assert.Contains("\"follows\":[]", File.ReadAllText(play.Players));
 			}
 		}
@@ -95,11 +85,11 @@ namespace Tests
 				string output = play.Run(Play.Handover + Menu + Serial + "; show; type menu_pop02/Parent/EntryForm/Label WRONG" + Send + "; show; "
 					+ "tap errorDialog/Ok; wait 2; type menu_pop02/Parent/EntryForm/Label DASH2024" + Send + "; show; tap pop01(Clone)/pop/OkButton; wait 2; "
 					+ "tap presentbox_but; wait 3; show");
-				Assert.Contains("item_1/bar_CM/day \"2099-12-31 23:59:59\"", Shown(output, 1));
-				Assert.Contains("errorDialog/Text \"CODE:18001\\nシリアルコードに誤りがあります。", Shown(output, 2));
-				Assert.Contains("pop01(Clone)/pop/text \"シリアルコードを確認しました。\\nプレゼントボックスから\\n特典の受け取りができます。\"", Shown(output, 3));
+				Assert.Contains("item_1/bar_CM/day \"2099-12-31 23:59:59\"", Play.Shown(output, 1));
+				Assert.Contains("errorDialog/Text \"CODE:18001\\nシリアルコードに誤りがあります。", Play.Shown(output, 2));
+				Assert.Contains("pop01(Clone)/pop/text \"シリアルコードを確認しました。\\nプレゼントボックスから\\n特典の受け取りができます。\"", Play.Shown(output, 3));
 				// SERIAL_CODE 1's ITEM_ISSUE 103: one gem, under the serial's title.
-				string box = Shown(output, 4);
+				string box = Play.Shown(output, 4);
 				Assert.Contains("grid/item_1/name \"虹玉 1個\"", box);
 				Assert.Contains("grid/item_1/comment \"スタートダッシュコード\"", box);
 			}
@@ -114,9 +104,9 @@ namespace Tests
 					+ "type menu_pop02/Parent/EntryForm/Label DASH2024" + Send + "; tap pop01(Clone)/pop/OkButton; wait 2; "
 					+ "tap item_1/bar_CM; wait 2" + Send + "; show; tap errorDialog/Ok; wait 2; tap CloseButton; wait 2; "
 					+ "tap menu_SerialCode/Parent/ButtonClose; wait 2" + Serial + "; show");
-				Assert.Contains("errorDialog/Text \"CODE:2009\\n必須項目が入力されていません。\"", Shown(output, 1));
-				Assert.Contains("errorDialog/Text \"CODE:18002\\nこのシリアルコードはすでに使用されています。\"", Shown(output, 2));
-				Assert.DoesNotContain("bar_CM", Shown(output, 3));
+				Assert.Contains("errorDialog/Text \"CODE:2009\\n必須項目が入力されていません。\"", Play.Shown(output, 1));
+				Assert.Contains("errorDialog/Text \"CODE:18002\\nこのシリアルコードはすでに使用されています。\"", Play.Shown(output, 2));
+				Assert.DoesNotContain("bar_CM", Play.Shown(output, 3));
 				Assert.Matches("\"presents\":\\[\\{[^\\]]*\\}\\]", File.ReadAllText(play.Players));
 			}
 		}
@@ -142,8 +132,8 @@ namespace Tests
 			{
 				string output = play.Run(Play.Handover + Menu + "; tap account; wait 2; type EntryFormName/Label Tester; tap nameButton; wait 1; show; "
 					+ "tap OkButton; wait 2; type EntryFormName/Label Hikari; tap nameButton; wait 1; tap OkButton; wait 3; show");
-				Assert.Contains("pop01/pop/text \"ニックネームに\\n変更はありません。\"", Shown(output, 1));
-				string renamed = Shown(output, 2);
+				Assert.Contains("pop01/pop/text \"ニックネームに\\n変更はありません。\"", Play.Shown(output, 1));
+				string renamed = Play.Shown(output, 2);
 				Assert.Contains("pop01/pop/text \"ニックネームの変更が\\n完了しました。\"", renamed);
 				Assert.Contains("header_bg/user_name \"Hikari\"", renamed);
 				Assert.Single(Regex.Matches(play.ServerLog, "/user/nickname/ user=1 cod=0"));
@@ -158,10 +148,10 @@ namespace Tests
 			{
 				string output = play.Run(Play.Handover + Menu + "; tap account; wait 2; tap dataTakeButton; wait 2; show; "
 					+ "type EntryFormPassword/Label secret7; type EntryFormRePassword/Label secret7; tap takeSend; wait 2; show");
-				string code = Regex.Match(Shown(output, 1), "EntryFormId/Label \"(\\w+)\"").Groups[1].Value;
+				string code = Regex.Match(Play.Shown(output, 1), "EntryFormId/Label \"(\\w+)\"").Groups[1].Value;
 				Assert.NotEqual("", code);
-				Assert.Contains("pop02/pop/text \"パスワードの設定が完了しました。", Shown(output, 2));
-				Assert.Matches("このパスワードは\\\\n\\d{4}/\\d\\d/\\d\\d \\d\\d:\\d\\dまで有効です。", Shown(output, 2));
+				Assert.Contains("pop02/pop/text \"パスワードの設定が完了しました。", Play.Shown(output, 2));
+				Assert.Matches("このパスワードは\\\\n\\d{4}/\\d\\d/\\d\\d \\d\\d:\\d\\dまで有効です。", Play.Shown(output, 2));
 
 				// A new install: the game's save and tables gone, the server's players kept.
 				foreach (string f in Directory.GetFiles(play.Data))
@@ -186,9 +176,9 @@ namespace Tests
 					+ "type EntryFormPassword/Label secret7; type EntryFormRePassword/Label secret8; tap takeSend; wait 2; show; tap pop01/pop/OkButton; wait 2; "
 					+ "type EntryFormPassword/Label abc; type EntryFormRePassword/Label abc; tap takeSend; wait 2; show; tap pop01/pop/OkButton; wait 2; "
 					+ "type EntryFormPassword/Label ｓｅｃｒｅｔ７; type EntryFormRePassword/Label ｓｅｃｒｅｔ７; tap takeSend; wait 2; show");
-				Assert.Contains("pop01/pop/text \"パスワードが一致しません。\\nもう一度入力してください。\"", Shown(output, 1));
-				Assert.Contains("pop01/pop/text \"半角英数字6文字～12文字で入力してください。\"", Shown(output, 2));
-				Assert.Contains("pop01/pop/text \"半角英数字6文字～12文字で入力してください。\"", Shown(output, 3));
+				Assert.Contains("pop01/pop/text \"パスワードが一致しません。\\nもう一度入力してください。\"", Play.Shown(output, 1));
+				Assert.Contains("pop01/pop/text \"半角英数字6文字～12文字で入力してください。\"", Play.Shown(output, 2));
+				Assert.Contains("pop01/pop/text \"半角英数字6文字～12文字で入力してください。\"", Play.Shown(output, 3));
 				Assert.DoesNotContain("/system/takeover/regist/", play.ServerLog);
 			}
 		}

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace Tests
@@ -81,6 +82,30 @@ namespace Tests
 		{
 			server.Kill();
 			server.WaitForExit();
+		}
+
+		/// <summary>Changes the server's saved players while it is stopped, then starts it again.</summary>
+		public void EditPlayers(Func<string, string> edit)
+		{
+			StopServer();
+			File.WriteAllText(Players, edit(File.ReadAllText(Players)));
+			WithServer();
+		}
+
+		/// <summary>The server's saved record of its first player.</summary>
+		public JSONObject Stored() { return new JSONObject(File.ReadAllText(Players)).GetField("players").list[0]; }
+
+		public static int Number(JSONObject o, string field) { return (int)o.GetField(field).n; }
+
+		/// <summary>What the program printed from the command on.</summary>
+		public static string After(string output, string command) { return output.Substring(output.IndexOf("> " + command, StringComparison.Ordinal)); }
+
+		/// <summary>What the program printed from the n-th "show" on (1-based) to the next.</summary>
+		public static string Shown(string output, int n)
+		{
+			MatchCollection shows = Regex.Matches(output, "^> show$", RegexOptions.Multiline);
+			int end = n < shows.Count ? shows[n].Index : output.Length;
+			return output.Substring(shows[n - 1].Index, end - shows[n - 1].Index);
 		}
 
 		public void Dispose()

@@ -14,29 +14,6 @@ namespace Tests
 		// The mission list opens after the mission tutorial's notice, the first time.
 		const string Missions = "; tap mission_but; wait 3; tap menu_tutorial/Parent/ButtonClose; wait 3";
 
-		static JSONObject Stored(Play play) { return new JSONObject(File.ReadAllText(play.Players)).GetField("players").list[0]; }
-
-		static int Number(JSONObject o, string field) { return (int)o.GetField(field).n; }
-
-		/// <summary>What the program printed from the n-th "show" on (1-based) to the next.</summary>
-		static string Shown(string output, int n)
-		{
-			MatchCollection shows = Regex.Matches(output, "^> show$", RegexOptions.Multiline);
-			int end = n < shows.Count ? shows[n].Index : output.Length;
-			return output.Substring(shows[n - 1].Index, end - shows[n - 1].Index);
-		}
-
-		/// <summary>Changes the returning player's saved state before the game starts, the server stopped meanwhile.</summary>
-		static void Edit(Play play, params string[] replacements)
-		{
-			play.StopServer();
-			string players = File.ReadAllText(play.Players);
-			for (int i = 0; i < replacements.Length; i += 2)
-				players = players.Replace(replacements[i], replacements[i + 1]);
-			File.WriteAllText(play.Players, players);
-			play.WithServer();
-		}
-
 		static string Mission(int id, int count, int end, int got)
 		{
 			return "{\"mission_id\":" + id + ",\"count\":" + count + ",\"end_flag\":" + end + ",\"item_get_flag\":" + got + ",\"update_at\":\"2020-01-01 00:00:00\"}";
@@ -55,19 +32,19 @@ namespace Tests
 					+ "; tap ChangeComplete; wait 1; show; tap Close; wait 2; tap presentbox_but; wait 3; show");
 				Assert.DoesNotContain("Exception", output);
 
-				string empty = Shown(output, 1);
+				string empty = Play.Shown(output, 1);
 				Assert.Contains("presentbox/Parent/ListItem/comment/PresentCount/present_num \"0\"", empty);
 				Assert.Contains("presentbox/Parent/page/pageMax \"0\"", empty);
-				Assert.DoesNotContain("presentbox_pop00", Shown(output, 2));
+				Assert.DoesNotContain("presentbox_pop00", Play.Shown(output, 2));
 				Assert.DoesNotContain("/item/present_box/bulk/", play.ServerLog);
 
 				// The draw clears the gem-gacha mission and the ten-card mission: one banner, then the other.
-				Assert.Contains("StrongParent/mission_get/name \"虹玉ガチャを引こう\"", Shown(output, 3));
-				Assert.Contains("StrongParent/mission_get/name \"カードを10枚手に入れよう\"", Shown(output, 4));
+				Assert.Contains("StrongParent/mission_get/name \"虹玉ガチャを引こう\"", Play.Shown(output, 3));
+				Assert.Contains("StrongParent/mission_get/name \"カードを10枚手に入れよう\"", Play.Shown(output, 4));
 
 				// The open tab: the cleared ones to receive first, then the open ones with their progress; the lasting
 				// missions (type 3) stay hidden while the beginner ones are not all done.
-				string list = Shown(output, 5);
+				string list = Play.Shown(output, 5);
 				Assert.Contains(Grid + "item_1/day \"虹玉 5個\"", list);
 				Assert.Contains(Grid + "item_1/Receive [button]", list);
 				Assert.Contains(Grid + "item_8/Receive [button]", list);
@@ -75,21 +52,21 @@ namespace Tests
 				Assert.True(list.IndexOf(Grid + "item_8/") < list.IndexOf(Grid + "item_2/"), list);
 				Assert.DoesNotContain(Grid + "item_4/", list);
 
-				Assert.Contains("pop01(Clone)/pop/text \"虹玉 5個をプレゼントBOXに送りました。\"", Shown(output, 6));
-				Assert.DoesNotContain(Grid + "item_1/", Shown(output, 7).Substring(Shown(output, 7).IndexOf("mission_list")));
-				string finished = Shown(output, 8);
+				Assert.Contains("pop01(Clone)/pop/text \"虹玉 5個をプレゼントBOXに送りました。\"", Play.Shown(output, 6));
+				Assert.DoesNotContain(Grid + "item_1/", Play.Shown(output, 7).Substring(Play.Shown(output, 7).IndexOf("mission_list")));
+				string finished = Play.Shown(output, 8);
 				Assert.Contains(Grid + "item_1/comment \"虹玉ガチャを引こう\"", finished);
 				Assert.Contains(Grid + "item_8/comment \"カードを10枚手に入れよう\"", finished);
 
-				string box = Shown(output, 9);
+				string box = Play.Shown(output, 9);
 				Assert.Contains("presentbox/Parent/ListItem/comment/PresentCount/present_num \"2\"", box);
 				Assert.Contains(Grid + "item_1/name \"虹玉 5個\"", box);
 				Assert.Contains(Grid + "item_2/name \"ガチャチケット 1枚\"", box);
 				Assert.Contains(Grid + "item_2/comment \"カードを10枚手に入れよう\"", box);
 
-				JSONObject p = Stored(play);
+				JSONObject p = play.Stored();
 				Assert.Equal(2, p.GetField("presents").list.Count);
-				Assert.Equal(new[] { 1, 8 }, p.GetField("missions").list.Where(m => Number(m, "item_get_flag") == 1).Select(m => Number(m, "mission_id")));
+				Assert.Equal(new[] { 1, 8 }, p.GetField("missions").list.Where(m => Play.Number(m, "item_get_flag") == 1).Select(m => Play.Number(m, "mission_id")));
 			}
 		}
 
@@ -103,7 +80,7 @@ namespace Tests
 				string presents = string.Join(",", Enumerable.Range(1, 13).Select(i => "{\"id\":" + i + ",\"category_id\":" + (i == 12 ? 4 : 1)
 					+ ",\"item_id\":" + (i == 12 ? 1 : 0) + ",\"item_cnt\":1,\"text\":\"gift " + i + "\",\"expiration_at\":\"" + (i == 13 ? "2000" : "2099")
 					+ "-12-31 23:59:59\",\"received_at\":\"\"}"));
-				Edit(play, "\"presents\":[]", "\"presents\":[" + presents + "]", "\"next_present\":1", "\"next_present\":14", "\"max_card\":100", "\"max_card\":10");
+				play.EditPlayers(s => s.Replace("\"presents\":[]", "\"presents\":[" + presents + "]").Replace("\"next_present\":1", "\"next_present\":14").Replace("\"max_card\":100", "\"max_card\":10"));
 				string output = play.Run(Play.Handover + Bonuses + "; show; tap presentbox_but; wait 3; show; tap OK; wait 1; tap Right; wait 2; show"
 					+ "; tap item_2/ButtonReceive; wait 1; tap YES; wait 2; show; tap OK; wait 3; show"
 					+ "; tap Left; wait 2; tap item_12/ButtonReceive; wait 1; tap YES; wait 2; show; tap errorDialog/Ok; wait 3"
@@ -111,9 +88,9 @@ namespace Tests
 					+ "; tap ButtonLog; wait 2; show; tap ButtonClose; wait 4; show");
 				Assert.DoesNotContain("Exception", output);
 				// The gems after the day's bonuses.
-				int gems = int.Parse(Regex.Match(Shown(output, 1), "header_bg/nijidama_num \"(\\d+)\"").Groups[1].Value);
+				int gems = int.Parse(Regex.Match(Play.Shown(output, 1), "header_bg/nijidama_num \"(\\d+)\"").Groups[1].Value);
 
-				string first = Shown(output, 2);
+				string first = Play.Shown(output, 2);
 				// The present past its date has left the box, which says so once.
 				Assert.Contains("presentbox_pop01/Parent/text \"使用期限の過ぎたプレゼントを\\n1件削除しました。\"", first);
 				Assert.DoesNotContain(Grid + "item_13/", first);
@@ -123,37 +100,37 @@ namespace Tests
 				Assert.Contains(Grid + "item_12/name \"カード 1枚\"", first);
 				Assert.Contains(Grid + "item_3/name \"虹玉 1個\"", first);
 				Assert.DoesNotContain(Grid + "item_2/", first);
-				string second = Shown(output, 3);
+				string second = Play.Shown(output, 3);
 				Assert.Contains("presentbox/Parent/page/page \"2\"", second);
 				Assert.Contains(Grid + "item_1/comment \"gift 1\"", second);
 
 				// One: asked, received, and the page reloaded without it.
-				Assert.Contains("presentbox_pop01/Parent/text \"虹玉 1個を受け取りました。\"", Shown(output, 4));
-				string afterOne = Shown(output, 5);
+				Assert.Contains("presentbox_pop01/Parent/text \"虹玉 1個を受け取りました。\"", Play.Shown(output, 4));
+				string afterOne = Play.Shown(output, 5);
 				Assert.Contains("PresentCount/present_num \"11\"", afterOne);
 				Assert.DoesNotContain(Grid + "item_2/", afterOne);
 				// The card does not fit: the server's refusal is shown and the card stays.
-				Assert.Contains("errorDialog/Text \"CODE:6100\\nカードBOXがいっぱいです。\"", Shown(output, 6));
+				Assert.Contains("errorDialog/Text \"CODE:6100\\nカードBOXがいっぱいです。\"", Play.Shown(output, 6));
 
 				// All of page 1: nine gems received, the card counted as not received.
-				Assert.Contains("presentbox_pop00/Parent/text \"表示中のページのアイテムを\\nまとめて受け取りますか？\"", Shown(output, 7));
-				Assert.Contains("presentbox_pop01/Parent/text \"アイテムを9件\\n受け取りました。\\n1件のアイテムが\\n受け取れませんでした。\"", Shown(output, 8));
-				string afterAll = Shown(output, 9);
+				Assert.Contains("presentbox_pop00/Parent/text \"表示中のページのアイテムを\\nまとめて受け取りますか？\"", Play.Shown(output, 7));
+				Assert.Contains("presentbox_pop01/Parent/text \"アイテムを9件\\n受け取りました。\\n1件のアイテムが\\n受け取れませんでした。\"", Play.Shown(output, 8));
+				string afterAll = Play.Shown(output, 9);
 				Assert.Contains("PresentCount/present_num \"2\"", afterAll);
 				Assert.Contains(Grid + "item_12/", afterAll);
 				Assert.Contains(Grid + "item_1/", afterAll);
 
-				string log = Shown(output, 10);
+				string log = Play.Shown(output, 10);
 				Assert.Contains("LogItem/comment/PresentCount/present_num \"10\"", log);
 				Assert.Contains(Grid + "item_2/comment \"gift 2\"", log);
 				Assert.DoesNotContain("ButtonReceive", log);
 				// Closing after receiving reloads the header: ten gems more.
-				Assert.Contains("header_bg/nijidama_num \"" + (gems + 10) + "\"", Shown(output, 11));
+				Assert.Contains("header_bg/nijidama_num \"" + (gems + 10) + "\"", Play.Shown(output, 11));
 
-				JSONObject p = Stored(play);
-				Assert.Equal(gems + 10, Number(p, "free_ball"));
+				JSONObject p = play.Stored();
+				Assert.Equal(gems + 10, Play.Number(p, "free_ball"));
 				Assert.Equal(10, p.GetField("cards").list.Count);
-				Assert.Equal(new[] { 12, 1 }, p.GetField("presents").list.Select(x => Number(x, "id")).OrderByDescending(x => x));
+				Assert.Equal(new[] { 12, 1 }, p.GetField("presents").list.Select(x => Play.Number(x, "id")).OrderByDescending(x => x));
 				Assert.Equal(10, p.GetField("present_log").list.Count);
 			}
 		}
@@ -165,7 +142,7 @@ namespace Tests
 			{
 				// The beginner missions done and rewarded; four days of the five-day login mission.
 				string missions = string.Join(",", Mission(1, 1, 1, 1), Mission(2, 1, 1, 1), Mission(3, 1, 1, 1), Mission(4, 4, 0, 0));
-				Edit(play, "\"missions\":[]", "\"missions\":[" + missions + "]");
+				play.EditPlayers(s => s.Replace("\"missions\":[]", "\"missions\":[" + missions + "]"));
 				string start = Play.Handover.Substring(0, Play.Handover.LastIndexOf("; wait 15"));
 				string output = play.Run(start + string.Concat(Enumerable.Repeat("; wait 0.5; show", 30)) + Bonuses
 					+ Missions + "; show; tap item_4/Receive; wait 2; tap OkButton; wait 3; show");
@@ -175,21 +152,21 @@ namespace Tests
 				Assert.Contains("StrongParent/mission_get/name \"5日ログインしよう\"", output);
 				Assert.Contains("/mission/mission/mission_update/ user=1 cod=0", play.ServerLog);
 
-				string list = Shown(output, 31);
+				string list = Play.Shown(output, 31);
 				Assert.Contains(Grid + "item_4/Receive [button]", list);
 				Assert.Contains(Grid + "item_5/gauge/gauge_num \"0/5\"", list);
 				Assert.Contains(Grid + "item_6/gauge/gauge_num \"0/3\"", list);
 				// The ten-day tier waits on the five-day tier's reward.
 				Assert.DoesNotContain(Grid + "item_7/", list);
-				string after = Shown(output, 32);
+				string after = Play.Shown(output, 32);
 				Assert.DoesNotContain(Grid + "item_4/", after.Substring(after.IndexOf("mission_list")));
 				// The same login went on to the next tier of the category.
 				Assert.Contains(Grid + "item_7/gauge/gauge_num \"1/10\"", after);
 
-				JSONObject p = Stored(play);
-				JSONObject four = p.GetField("missions").list.First(m => Number(m, "mission_id") == 4);
-				Assert.Equal(5, Number(four, "count"));
-				Assert.Equal(1, Number(four, "item_get_flag"));
+				JSONObject p = play.Stored();
+				JSONObject four = p.GetField("missions").list.First(m => Play.Number(m, "mission_id") == 4);
+				Assert.Equal(5, Play.Number(four, "count"));
+				Assert.Equal(1, Play.Number(four, "item_get_flag"));
 				Assert.Equal(1, p.GetField("presents").list.Count);
 			}
 		}

@@ -16,13 +16,14 @@ namespace Tests
 		static Play ReturningPlayer(params string[] fields)
 		{
 			Play play = new Play().WithReturningPlayer();
-			play.StopServer();
-			string players = File.ReadAllText(play.Players);
-			players = Set(players, "last_login", "\"" + DateTime.Now.ToString("yyyy-MM-dd") + "\"");
-			for (int i = 0; i < fields.Length; i += 2)
-				players = Set(players, fields[i], fields[i + 1]);
-			File.WriteAllText(play.Players, players);
-			return play.WithServer();
+			play.EditPlayers(players =>
+			{
+				players = Set(players, "last_login", "\"" + DateTime.Now.ToString("yyyy-MM-dd") + "\"");
+				for (int i = 0; i < fields.Length; i += 2)
+					players = Set(players, fields[i], fields[i + 1]);
+				return players;
+			});
+			return play;
 		}
 
 		static string Set(string json, string field, string value)
