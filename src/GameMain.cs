@@ -246,7 +246,10 @@ public class GameMain : MonoBehaviour
             if (QuestManager.checkScene(GameConst.SCENE.WAVE, GameConst.SUBSCENE.WAVE_INIT))//WAVE表示
             {
                 //1 / X 数 現在WAVE数をプラス
-            	QuestManager.waveNum++;
+                if (eventTimer == 0.0f)
+                {
+                    QuestManager.waveNum++;
+                }
                 gameObject.GetComponent<QuestDialog>().SetWave(QuestManager.waveNum, QuestData.PRE.WAVEMAX);
 
                 // The boss wave stops the loop BGM and leaves the wave banner hidden. The warning

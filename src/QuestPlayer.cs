@@ -1497,7 +1497,7 @@ public class QuestPlayer : MonoBehaviour
             // ターン計算
             if (bStatusIcon[i] && _bCalcTurn != false)
             {
-                if (statusType[i] == _type)
+                if (statusType[i] == _type && (_subjectType == 0 || statusSubjectType[i] == _subjectType))
                 {
                     bRet = true;
                     // Passing a nonzero subject type freezes the countdown for poison slots, so

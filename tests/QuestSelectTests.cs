@@ -67,13 +67,12 @@ namespace Tests
 		/// <summary>Changes the saved state of one player while the server is stopped.</summary>
 		static void EditPlayer(Play play, string nickname, string pattern, string replacement)
 		{
-			play.StopServer();
-			string json = File.ReadAllText(play.Players);
-			int start, end;
-			Record(json, nickname, out start, out end);
-			json = json.Substring(0, start) + new Regex(pattern).Replace(json.Substring(start, end - start), replacement, 1) + json.Substring(end);
-			File.WriteAllText(play.Players, json);
-			play.WithServer();
+			play.EditPlayers(json =>
+			{
+				int start, end;
+				Record(json, nickname, out start, out end);
+				return json.Substring(0, start) + new Regex(pattern).Replace(json.Substring(start, end - start), replacement, 1) + json.Substring(end);
+			});
 		}
 
 		/// <summary>Taps on whatever the battle shows for SECONDS, a second apart (as QuestTests plays it).</summary>
@@ -105,7 +104,7 @@ namespace Tests
 				Assert.Contains("quest_questSelect/scroll/grid/item_1/quest/clear \"CLEAR\"", after);
 				Assert.Contains("quest_questSelect/scroll/grid/item_2/quest/name \"草原の奥\"", after);
 				Assert.Contains("\"cleared_quests\":[1]", Player(play, "Tester"));
-				Assert.DoesNotContain("Exception", output.Substring(output.IndexOf("> tap quest")));
+				Assert.DoesNotContain("Exception", Play.After(output, "tap quest"));
 			}
 		}
 
@@ -116,7 +115,7 @@ namespace Tests
 			{
 				EditPlayer(play, "Tester", "\"max_card\":100", "\"max_card\":1");
 				string output = play.Run(Play.Handover + ToQuestMap + "; show");
-				string map = output.Substring(output.IndexOf("> tap quest"));
+				string map = Play.After(output, "tap quest");
 				Assert.Contains("PopUpParent/PopUpCardMax(Clone)/popupBody/CardEdit [button]", map);
 				Assert.Contains("PopUpParent/PopUpCardMax(Clone)/popupBody/Extension [button]", map);
 				Assert.DoesNotContain("quest_top/", map);
@@ -125,27 +124,39 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AnEventQuestStartsForItsPointsAndTheRankingShowsThePlayersPoints()
+		public void AnEventQuestIsWonAndItsPointsAppearInTheEventsRanking()
 		{
 			using (Play play = TwoPlayers())
 			{
 				EditPlayer(play, "Friend", "\"events\":\\[\\]", "\"events\":[{\"event_id\":2,\"point\":40,\"reward_claimed\":0}]");
-				string output = play.Run(Play.Handover + ToEventList + "; show; tap item_2/Banner; wait 3; show; tap ButtonRanking; wait 3; show"
-					+ "; tap ButtonClose; wait 2; tap item_2/quest; wait 2; tap item_0/helper; wait 2; tap questStart; wait 10");
-				// Only the running event is on the list; the ended one holds nothing for this player.
-				Assert.Contains("quest_eventSelect/scroll/grid/item_2/Banner [button]", output);
-				Assert.DoesNotContain("grid/item_3/", output);
-				Assert.Contains("quest_limitedEvent/title/Label \"秋の収穫祭\"", output);
-				Assert.Contains("quest_limitedEvent/ranking/Label \"-位\"", output);
-				Assert.Contains("quest_event_ranking/Parent/Scroll View/grid/item_1/bar_follow00/name \"Friend\"", output);
-				Assert.Contains("item_1/rank_other/ranking \"1位\"", output);
-				Assert.Contains("item_1/rank_other/point \"40Pt\"", output);
-				Assert.Contains("LoadLevel: QuestMain", output);
+				string output = play.Run(Play.Handover + ToEventList + "; tap item_2/Banner; wait 3; tap item_2/quest; wait 2; tap item_0/helper; wait 2"
+					+ "; tap questStart; wait 10" + Battle(180) + "; tap Next; wait 3; show; tap NO; wait 15"
+					+ "; tap eventButton; wait 3; show; tap item_2/Banner; wait 3; tap ButtonRanking; wait 3; show");
 				Assert.Contains("POST /event_quest/event_quest/start/2 user=2 cod=0", play.ServerLog);
-				// The quest's point (5) is spent from the stamina.
+				Assert.Contains("POST /event_quest/event_quest/result/2 user=2 cod=0", play.ServerLog);
+				// The result shows the quest's rank exp (20) and its seven slimes' (20 each), then the Menu.
+				string result = output.Substring(output.IndexOf("LoadLevel: QuestResult"));
+				Assert.Contains("ResultParent/Result/exp/num \"160\"", result);
+				Assert.Contains("LoadLevel: Menu", result);
+				// Only the running event is on the list; the ended one holds nothing for this player.
+				string back = Play.After(output, "tap eventButton");
+				Assert.Contains("quest_eventSelect/scroll/grid/item_2/Banner [button]", back);
+				Assert.DoesNotContain("grid/item_3/", back);
+				// The quest is cleared, and its rank exp (20) times the event's magnification (1) are Tester's points,
+				// second to Friend's.
+				Assert.Contains("quest_limitedEvent/scroll/grid/item_2/quest/clear \"CLEAR\"", back);
+				Assert.Contains("quest_limitedEvent/point/Label \"20\"", back);
+				Assert.Contains("quest_limitedEvent/ranking/Label \"2位\"", back);
+				Assert.Contains("Scroll View/grid/item_1/bar_follow00/name \"Friend\"", back);
+				Assert.Contains("item_1/rank_other/point \"40Pt\"", back);
+				Assert.Contains("Scroll View/grid/item_2/bar_follow00/name \"Tester\"", back);
+				Assert.Contains("item_2/rank_other/ranking \"2位\"", back);
+				Assert.Contains("item_2/rank_other/point \"20Pt\"", back);
+				// The quest's point (5) was spent from the stamina, and it is no longer being played.
 				string tester = Player(play, "Tester");
-				Assert.Contains("\"playing_event_quest\":2,\"playing_event\":2,\"playing_event_helper\":1", tester);
 				Assert.Contains("\"stamina\":15,", tester);
+				Assert.Contains("\"cleared_event_quests\":[2],\"playing_event_quest\":0", tester);
+				Assert.DoesNotContain("Exception", Play.After(output, "tap eventButton"));
 			}
 		}
 

@@ -45,11 +45,14 @@ namespace Tests
 			return "; tap Footer/quest; wait 6; tap map01_0001; wait 3; tap item_" + quest + "/quest; wait 3; tap item_0/helper; wait 3; tap questStart; wait 15";
 		}
 
-		// Plays a card a turn until the iron dragon of quest 2's first wave (its defence takes every hit as 1) bites once.
+		// The forest's first quest (3), on the normal level: the map opens on the highest level open, here the hard one.
+		const string ToQuest3 = "; tap Footer/quest; wait 6; tap levelButton; wait 2; tap map01_0002; wait 3; tap item_3/quest; wait 3; tap item_0/helper; wait 3; tap questStart; wait 15";
+
+		// Plays a card a turn until the iron dragon of quest 3's first wave (its defence takes every hit as 1) bites once.
 		const string Lose = "; tap root_1; wait 10; tap root_1; wait 10";
 
-		/// <summary>A helper, then Tester, who has cleared quest 1 and holds GEMS free gems, on the program's handover.</summary>
-		static Play Quest2Player(int gems)
+		/// <summary>A helper, then Tester, who has cleared quests 1 and 2 and holds GEMS free gems, on the program's handover.</summary>
+		static Play Quest3Player(int gems)
 		{
 			var play = new Play().WithServer("--returning Helper CODE2 pass2");
 			play.StopServer();
@@ -58,7 +61,7 @@ namespace Tests
 			play.StopServer();
 			string json = File.ReadAllText(play.Players);
 			int tester = json.LastIndexOf("\"cleared_quests\":[]");
-			json = json.Substring(0, tester) + "\"cleared_quests\":[1]" + json.Substring(tester + "\"cleared_quests\":[]".Length);
+			json = json.Substring(0, tester) + "\"cleared_quests\":[1,2]" + json.Substring(tester + "\"cleared_quests\":[]".Length);
 			tester = json.LastIndexOf("\"free_ball\":");
 			json = json.Substring(0, tester) + Regex.Replace(json.Substring(tester), "^\"free_ball\":\\d+", "\"free_ball\":" + gems);
 			File.WriteAllText(play.Players, json);
@@ -68,9 +71,9 @@ namespace Tests
 		[Fact]
 		public void ALostQuestIsContinuedForAGemAndLostAgainIsGivenUpBackToTheMenu()
 		{
-			using (var play = Quest2Player(5))
+			using (var play = Quest3Player(5))
 			{
-				string output = play.Run("wait 8; tap Start; wait 15" + ToQuest(2) + Lose + "; show; tap Continue/continue/HPMAX; wait 3; show"
+				string output = play.Run("wait 8; tap Start; wait 15" + ToQuest3 + Lose + "; show; tap Continue/continue/HPMAX; wait 3; show"
 					+ Lose + "; tap Continue/continue/Giveup; wait 2; show; tap NormalPop/normalPop/Yes; wait 10; show");
 				string lost = output.Substring(output.IndexOf("> show"));
 				Assert.Contains("consol/life_PC/lifepoint \"0\"", lost);
@@ -91,9 +94,9 @@ namespace Tests
 		[Fact]
 		public void WithTooFewGemsTheContinueSaysSoAndOpensTheGemShop()
 		{
-			using (var play = Quest2Player(0))
+			using (var play = Quest3Player(0))
 			{
-				string output = play.Run("wait 8; tap Start; wait 15" + ToQuest(2) + Lose + "; tap Continue/continue/HPMAX; wait 2; show; tap NormalPop/normalPop/Yes; wait 2; show");
+				string output = play.Run("wait 8; tap Start; wait 15" + ToQuest3 + Lose + "; tap Continue/continue/HPMAX; wait 2; show; tap NormalPop/normalPop/Yes; wait 2; show");
 				string refused = output.Substring(output.IndexOf("> tap Continue/continue/HPMAX"));
 				Assert.Contains("normalPop/Text \"虹玉が足りません。\\nショップに移動します。\"", refused);
 				Assert.Contains("PopUpParent/shop_pop00/shop_pop00/ButtonAge0 [button]", refused.Substring(refused.IndexOf("> tap NormalPop")));
