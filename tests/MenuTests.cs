@@ -151,13 +151,13 @@ namespace Tests
 			using (var game = new Session(play))
 			{
 				game.Run(Play.Handover + "; " + Bonuses);
-				// Three points spent, the next one due in a few seconds.
-				long at = DateTimeOffset.Now.ToUnixTimeSeconds() - 300 + 4;
+				// Three points spent, the next one due in a few seconds (the menu's timer runs on the device's clock).
+				long at = DateTimeOffset.Now.ToUnixTimeSeconds() - 300 + 8;
 				play.EditPlayers(s => Regex.Replace(s, "\"stamina\":\\d+,(.*)\"stamina_at\":\\d+", "\"stamina\":17,${1}\"stamina_at\":" + at));
 				string output = game.Run("tap quest; wait 2; tap home; wait 2; show");
 				Assert.Equal("17/20", Label(output, "header_bg/stamina_text/stamina_num"));
-				Assert.Matches("^00:00:0[1-4]$", Label(output, "header_bg/stamina_text/stamina_sec"));
-				Thread.Sleep(5000);
+				Assert.Matches("^00:00:0[1-8]$", Label(output, "header_bg/stamina_text/stamina_sec"));
+				Thread.Sleep(9000);
 				output = game.Run("wait 1; show; pause; resume");
 				Assert.Equal("18/20", Label(output, "header_bg/stamina_text/stamina_num"));
 				// Away from the game, the device is to tell when stamina is full again: 2 points of 300 s.
@@ -177,11 +177,10 @@ namespace Tests
 				// Back to Title by a day change, in the same run: the menu's bundles are downloaded already.
 				game.Run(Play.Handover + "; " + Bonuses);
 				play.EditPlayers(s => Regex.Replace(s, "\"last_login\":\"[^\"]*\"", "\"last_login\":\"2000-01-01\""));
-				game.Run("tap quest; wait 3; tap home; wait 3; tap OkButton; wait 10; tap Start");
-				// The server goes away after Title's login, before the menu's.
-				int logins = Regex.Matches(play.ServerLog, "/home/startup/").Count;
-				for (int i = 0; i < 200 && Regex.Matches(play.ServerLog, "/home/startup/").Count == logins; i++)
-					game.Run("wait 0.1");
+				// The server goes away after Title's login, as the Menu loads, before the menu's login.
+				string loaded = game.Run("tap quest; wait 3; tap home; wait 3; tap OkButton; wait 10; tap Start");
+				for (int i = 0; i < 200 && !loaded.Contains("LoadLevel: Menu"); i++)
+					loaded += game.Run("wait 0.05");
 				play.StopServer();
 				string output = game.Run("wait 10; show");
 				Assert.Contains("errorDialog/Text \"接続に失敗しました。", output);

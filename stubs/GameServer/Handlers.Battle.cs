@@ -26,7 +26,21 @@ public static partial class Handlers
 	// gems the battle reports, and a rank up while the exp reaches the next USER_RANK row.
 	static JSONObject QuestClear(Call c, Player p, Row quest)
 	{
-		int exp = quest.Int("rank_exp"), coin = 0;
+		int exp, coin, gems;
+		Reward(c, p, quest, out exp, out coin, out gems);
+		if (!p.cleared_quests.Contains(quest.Int("id")))
+			p.cleared_quests.Add(quest.Int("id"));
+		p.playing_quest = 0;
+		return Arr(new object[] { Obj("get_exp", exp, "get_coin", coin, "user_rank", p.rank, "user_exp", p.exp, "raidboss_id", RaidFound(c, p, quest),
+			"item", Arr(gems > 0 ? new object[] { Obj("category_id", GemCategory, "item_id", 1, "item_count", gems) } : new object[0])) });
+	}
+
+	// What a cleared quest (of QUEST or EVENT_QUEST) gives: its rank exp, each reported enemy's exp and coins by its
+	// level, the coins and gems the battle reports; the rank rises with the exp.
+	static void Reward(Call c, Player p, Row quest, out int exp, out int coin, out int gems)
+	{
+		exp = quest.Int("rank_exp");
+		coin = gems = 0;
 		foreach (JSONObject e in c.Req.GetField("enemy").list)
 		{
 			Row enemy = c.M.Find("ENEMY", "id", c.Int(e, "id"));
@@ -38,7 +52,6 @@ public static partial class Handlers
 			exp += enemy.Int("base_exp") + (enemy.Int("max_exp") - enemy.Int("base_exp")) * lv / top;
 			coin += enemy.Int("base_drop_coin") + (enemy.Int("max_drop_coin") - enemy.Int("base_drop_coin")) * lv / top;
 		}
-		int gems = 0;
 		foreach (JSONObject i in c.Req.GetField("item").list)
 		{
 			int count = Math.Max(0, c.Int(i, "item_count"));
@@ -52,12 +65,7 @@ public static partial class Handlers
 		p.exp += exp;
 		for (Row next = c.M.Find("USER_RANK", "id", p.rank + 1); next != null && p.exp >= next.Int("total_exp"); next = c.M.Find("USER_RANK", "id", p.rank + 1))
 			p.rank++;
-		if (!p.cleared_quests.Contains(quest.Int("id")))
-			p.cleared_quests.Add(quest.Int("id"));
-		p.playing_quest = 0;
 		c.Changed = true;
-		return Arr(new object[] { Obj("get_exp", exp, "get_coin", coin, "user_rank", p.rank, "user_exp", p.exp, "raidboss_id", RaidFound(c, p, quest),
-			"item", Arr(gems > 0 ? new object[] { Obj("category_id", GemCategory, "item_id", 1, "item_count", gems) } : new object[0])) });
 	}
 
 	[Endpoint("/quest/result/")]

@@ -197,35 +197,12 @@ public static partial class Handlers
 		if (p.playing_event != e.Int("id") || p.playing_event_quest != c.Int("quest_id"))
 			throw new ApiError(NG_EVENT, "quest " + c.Int("quest_id") + " of event " + e["id"] + " was not started");
 		Row quest = c.M.Find("EVENT_QUEST", "id", p.playing_event_quest);
-		int exp = quest.Int("rank_exp"), coin = 0, gems = 0;
-		foreach (JSONObject en in c.Req.GetField("enemy").list)
-		{
-			Row enemy = c.M.Find("ENEMY", "id", c.Int(en, "id"));
-			if (enemy == null)
-				throw new ApiError(NG_PARAMETER, "no enemy " + c.Int(en, "id"));
-			Row grow = c.M.Where("ENEMY_GROW", "grow_type", enemy.Int("enemy_grow_type")).LastOrDefault();
-			int top = grow == null ? 1 : Math.Max(1, grow.Int("max_level") - 1);
-			int lv = Math.Min(top + 1, Math.Max(1, c.Int(en, "level"))) - 1;
-			exp += enemy.Int("base_exp") + (enemy.Int("max_exp") - enemy.Int("base_exp")) * lv / top;
-			coin += enemy.Int("base_drop_coin") + (enemy.Int("max_drop_coin") - enemy.Int("base_drop_coin")) * lv / top;
-		}
-		foreach (JSONObject i in c.Req.GetField("item").list)
-		{
-			if (c.Int(i, "category_id") == BattleCoinCategory)
-				coin += Math.Max(0, c.Int(i, "item_count"));
-			else if (c.Int(i, "category_id") == GemCategory)
-				gems += Math.Max(0, c.Int(i, "item_count"));
-		}
+		int exp, coin, gems;
+		Reward(c, p, quest, out exp, out coin, out gems);
 		PlayerEvent(p, e.Int("id")).point += quest.Int("rank_exp") * Math.Max(1, e.Int("magnification"));
 		if (!p.cleared_event_quests.Contains(quest.Int("id")))
 			p.cleared_event_quests.Add(quest.Int("id"));
 		p.playing_event_quest = p.playing_event = p.playing_event_helper = 0;
-		p.coin += coin;
-		p.free_ball += gems;
-		p.exp += exp;
-		for (Row next = c.M.Find("USER_RANK", "id", p.rank + 1); next != null && p.exp >= next.Int("total_exp"); next = c.M.Find("USER_RANK", "id", p.rank + 1))
-			p.rank++;
-		c.Changed = true;
 		return Arr(new object[] { Obj("get_exp", exp, "get_coin", coin, "user_rank", p.rank, "raidboss_id", 0, "raid_type", 0,
 			"item", Arr(gems > 0 ? new object[] { Obj("category_id", GemCategory, "item_id", 1, "item_count", gems) } : new object[0])) });
 	}
