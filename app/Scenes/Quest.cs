@@ -94,63 +94,18 @@ public static partial class Scenes
 		uiRoot.gameObject.AddComponent<UIRoot>();
 		foreach (string path in QuestObjects)
 			Make(path);
-		Make("front_Camera", uiRoot).AddComponent<UICamera>();
-		Transform front = uiRoot.Find("front_Camera");
-		Button("auto_button", front, controler, "pushAutoButton");
-		Make("auto_button/off", front);
-		Button("menu_button", front, controler, "pushMenuButton");
-		Make("short_txt_window/Label", front).AddComponent<UILabel>();
+		BattleConsole(uiRoot, controler);
 		Make("2d_efect_Camera/stage_info/stage_number", uiRoot).AddComponent<UILabel>();
 		Make("2d_efect_Camera/stage_info", uiRoot).AddComponent<DeActiveObject>();
 		Transform consol = uiRoot.Find("consol_Camera");
-		foreach (string graph in new[] { "consol/ougi_graph_pc", "consol/helper" })
-			for (int i = 1; i <= 3; i++)
-			{
-				Make(graph + "/graph" + i, consol).AddComponent<UISprite>();
-				Make(graph + "/effect" + i, consol);
-			}
-		Button("consol/ougi_graph_pc", consol, controler, "OugiWindow");
-		Button("consol/helper/helper_icon", consol, controler, "OugiWindowFriend");
 		Button("consol/helper/Scroll View/card", consol, controler, "PressCard").GetComponent<UIButtonMessage>().trigger = UIButtonMessage.Trigger.OnPress;
-		// The special moves' windows: a button for each of the three moves.
-		foreach (string window in new[] { "ougi_button_pc", "ougi_button_helper" })
-			for (int i = 1; i <= 3; i++)
-			{
-				Button(window + "/ougi" + i, consol, controler, "OugiUse").AddComponent<UISprite>();
-				Make(window + "/ougi" + i + "/Label", consol).AddComponent<UILabel>();
-				Make(window + "/ougi" + i + "/window" + i, consol);
-			}
-		foreach (string part in new[] { "left", "center", "right" })
-			foreach (string shutter in new[] { "card", "category", "chara", "type" })
-				Make("consol/srot/drow_bonus_shutter/" + part + "/shutter_control/" + shutter, consol);
 		// The fever: a touch on the screen's collider hits and keeps hitting while held (the player front's tap
 		// presses and releases at once, so only the press is wired: a tap holds), and the one-shot and
 		// last-attack buttons.
-		Transform fever = front.Find("777_fever");
+		Transform fever = uiRoot.Find("front_Camera/777_fever");
 		Button("collision_quad", consol, controler, "FeverDown").GetComponent<UIButtonMessage>().trigger = UIButtonMessage.Trigger.OnPress;
 		Button("fever_mask/ichigeki_button", fever, controler, "TapIchigeki");
 		Button("last_attack", fever, controler, "TapLastAttack");
-
-		// The three reels of the hand: a press and a release on a card, as the editor wires them.
-		Transform reels = uiRoot.Find("consol_Camera/consol/srot/Scroll_View/reel_root");
-		for (int i = 1; i <= 3; i++)
-		{
-			Button("root_" + i, reels, controler, "PressCard").GetComponent<UIButtonMessage>().trigger = UIButtonMessage.Trigger.OnPress;
-			reels.Find("root_" + i).gameObject.AddComponent<UIButtonMessage>().functionName = "TapCard";
-			reels.Find("root_" + i).GetComponent<UIButtonMessage>().target = controler;
-		}
-		Transform enemies = Make("consol_Camera/enemy", uiRoot).transform;
-		for (int i = 1; i <= 3; i++)
-		{
-			Transform enemy = Button("enemy_control" + i, enemies, controler, "TapEnemy").transform;
-			foreach (string part in new[] { "dammage_count", "graphic_control", "target" })
-				Make(part, enemy);
-			foreach (string size in new[] { "S", "M", "L" })
-			{
-				Make("lifegage/" + size + "/ato", enemy).AddComponent<UILabel>();
-				Make("lifegage/" + size + "/attribute_icon", enemy);
-			}
-		}
 
 		Transform popUps = Make("PopUpParent").transform;
 		Make("TutorialPop", popUps);
@@ -163,6 +118,59 @@ public static partial class Scenes
 		controler.AddComponent<QuestTouchController>();
 		controler.AddComponent<QuestDialog>();
 		controler.AddComponent<TutorialQuest>();
+	}
+
+	/// <summary>The battle's console, as a quest and a raid have it: the front buttons, the special moves' gauges
+	/// and windows, the draw bonus shutters, the three cards of the hand (a press opens the skill window, a click
+	/// attacks, as the editor wires them) and the three enemies.</summary>
+	static void BattleConsole(Transform uiRoot, GameObject controler)
+	{
+		Transform front = Make("front_Camera", uiRoot).transform;
+		front.gameObject.AddComponent<UICamera>();
+		Button("auto_button", front, controler, "pushAutoButton");
+		Make("auto_button/off", front);
+		Button("menu_button", front, controler, "pushMenuButton");
+		Make("short_txt_window/Label", front).AddComponent<UILabel>();
+		Transform consol = uiRoot.Find("consol_Camera");
+		consol.Find("consol").gameObject.AddComponent<Animator>();
+		foreach (string graph in new[] { "consol/ougi_graph_pc", "consol/helper" })
+			for (int i = 1; i <= 3; i++)
+			{
+				Make(graph + "/graph" + i, consol).AddComponent<UISprite>();
+				Make(graph + "/effect" + i, consol);
+			}
+		Button("consol/ougi_graph_pc", consol, controler, "OugiWindow");
+		Button("consol/helper/helper_icon", consol, controler, "OugiWindowFriend");
+		foreach (string window in new[] { "ougi_button_pc", "ougi_button_helper" })
+			for (int i = 1; i <= 3; i++)
+			{
+				Button(window + "/ougi" + i, consol, controler, "OugiUse").AddComponent<UISprite>();
+				Make(window + "/ougi" + i + "/Label", consol).AddComponent<UILabel>();
+				Make(window + "/ougi" + i + "/window" + i, consol);
+			}
+		foreach (string part in new[] { "left", "center", "right" })
+			foreach (string shutter in new[] { "card", "category", "chara", "type" })
+				Make("consol/srot/drow_bonus_shutter/" + part + "/shutter_control/" + shutter, consol);
+		Transform reels = consol.Find("consol/srot/Scroll_View/reel_root");
+		for (int i = 1; i <= 3; i++)
+		{
+			Button("root_" + i, reels, controler, "PressCard").GetComponent<UIButtonMessage>().trigger = UIButtonMessage.Trigger.OnPress;
+			UIButtonMessage click = reels.Find("root_" + i).gameObject.AddComponent<UIButtonMessage>();
+			click.target = controler;
+			click.functionName = "TapCard";
+		}
+		Transform enemies = Make("enemy", consol).transform;
+		for (int i = 1; i <= 3; i++)
+		{
+			Transform enemy = Button("enemy_control" + i, enemies, controler, "TapEnemy").transform;
+			foreach (string part in new[] { "dammage_count", "graphic_control", "target" })
+				Make(part, enemy);
+			foreach (string size in new[] { "S", "M", "L" })
+			{
+				Make("lifegage/" + size + "/ato", enemy).AddComponent<UILabel>();
+				Make("lifegage/" + size + "/attribute_icon", enemy);
+			}
+		}
 	}
 
 	/// <summary>QuestDialog's pop-ups, hidden until it opens them: the menu, the question (give up, the gem shop) and

@@ -51,57 +51,9 @@ public static partial class Scenes
 			Make(path);
 		foreach (string path in RaidBattlePaths)
 			Make(path);
-		Transform front = Make("front_Camera", uiRoot).transform;
-		front.gameObject.AddComponent<UICamera>();
-		Button("auto_button", front, controler, "pushAutoButton");
-		Make("auto_button/off", front);
-		Button("menu_button", front, controler, "pushMenuButton");
-		Make("short_txt_window/Label", front).AddComponent<UILabel>();
+		BattleConsole(uiRoot, controler);
 		Hidden("2d_efect_Camera/TimeRimit", uiRoot);
 		Make("2d_efect_Camera/TimeRimit/Label", uiRoot).AddComponent<UILabel>();
-		Transform consol = uiRoot.Find("consol_Camera");
-		consol.Find("consol").gameObject.AddComponent<Animator>();
-		foreach (string graph in new[] { "consol/ougi_graph_pc", "consol/helper" })
-			for (int i = 1; i <= 3; i++)
-			{
-				Make(graph + "/graph" + i, consol).AddComponent<UISprite>();
-				Make(graph + "/effect" + i, consol);
-			}
-		Button("consol/ougi_graph_pc", consol, controler, "OugiWindow");
-		Button("consol/helper/helper_icon", consol, controler, "OugiWindowFriend");
-		foreach (string window in new[] { "ougi_button_pc", "ougi_button_helper" })
-			for (int i = 1; i <= 3; i++)
-			{
-				Button(window + "/ougi" + i, consol, controler, "OugiUse").AddComponent<UISprite>();
-				Make(window + "/ougi" + i + "/Label", consol).AddComponent<UILabel>();
-				Make(window + "/ougi" + i + "/window" + i, consol);
-			}
-		foreach (string part in new[] { "left", "center", "right" })
-			foreach (string shutter in new[] { "card", "category", "chara", "type" })
-				Make("consol/srot/drow_bonus_shutter/" + part + "/shutter_control/" + shutter, consol);
-		// The three cards of the hand take a press (the skill window) and a release (the attack), as the editor wired them.
-		Transform reels = consol.Find("consol/srot/Scroll_View/reel_root");
-		for (int i = 1; i <= 3; i++)
-		{
-			GameObject card = Button("root_" + i, reels, controler, "PressCard");
-			card.GetComponent<UIButtonMessage>().trigger = UIButtonMessage.Trigger.OnPress;
-			UIButtonMessage release = card.AddComponent<UIButtonMessage>();
-			release.target = controler;
-			release.functionName = "TapCard";
-			release.trigger = UIButtonMessage.Trigger.OnRelease;
-		}
-		Transform enemies = Make("enemy", consol).transform;
-		for (int i = 1; i <= 3; i++)
-		{
-			Transform enemy = Button("enemy_control" + i, enemies, controler, "TapEnemy").transform;
-			foreach (string part in new[] { "dammage_count", "graphic_control", "target" })
-				Make(part, enemy);
-			foreach (string size in new[] { "S", "M", "L" })
-			{
-				Make("lifegage/" + size + "/ato", enemy).AddComponent<UILabel>();
-				Make("lifegage/" + size + "/attribute_icon", enemy);
-			}
-		}
 		Transform popUps = Make("PopUpParent").transform;
 		popUps.gameObject.AddComponent<UICamera>();
 		RaidTutorialPop(popUps);
