@@ -91,7 +91,8 @@ public static partial class Handlers
 	static JSONObject ChallengeSummary(Call c)
 	{
 		Player p = c.P;
-		Row quest = c.M.Find("QUEST", "id", c.Int("id"));
+		// The id is the quest being played: an event quest's while one is.
+		Row quest = c.M.Find(p.playing_event_quest == c.Int("id") ? "EVENT_QUEST" : "QUEST", "id", c.Int("id"));
 		if (quest == null)
 			throw new ApiError(NG_PARAMETER, "no quest " + c.Int("id"));
 		JSONObject challenge = Obj();
