@@ -43,23 +43,29 @@ namespace Tests
 			return null;
 		}
 
+		/// <summary>From a new player's start to the raid list after the tutorial's second quest, which found the raid boss.</summary>
+		const string ToRaidList = Opening + "BATTLE"
+			// The draw's reveal, its result's texts; the progress sent, the Menu reloads.
+			+ "tap anim; wait 12; TEXT3"
+			// The quest select: the map's area, the top quest, the first helper, the deck's start.
+			+ "tap Footer/quest; wait 3; TEXT3show; TEXT1"
+			// The second quest on auto finds the raid boss; its result goes on to the raid list.
+			+ "tap auto_button; wait 90; tap Next; wait 3; tap NO; wait 15; ";
+
+		static string RaidList() { return ToRaidList.Replace("BATTLE", Battle(420)).Replace("TEXT3", Text(3, "2")).Replace("TEXT1", Text(1, "15")); }
+
+		/// <summary>The raid tutorial in the raid: its texts, a card that fells the boss, the last text; the result's
+		/// texts; back to the Menu's raid list.</summary>
+		static readonly string RaidTutorial = Text(3, "2") + "tap root_2; wait 10; show; " + Text(1, "15") + "show; " + Text(2, "2")
+			+ "tap Next; wait 3; tap OK; wait 1; tap NO; wait 10; ";
+
 		[Fact]
 		public void ANewPlayersTutorialRunsThroughTheGachaTheQuestSelectAndTheRaidToTheMenuWithEveryFlagSet()
 		{
 			// Friend is another player of the server: the helper of the tutorial's second quest and its raid.
 			using (var play = new Play().WithServer("--returning Friend CODE2 pass2"))
 			{
-				string output = play.Run(Opening + Battle(420)
-					// The draw's reveal, its result's texts; the progress sent, the Menu reloads.
-					+ "tap anim; wait 12; " + Text(3, "2")
-					// The quest select: the map's area, the top quest, the first helper, the deck's start.
-					+ "tap Footer/quest; wait 3; " + Text(3, "2") + "show; " + Text(1, "15")
-					// The second quest on auto finds the raid boss; its result goes on to the raid list.
-					+ "tap auto_button; wait 90; tap Next; wait 3; tap NO; wait 15; "
-					+ "tap item_0/raid; wait 3; tap item_0/helper; wait 3; tap questStart; wait 15; "
-					// The raid's texts, a card that fells the boss, the last text; the result's texts.
-					+ Text(3, "2") + "tap root_2; wait 10; show; " + Text(1, "15") + "show; " + Text(2, "2")
-					+ "tap Next; wait 3; tap OK; wait 1; tap NO; wait 10; "
+				string output = play.Run(RaidList() + "tap item_0/raid; wait 3; tap item_0/helper; wait 3; tap questStart; wait 15; " + RaidTutorial
 					// With the tutorial over, the events are open.
 					+ "tap BackButton; wait 2; tap eventButton; wait 3; show");
 				Assert.Contains("LoadLevel: gacha", output);
@@ -80,6 +86,22 @@ namespace Tests
 				Assert.Equal(Enumerable.Repeat((byte)1, 10), Flags(play));
 				JSONObject alice = new JSONObject(File.ReadAllText(play.Players)).GetField("players").list.Single(p => p.GetField("nickname").str == "Alice");
 				Assert.Equal(7, (int)alice.GetField("tutorial_progress").n);
+			}
+		}
+
+		[Fact]
+		public void ARaidTutorialLeftBeforeItsRaidIsTakenUpFromTitleAndRunsToItsEnd()
+		{
+			using (var play = new Play().WithServer("--returning Friend CODE2 pass2"))
+			{
+				play.Run(RaidList());
+				string output = play.Run("wait 8; tap Start; wait 25; show; " + RaidTutorial);
+				Assert.Contains("POST /raid/battle/comeback/ user=2 cod=0", play.ServerLog);
+				string raid = output.Substring(output.IndexOf("LoadLevel: RaidMain"));
+				Assert.Contains("TutorialPop/Parent/Text \"おめでとう！\\nレイドボスを撃破したぞ！\"", raid);
+				Assert.Contains("LoadLevel: Menu", raid.Substring(raid.IndexOf("LoadLevel: RaidResult")));
+				Assert.DoesNotContain("errorDialog/Text", output);
+				Assert.Equal(Enumerable.Repeat((byte)1, 10), Flags(play));
 			}
 		}
 	}

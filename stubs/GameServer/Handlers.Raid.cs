@@ -204,6 +204,15 @@ public static partial class Handlers
 	static JSONObject RaidComeback(Call c)
 	{
 		RaidBoard b = Board(c);
+		// The finder who closed the app before entering the board it found (in the raid tutorial, Title takes the
+		// raid up at once) enters it now.
+		RaidEntry found = b.entries.FirstOrDefault(x => x.user_id == c.P.user_id && b.owner == x.user_id && x.battling == 0 && x.ended == 0);
+		if (found != null && RaidOpen(c, b))
+		{
+			found.battling = found.first = 1;
+			found.start_hp = b.now_hp;
+			c.Changed = true;
+		}
 		Battling(c, b);
 		return BossJson(c, b);
 	}
