@@ -111,9 +111,7 @@ public static partial class Handlers
 			throw new ApiError(NG_QUEST_PLAY, "no quest is being played");
 		if (stones <= 0 || p.comp_ball + p.free_ball < stones)
 			throw new ApiError(NG_QUEST_STONE, "r_ball " + stones + " of " + (p.comp_ball + p.free_ball));
-		int paid = Math.Min(p.comp_ball, stones);
-		p.comp_ball -= paid;
-		p.free_ball -= stones - paid;
+		SpendGems(p, stones);
 		c.Changed = true;
 		return Obj("comp_ball", p.comp_ball, "free_ball", p.free_ball);
 	}

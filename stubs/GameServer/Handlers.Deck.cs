@@ -223,9 +223,7 @@ public static partial class Handlers
 			int gems = cost.Int("charge_item_count");
 			if (gems <= 0 || p.comp_ball + p.free_ball < gems)
 				throw new ApiError(NG_PARAMETER, "gems " + (p.comp_ball + p.free_ball) + " < " + gems);
-			int paid = Math.Min(p.comp_ball, gems);
-			p.comp_ball -= paid;
-			p.free_ball -= gems - paid;
+			SpendGems(p, gems);
 		}
 		else
 		{

@@ -81,11 +81,7 @@ public static partial class Handlers
 	static void Take(Call c, Player p, int category, int cost)
 	{
 		if (c.M.Find("ITEM_CATEGORY", "id", category)["table_name"] == "item_charge_master")
-		{
-			int paid = Math.Min(p.comp_ball, cost);
-			p.comp_ball -= paid;
-			p.free_ball -= cost - paid;
-		}
+			SpendGems(p, cost);
 		else if (category == ApCategory)
 			p.ap -= cost;
 		else

@@ -116,6 +116,12 @@ public static partial class Handlers
 		p.playing_deck = deck.id;
 		p.playing_helper = helper.user_id;
 		c.Changed = true;
+		return Arr(new object[] { Obj("stage", Stages(c, quest)) });
+	}
+
+	// Each stage's enemies, drawn from the quest's ENEMY_GROUP rows of that stage by their odds.
+	static JSONObject Stages(Call c, Row quest)
+	{
 		JSONObject stages = Obj();
 		for (int stage = 1; stage <= quest.Int("stage_count"); stage++)
 		{
@@ -132,6 +138,6 @@ public static partial class Handlers
 			}
 			stages.AddField(stage.ToString(), Obj("enemy_info", info, "drop_item", Arr(new object[0])));
 		}
-		return Arr(new object[] { Obj("stage", stages) });
+		return stages;
 	}
 }

@@ -21,7 +21,6 @@ public static partial class Handlers
 	public const int NG_EVENT_REWARD = 8102;
 	const int RankingTopCount = 50;
 	const int RankingNearCount = 5;
-	static readonly Random EventStageDraw = new Random();
 
 	static DateTime EventDate(Row e, string col) { return DateTime.Parse(e[col], CultureInfo.InvariantCulture); }
 
@@ -157,28 +156,6 @@ public static partial class Handlers
 		return Arr(new object[] { Obj("stage", Stages(c, quest)) });
 	}
 
-	// Each stage's enemies, drawn from the quest's ENEMY_GROUP rows of that stage by their odds.
-	static JSONObject Stages(Call c, Row quest)
-	{
-		JSONObject stages = Obj();
-		for (int stage = 1; stage <= quest.Int("stage_count"); stage++)
-		{
-			List<Row> groups = c.M.Where("ENEMY_GROUP", "enemy_group_id", quest.Int("enemy_group_id")).Where(g => g.Int("stage_count") == stage).ToList();
-			int draw = EventStageDraw.Next(Math.Max(1, groups.Sum(g => g.Int("odds"))));
-			Row group = groups.FirstOrDefault(g => (draw -= g.Int("odds")) < 0) ?? groups.FirstOrDefault();
-			if (group == null)
-				throw new ApiError(Server.NG_SERVER, "no ENEMY_GROUP " + quest.Int("enemy_group_id") + " stage " + stage);
-			JSONObject info = Obj("id", group.Int("id"), "enemy_group_id", group.Int("enemy_group_id"), "stage_count", stage, "odds", group.Int("odds"), "text", quest["text"]);
-			for (int i = 1; i <= 3; i++)
-			{
-				info.AddField("enemy_id_" + i, group.Int("enemy_id_" + i));
-				info.AddField("enemy_level_" + i, group.Int("enemy_level_" + i));
-			}
-			stages.AddField(stage.ToString(), Obj("enemy_info", info, "drop_item", Arr(new object[0])));
-		}
-		return stages;
-	}
-
 	[Endpoint("/event_quest/day_quest/start/")]
 	static JSONObject DayEventStart(Call c) { return EventStart(c, true); }
 
@@ -213,7 +190,7 @@ public static partial class Handlers
 	[Endpoint("/event_quest/event_quest/result/")]
 	static JSONObject LimitedEventResult(Call c) { return EventResult(c, false); }
 
-	// A lost event quest goes on for 1 or 2 gems (free ones first), while it is being played.
+	// A lost event quest goes on for 1 or 2 gems, while it is being played.
 	static JSONObject EventContinue(Call c, bool day)
 	{
 		Player p = c.P;
@@ -223,9 +200,7 @@ public static partial class Handlers
 			throw new ApiError(NG_EVENT, "no quest of event " + e["id"] + " is being played");
 		if (gems < 1 || gems > 2 || p.free_ball + p.comp_ball < gems)
 			throw new ApiError(NG_PARAMETER, "r_ball " + gems + " of " + (p.free_ball + p.comp_ball));
-		int free = Math.Min(gems, p.free_ball);
-		p.free_ball -= free;
-		p.comp_ball -= gems - free;
+		SpendGems(p, gems);
 		c.Changed = true;
 		return Obj("comp_ball", p.comp_ball, "free_ball", p.free_ball);
 	}

@@ -47,7 +47,7 @@ public static partial class Handlers
 	}
 
 	// Spends gems, the paid ones first (the client's gem page: "有償虹玉から先に消費されます").
-	static void ShopSpendGems(Player p, int cost)
+	static void SpendGems(Player p, int cost)
 	{
 		if (p.comp_ball + p.free_ball < cost)
 			throw new ApiError(NG_PARAMETER, "not enough gems");
@@ -136,7 +136,7 @@ public static partial class Handlers
 		int count = c.Int("item_count");
 		if (category == GemCategory && (count == FullCost || count == PartCost))
 		{
-			ShopSpendGems(p, count);
+			SpendGems(p, count);
 			return count == FullCost;
 		}
 		int item = category == ShopCategory(c, fullItem) ? fullItem : category == ShopCategory(c, miniItem) ? miniItem : 0;
@@ -189,7 +189,7 @@ public static partial class Handlers
 	static JSONObject MaxCardUp(Call c)
 	{
 		Player p = c.P;
-		ShopSpendGems(p, ExpandCost);
+		SpendGems(p, ExpandCost);
 		p.max_card += ExpandSlots;
 		c.Changed = true;
 		return Obj("max_card", p.max_card, "comp_ball", p.comp_ball, "free_ball", p.free_ball);
@@ -206,7 +206,7 @@ public static partial class Handlers
 	static JSONObject UserFollowUp(Call c)
 	{
 		Player p = c.P;
-		ShopSpendGems(p, ExpandCost);
+		SpendGems(p, ExpandCost);
 		p.max_follow += ExpandSlots;
 		c.Changed = true;
 		return Obj("user_follow", p.max_follow, "comp_ball", p.comp_ball, "free_ball", p.free_ball);
