@@ -95,6 +95,13 @@ namespace Tests
 		/// <summary>The server's saved record of its first player.</summary>
 		public JSONObject Stored() { return new JSONObject(File.ReadAllText(Players)).GetField("players").list[0]; }
 
+		/// <summary>Taps on whatever the battle shows for SECONDS, a second apart: the tutorial's text, the middle card,
+		/// the fever's screen and its last attack.</summary>
+		public static string Battle(int seconds)
+		{
+			return string.Concat(System.Linq.Enumerable.Repeat("tap ReplicaButton/button; tap root_2; tap collision_quad; tap last_attack; wait 1; ", seconds));
+		}
+
 		public static int Number(JSONObject o, string field) { return (int)o.GetField(field).n; }
 
 		/// <summary>What the program printed from the command on.</summary>

@@ -75,19 +75,13 @@ namespace Tests
 			});
 		}
 
-		/// <summary>Taps on whatever the battle shows for SECONDS, a second apart (as QuestTests plays it).</summary>
-		static string Battle(int seconds)
-		{
-			return string.Concat(Enumerable.Repeat("; tap ReplicaButton/button; tap root_2; tap collision_quad; tap last_attack; wait 1", seconds));
-		}
-
 		[Fact]
 		public void AReturningPlayerPicksAQuestAHelperAndADeckWinsItAndFindsItClearedAndTheNextOpen()
 		{
 			using (Play play = TwoPlayers())
 			{
 				string output = play.Run(Play.Handover + ToQuestMap + "; show; tap map01_0001; wait 2; show; tap item_1/quest; wait 2; show"
-					+ "; tap item_0/helper; wait 2; show; tap questStart; wait 10" + Battle(300) + "; tap Next; wait 3; tap NO; wait 15"
+					+ "; tap item_0/helper; wait 2; show; tap questStart; wait 10; " + Play.Battle(300) + "tap Next; wait 3; tap NO; wait 15"
 					+ "; tap map01_0001; wait 2; show");
 				string before = output.Substring(0, output.IndexOf("LoadLevel: QuestMain"));
 				// The map shows the first area only, where quest 1 is the one open.
@@ -130,7 +124,7 @@ namespace Tests
 			{
 				EditPlayer(play, "Friend", "\"events\":\\[\\]", "\"events\":[{\"event_id\":2,\"point\":40,\"reward_claimed\":0}]");
 				string output = play.Run(Play.Handover + ToEventList + "; tap item_2/Banner; wait 3; tap item_2/quest; wait 2; tap item_0/helper; wait 2"
-					+ "; tap questStart; wait 10" + Battle(180) + "; tap Next; wait 3; show; tap NO; wait 15"
+					+ "; tap questStart; wait 10; " + Play.Battle(180) + "tap Next; wait 3; show; tap NO; wait 15"
 					+ "; tap eventButton; wait 3; show; tap item_2/Banner; wait 3; tap ButtonRanking; wait 3; show");
 				Assert.Contains("POST /event_quest/event_quest/start/2 user=2 cod=0", play.ServerLog);
 				Assert.Contains("POST /event_quest/event_quest/result/2 user=2 cod=0", play.ServerLog);

@@ -32,13 +32,6 @@ namespace Tests
 			File.WriteAllBytes(path, data);
 		}
 
-		/// <summary>Taps on whatever the battle shows for SECONDS: the tutorial's text, the middle card, the
-		/// fever's screen and its last attack, a second apart.</summary>
-		static string Battle(int seconds)
-		{
-			return string.Concat(Enumerable.Repeat("tap ReplicaButton/button; tap root_2; tap collision_quad; tap last_attack; wait 1; ", seconds));
-		}
-
 		// The quest map's first area, its quest N, the first helper and the deck: the battle loads.
 		static string ToQuest(int quest)
 		{
@@ -135,7 +128,7 @@ namespace Tests
 			{
 				play.Run(Play.Handover);
 				InTheFirstQuest(play);
-				string output = play.Run("wait 8; tap Start; wait 30; show; " + Battle(420));
+				string output = play.Run("wait 8; tap Start; wait 30; show; " + Play.Battle(420));
 				Assert.Contains("LoadLevel: QuestMain", output);
 				Assert.Contains("TutorialPop/Parent/Text \"下にカードが3枚出てきたね。", output);
 				Assert.Contains("LoadLevel: QuestResult", output);

@@ -13,13 +13,6 @@ namespace Tests
 			+ "type NickName/popupName/name/BG/Field Alice; tap NameButton; wait 1; tap NickNameOk; wait 13; "
 			+ "tap MycharaIcon02; wait 2; tap MycharaIcon02; wait 2; tap MyCharOk; wait 10; ";
 
-		/// <summary>Taps on whatever the battle shows, a second apart, for SECONDS (as QuestTests plays it): past the
-		/// quest's clear, its result and the Menu's gacha steps, its taps on the tutorial's text stop at the draw's reveal.</summary>
-		static string Battle(int seconds)
-		{
-			return string.Concat(Enumerable.Repeat("tap ReplicaButton/button; tap root_2; tap collision_quad; tap last_attack; wait 1; ", seconds));
-		}
-
 		static string Text(int taps, string wait)
 		{
 			return string.Concat(Enumerable.Repeat("tap ReplicaButton/button; wait " + wait + "; ", taps));
@@ -44,15 +37,13 @@ namespace Tests
 		}
 
 		/// <summary>From a new player's start to the raid list after the tutorial's second quest, which found the raid boss.</summary>
-		const string ToRaidList = Opening + "BATTLE"
+		static readonly string RaidList = Opening + Play.Battle(420)
 			// The draw's reveal, its result's texts; the progress sent, the Menu reloads.
-			+ "tap anim; wait 12; TEXT3"
+			+ "tap anim; wait 12; " + Text(3, "2")
 			// The quest select: the map's area, the top quest, the first helper, the deck's start.
-			+ "tap Footer/quest; wait 3; TEXT3show; TEXT1"
+			+ "tap Footer/quest; wait 3; " + Text(3, "2") + "show; " + Text(1, "15")
 			// The second quest on auto finds the raid boss; its result goes on to the raid list.
 			+ "tap auto_button; wait 90; tap Next; wait 3; tap NO; wait 15; ";
-
-		static string RaidList() { return ToRaidList.Replace("BATTLE", Battle(420)).Replace("TEXT3", Text(3, "2")).Replace("TEXT1", Text(1, "15")); }
 
 		/// <summary>The raid tutorial in the raid: its texts, a card that fells the boss, the last text; the result's
 		/// texts; back to the Menu's raid list.</summary>
@@ -65,7 +56,7 @@ namespace Tests
 			// Friend is another player of the server: the helper of the tutorial's second quest and its raid.
 			using (var play = new Play().WithServer("--returning Friend CODE2 pass2"))
 			{
-				string output = play.Run(RaidList() + "tap item_0/raid; wait 3; tap item_0/helper; wait 3; tap questStart; wait 15; " + RaidTutorial
+				string output = play.Run(RaidList + "tap item_0/raid; wait 3; tap item_0/helper; wait 3; tap questStart; wait 15; " + RaidTutorial
 					// With the tutorial over, the events are open.
 					+ "tap BackButton; wait 2; tap eventButton; wait 3; show");
 				Assert.Contains("LoadLevel: gacha", output);
@@ -94,7 +85,7 @@ namespace Tests
 		{
 			using (var play = new Play().WithServer("--returning Friend CODE2 pass2"))
 			{
-				play.Run(RaidList());
+				play.Run(RaidList);
 				string output = play.Run("wait 8; tap Start; wait 25; show; " + RaidTutorial);
 				Assert.Contains("POST /raid/battle/comeback/ user=2 cod=0", play.ServerLog);
 				string raid = output.Substring(output.IndexOf("LoadLevel: RaidMain"));
