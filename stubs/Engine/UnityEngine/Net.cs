@@ -13,8 +13,6 @@ namespace UnityEngine
     /// the server that the GAME_SERVER environment variable names (e.g. http://127.0.0.1:8080), with the path unchanged.</summary>
     public partial class WWW : IDisposable
     {
-        /// <summary>Every URL asked for, as the code wrote it.</summary>
-        public static readonly List<string> requested = new List<string>();
         public string url { get; private set; }
         public string error { get; private set; }
         public byte[] bytes { get; private set; }
@@ -56,7 +54,6 @@ namespace UnityEngine
         void Send(string url, byte[] body, Dictionary<string, string> headers)
         {
             this.url = url;
-            requested.Add(url);
             try
             {
                 var req = (HttpWebRequest)WebRequest.Create(Redirect(url));

@@ -36,7 +36,6 @@ namespace StandIn
         class LevelLoad { public string name; public bool additive; public AsyncOperation op; }
 
         public static void RegisterScene(string name, Action build) { if (!scenes.ContainsKey(name)) sceneOrder.Add(name); scenes[name] = build; }
-        public static bool HasScene(string name) { return scenes.ContainsKey(name); }
 
         /// <summary>Plays a clip of the given length, looping, as the art of a scene would (a builder's call).</summary>
         public static void LoopClip(Animation anim, string clip, float seconds)
@@ -148,8 +147,6 @@ namespace StandIn
             methods[key] = m;
             return m;
         }
-
-        public static bool HasMethod(object target, string name) { return Method(target.GetType(), name) != null; }
 
         /// <summary>Calls a method by name as the engine would; an exception is logged, as Unity does, and the frame goes on.</summary>
         public static object Call(object target, string name, object arg, bool returnRoutine)

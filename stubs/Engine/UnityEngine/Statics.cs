@@ -47,9 +47,7 @@ namespace UnityEngine
         public static string loadedLevelName { get { return Runtime.loadedLevelName; } }
         public static int loadedLevel { get { return Runtime.loadedLevel; } }
         public static bool isLoadingLevel { get { return false; } }
-        /// <summary>The URLs the game asked the system to open, in order.</summary>
-        public static readonly List<string> openedUrls = new List<string>();
-        public static void OpenURL(string url) { openedUrls.Add(url); Console.WriteLine("OpenURL: " + url); }
+        public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
         public static void Quit() { Runtime.ended = "quit"; }
         public static void LoadLevel(string name) { Runtime.LoadLevel(name, false); }
         public static void LoadLevel(int index) { LoadLevel(Runtime.LevelName(index)); }
