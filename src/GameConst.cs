@@ -190,16 +190,16 @@ static class GameConst
 
 	public static float ITEM_DROP_TIME = 3.0f;
 
-	/// <summary>
-	/// PROGRESS are tutorialFlag indices (Param.TUTORIAL_FLG); CLEAR_FIRST_QUEST (6) is also the
-	/// tutorial_progress sent when the raid is found (Param.TUTORIAL_KPI.SECONDQUEST). STEP is the
-	/// server's step sent as "tu" with the quest result.
-	/// </summary>
 	/// <summary>The quest kinds under the names the battle and the missions use; the values are Param.QUEST_TYPE's.</summary>
 	public enum QUEST_TYPE { NORMAL_ID = (int)Param.QUEST_TYPE.NORMAL, WEEKLY_ID = (int)Param.QUEST_TYPE.WEEK, EVENT_ID = (int)Param.QUEST_TYPE.LIMITED }
 	public enum QUESTTYPE { NORMAL_QUEST = (int)Param.QUEST_TYPE.NORMAL, WEEKLY_QUEST = (int)Param.QUEST_TYPE.WEEK, EVENT_QUEST = (int)Param.QUEST_TYPE.LIMITED }
 	public class MISSION_CATEGORY { public enum TYPE { QUEST_RANK_NUM2 = 2 } }
 	public class CLEAR_CONDITION { public enum ID { ITEM_BOX_ONE = 1 } }
+	/// <summary>
+	/// PROGRESS are tutorialFlag indices (Param.TUTORIAL_FLG); CLEAR_FIRST_QUEST (6) is also the
+	/// tutorial_progress sent when the raid is found (Param.TUTORIAL_KPI.SECONDQUEST). STEP is the
+	/// server's step sent as "tu" with the quest result.
+	/// </summary>
 	public class TUTORIAL
 	{
 		public enum PROGRESS { ITEMBOX = (int)Param.TUTORIAL_FLG.FIRSTQUEST, CLEAR_FIRST_QUEST = (int)Param.TUTORIAL_FLG.QUESTSELECT, SPIN, BATTLE }

@@ -606,12 +606,15 @@ public class RaidMainGame : MonoBehaviour
 
                     if (enemy.AttackCheck(thisTurnAttackEnemyPos))
                     {
-                        // The first skill whose odds exceed the boss's lottery number, or skill 0.
+                        // The first skill whose running sum of odds exceeds the boss's lottery number
+                        // (drawn below the sum of all odds), as a quest's enemy chooses.
                         Param.EnemySkill[] sk = enemy.GetSkillData(thisTurnAttackEnemyPos);
                         int skillNum = 0;
+                        int odds = 0;
                         for (int i = 0; i < sk.Length; i++)
                         {
-                            if (enemy.thisTurnLotNum[thisTurnAttackEnemyPos] < sk[i].odds)
+                            odds += sk[i].odds;
+                            if (enemy.thisTurnLotNum[thisTurnAttackEnemyPos] < odds)
                             {
                                 skillNum = i;
                                 break;

@@ -247,7 +247,7 @@ public class TutorialMenu : MonoBehaviour {
 	// スケットの選択
 	public void TutorialSukettoSelectDilay() {
 		if( Share.get().save.tutorialFlag[Share.get().save.tutorialFlag.Length-1] == 0 ) {	
-			Invoke ( "TutorialSukettoSelect2", GameObject.Find("quest_sukettoSelect").GetComponent<TweenPosition>().duration );
+			Invoke ( "TutorialSukettoSelect", GameObject.Find("quest_sukettoSelect").GetComponent<TweenPosition>().duration );
 		}
 	}
 	private void TutorialSukettoSelect2() {
@@ -276,7 +276,7 @@ public class TutorialMenu : MonoBehaviour {
 
 	public void TutorialDeckSelectDilay() {
 		if( Share.get().save.tutorialFlag[Share.get().save.tutorialFlag.Length-1] == 0 ) {
-			Invoke ("TutorialDeckSelect2", GameObject.Find("quest_deckSelect").GetComponent<TweenPosition>().duration);
+			Invoke ("TutorialDeckSelect", GameObject.Find("quest_sukettoSelect").GetComponent<TweenPosition>().duration);
 		}
 	}
 	private void TutorialDeckSelect2() {

@@ -249,10 +249,36 @@ namespace Tests
 			MethodInfo update = typeof(GameMain).GetMethod("Update", BindingFlags.Instance | BindingFlags.NonPublic);
 			QuestManager.setScene(0);
 			update.Invoke(main, null);
+			UsesTheSkillInWhoseShareOfTheSumOfOddsTheRollFalls(controler, () => update.Invoke(main, null));
+		}
+
+		[Fact]
+		public void ARaidBossUsesTheSkillInWhoseShareOfTheSumOfOddsItsTurnsRollFalls()
+		{
+			Runtime.Start("RaidMain");
+			GameObject controler = GameObject.Find("Controler");
+			Object.DestroyImmediate(controler.GetComponent<TutorialRaid>());
+			Share share = Share.get();
+			share.save = new Save();
+			Deck(0, Card(1, TAI, 1, 1, 1, 100));
+			share.param.userDetailData = new Param.UserDetailData { user = share.param.userData };
+			share.sound.bundleBgm = new AssetBundle();
+			share.param.raidBossData = new Param.RaidBossData { id = 1, maxHp = 10000, nowHp = 10000, lv = 1 };
+			share.dataTableManager.enemyTable = new[] { new ENEMY { id = 1 } };
+			share.dataTableManager.enemySkillTabl = new ENEMY_SKILL[0];
+			RaidMainGame main = controler.GetComponent<RaidMainGame>();
+			typeof(RaidMainGame).GetMethod("GameInit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, null);
+			MethodInfo update = typeof(RaidMainGame).GetMethod("Update", BindingFlags.Instance | BindingFlags.NonPublic);
+			UsesTheSkillInWhoseShareOfTheSumOfOddsTheRollFalls(controler, () => update.Invoke(main, null));
+		}
+
+		/// <summary>Gives the first enemy odds 30 for a scratch of 100 and 70 for a bite of 500 (rolls 0..29 scratch,
+		/// 30..99 bite), and plays its turn (ENEMYATTACK, 12) a frame at a time for rolls on either side of each bound.</summary>
+		static void UsesTheSkillInWhoseShareOfTheSumOfOddsTheRollFalls(GameObject controler, System.Action frame)
+		{
 			QuestPlayer player = controler.GetComponent<QuestPlayer>();
 			QuestEnemy enemy = controler.GetComponent<QuestEnemy>();
 			enemy.thisWaveEnemyNum = 1;
-			// Odds 30 for a scratch of 100, 70 for a bite of 500: rolls 0..29 scratch, 30..99 bite.
 			enemy.data[0].skill = new[] {
 				new Param.EnemySkill { skill_type = ATTACK, skill_subjectType = ATTACK, value = 100, effect_type = FIXEDVALUE, range_type = ONE, odds = 30 },
 				new Param.EnemySkill { skill_type = ATTACK, skill_subjectType = ATTACK, value = 500, effect_type = FIXEDVALUE, range_type = ONE, odds = 70 } };
@@ -261,7 +287,7 @@ namespace Tests
 			{
 				enemy.thisTurnLotNum[0] = roll;
 				QuestManager.setScene(12);
-				update.Invoke(main, null);
+				frame();
 				Assert.Equal(roll < 30 ? hp - 100 : hp - 500, player.getPlayerNowHp());
 				hp = player.getPlayerNowHp();
 			}
