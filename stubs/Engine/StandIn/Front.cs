@@ -31,7 +31,7 @@ namespace StandIn
             var parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
             switch (parts[0])
             {
-                case "tap": Tap(Object(parts)); Runtime.Frame(); break;
+                case "tap": Tap(Touchable(Object(parts))); Runtime.Frame(); break;
                 case "type":
                     var go = Object(parts);
                     var input = go ? go.GetComponent<UIInput>() : null;
@@ -58,6 +58,21 @@ namespace StandIn
             return go;
         }
 
+        /// <summary>The object, if a finger can touch it as NGUI's camera does: its collider, if it has one, is on and its
+        /// buttons are enabled; else null.</summary>
+        static GameObject Touchable(GameObject go)
+        {
+            if (go == null || Touches(go)) return go;
+            Console.WriteLine("not touchable: " + go.name);
+            return null;
+        }
+
+        static bool Touches(GameObject go)
+        {
+            var colliders = go.GetComponents<Collider>();
+            return (colliders.Length == 0 || colliders.Any(c => c.enabled)) && go.GetComponents<UIButton>().All(b => b.isEnabled);
+        }
+
         /// <summary>A press, a release and a click on the object, as NGUI's camera sends them for a tap; Input sees the
         /// button down in the next frame.</summary>
         public static void Tap(GameObject go)
@@ -80,7 +95,7 @@ namespace StandIn
                 Console.WriteLine("hold needs [PATH] SECONDS");
                 return;
             }
-            var go = bare ? null : Object(parts);
+            var go = bare ? null : Touchable(Object(parts));
             if (!bare && go == null) return;
             Input.touched = go;
             if (go != null) UICamera.Notify(go, "OnPress", true);
@@ -103,7 +118,7 @@ namespace StandIn
                 Console.WriteLine("swipe needs PATH DX DY");
                 return;
             }
-            var go = Object(parts);
+            var go = Touchable(Object(parts));
             if (go == null) return;
             Input.position = Vector3.zero;
             Input.touched = go;
@@ -151,7 +166,7 @@ namespace StandIn
         {
             var label = go.GetComponents<UILabel>().FirstOrDefault();
             var input = go.GetComponents<UIInput>().FirstOrDefault();
-            bool button = go.GetComponents<UIButton>().Any() || go.GetComponents<UIButtonMessage>().Any();
+            bool button = (go.GetComponents<UIButton>().Any() || go.GetComponents<UIButtonMessage>().Any()) && Touches(go);
             if (input != null) w.WriteLine(path + " [input] \"" + input.value + "\"");
             else if (label != null && !string.IsNullOrEmpty(label.text)) w.WriteLine(path + (button ? " [button]" : "") + " \"" + label.text.Replace("\n", "\\n") + "\"");
             else if (button) w.WriteLine(path + " [button]");
