@@ -63,6 +63,8 @@ public class DataTableManager : MonoBehaviour
 	public MYCHAR_SKILL_TREE_MASTER[] mycharTreeMasterTabl = new MYCHAR_SKILL_TREE_MASTER[0];
 	public QUEST[] questTabl = new QUEST[0];
 	public QUEST_DUNGEON[] questDungeonTable = new QUEST_DUNGEON[0];
+	public QUEST_EVENT_REWARD[] questEventRewardTable = new QUEST_EVENT_REWARD[0];
+	public QUEST_EVENT_REWARD_ITEM[] questEventRewardItemTable = new QUEST_EVENT_REWARD_ITEM[0];
 	public RAID_BOSS[] raidBossTable = new RAID_BOSS[0];
 	public RARITY[] rarityTable = new RARITY[0];
 	public SERIAL_CODE[] serialCodeTable = new SERIAL_CODE[0];
@@ -166,6 +168,8 @@ public class DataTableManager : MonoBehaviour
 				() => mycharTreeMasterTabl = Load<MYCHAR_SKILL_TREE_MASTER>(),
 				() => questTabl = Load<QUEST>(),
 				() => questDungeonTable = Load<QUEST_DUNGEON>(),
+				() => questEventRewardTable = Load<QUEST_EVENT_REWARD>(),
+				() => questEventRewardItemTable = Load<QUEST_EVENT_REWARD_ITEM>(),
 				() => raidBossTable = Load<RAID_BOSS>(),
 				() => rarityTable = Load<RARITY>(),
 				() => serialCodeTable = Load<SERIAL_CODE>(),
@@ -231,6 +235,7 @@ public class DataTableManager : MonoBehaviour
 	public MYCHAR_SKILL_TREE_MASTER GetMycharTreeMaster(int id) { return mycharTreeMasterTabl.FirstOrDefault(x => x.id == id); }
 	public QUEST_DUNGEON GetQuestDungeon(int dungeonId) { return questDungeonTable.FirstOrDefault(x => x.dungeon_id == dungeonId); }
 	public QUEST_DUNGEON GetQuestDungeon(int dungeonId, int level) { return questDungeonTable.FirstOrDefault(x => x.dungeon_id == dungeonId && x.dungeon_level == level); }
+	public QUEST_EVENT_REWARD_ITEM GetQuestEventRewardItem(int rewardId) { return questEventRewardItemTable.FirstOrDefault(x => x.reward_id == rewardId); }
 	public QUEST GetQuestMaster(int id) { return questTabl.FirstOrDefault(x => x.id == id); }
 	public RAID_BOSS GetRaidBossTable(int id) { return raidBossTable.FirstOrDefault(x => x.id == id); }
 	public RARITY GetRarity(int id) { return rarityTable.FirstOrDefault(x => x.id == id); }
@@ -242,6 +247,7 @@ public class DataTableManager : MonoBehaviour
 	public CATEGORY_GROUP[] GetCategoryGroups(int groupId) { return categoryGroupTable.Where(x => x.chategory_group_id == groupId).ToArray(); }
 	public MACHINE_GROUP[] GetMachineGroups(int groupId) { return machineGroupTable.Where(x => x.machine_group_id == groupId).ToArray(); }
 	public MYCHAR_SKILL[] GetMycharSkills(int skillId, int level) { return mycharSkillTable.Where(x => x.skill_id == skillId && x.level == level).ToArray(); }
+	public QUEST_EVENT_REWARD[] GetQuestEventRewards(int eventId) { return questEventRewardTable.Where(x => x.event_id == eventId).ToArray(); }
 
 	/// <summary>
 	/// ミッションまとめ summaryId のクエスト・イベント用ミッションのうち index 番目(0 から).
