@@ -849,6 +849,7 @@ public class MenuQuest : MonoBehaviour {
 			selectEvent = Share.get().dataTableManager.GetEventQuest(eventData.eventId);
 		}
 		Share.get().param.userData.eventId = eventData.eventId;
+		SetEventRewardList(eventData.eventId);
 
 		QuestList list = page.GetComponentInChildren<QuestList>();
 		questView = true;
@@ -867,6 +868,47 @@ public class MenuQuest : MonoBehaviour {
 		SetButtons(page, list.grid, OnButtonQuestPage, OnButtonQuestSelect);
 		Share.get().sound.PlaySoundBgm(8, true);
 		Blind.StartFade(true, null, string.Empty, 0.05f);
+	}
+
+	/// <summary>
+	/// 報酬ポップアップの一覧(ポイント報酬は point、ランキング報酬は順位の範囲)をイベントの報酬マスターから作る
+	/// </summary>
+	void SetEventRewardList(int eventId) {
+		DataTableManager table = Share.get().dataTableManager;
+		List<Param.EventRewardData> rewardList = Share.get().param.EventRewardList;
+		rewardList.Clear();
+		foreach (QUEST_EVENT_REWARD reward in table.GetQuestEventRewards(eventId)) {
+			QUEST_EVENT_REWARD_ITEM item = table.GetQuestEventRewardItem(reward.id);
+			ITEM_CATEGORY category = table.GetItemCategoryMaster(item.category_id);
+			Param.EventRewardData data = new Param.EventRewardData();
+			data.id = reward.id;
+			data.point = reward.point;
+			data.rankingFrom = reward.from_rank;
+			data.rankingTo = reward.to_rank;
+			data.pointName = selectEvent.point_name;
+			data.comment = item.item_count + category.gross;
+			// 名前と画像はカテゴリのテーブルから(虹玉・コインはカテゴリ名、画像は Item)
+			data.name = category.name;
+			switch (category.table_name) {
+			case "item_charge_master":
+				data.imageId = 1;
+				break;
+			case "item_master":
+				data.name = table.GetItemMaster(item.item_id).name;
+				data.imageId = table.GetItemMaster(item.item_id).image;
+				break;
+			case "card_master":
+				data.name = table.GetCardData(item.item_id).name;
+				data.imageType = (int)Param.ImageType.Character;
+				data.imageId = item.item_id;
+				break;
+			case "mycharacter_master":
+				data.name = table.GetMychar(item.item_id).name;
+				data.imageType = (int)Param.ImageType.Pet;
+				break;
+			}
+			rewardList.Add(data);
+		}
 	}
 
 	void OpenEventRules() {
