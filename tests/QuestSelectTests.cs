@@ -175,5 +175,37 @@ namespace Tests
 				Assert.Equal(crystals + 3, Crystals(play));
 			}
 		}
+
+		[Fact]
+		public void AnEventsRewardPopUpListsItsOwnPointRewardsAndRankBands()
+		{
+			using (Play play = TwoPlayers())
+			{
+				EditPlayer(play, "Tester", "\"events\":\\[\\]", "\"events\":[{\"event_id\":3,\"point\":30,\"reward_claimed\":0}]");
+				string output = play.Run(Play.Handover + ToEventList + "; tap item_2/Banner; wait 3; tap quest_limitedEvent/ButtonReward; wait 2; show"
+					+ "; tap quest_event_reward/Parent/ButtonRanking; wait 2; show; tap ButtonClose; wait 2; tap BackButton; wait 3"
+					+ "; tap item_3/Banner; wait 3; tap quest_limitedEvent/ButtonReward; wait 2; show");
+				// Event 2's point tab: its point rewards by rising points, and the next one to reach.
+				string points = Play.Shown(output, 1);
+				Assert.Contains("grid/item_5/name \"虹玉\"", points);
+				Assert.Contains("grid/item_5/comment \"10個\"", points);
+				Assert.Contains("grid/item_5/point \"収穫ポイント           50 Pt\"", points);
+				Assert.Contains("grid/item_6/name \"覚醒の宝珠\"", points);
+				Assert.Contains("point_name/point_name \"あと50 Ptで\\n虹玉 獲得\"", points);
+				Assert.DoesNotContain("位入賞", points);
+				// Its ranking tab: its rank bands.
+				string ranks = Play.Shown(output, 2);
+				Assert.Contains("grid/item_2/name \"覚醒の結晶\"", ranks);
+				Assert.Contains("grid/item_2/point \"1 ～ 10 位入賞\"", ranks);
+				Assert.Contains("grid/item_7/point \"11 ～ 50 位入賞\"", ranks);
+				Assert.DoesNotContain(" Pt\"", ranks);
+				// Event 3's point tab lists its own reward only.
+				string other = Play.Shown(output, 3);
+				Assert.Contains("grid/item_8/name \"コイン\"", other);
+				Assert.Contains("grid/item_8/point \"収穫ポイント           30 Pt\"", other);
+				Assert.DoesNotContain("grid/item_5/", other);
+				Assert.DoesNotContain("Exception", Play.After(output, "tap item_2/Banner"));
+			}
+		}
 	}
 }
