@@ -886,7 +886,7 @@ public class MenuQuest : MonoBehaviour {
 			data.rankingFrom = reward.from_rank;
 			data.rankingTo = reward.to_rank;
 			data.pointName = selectEvent.point_name;
-			data.comment = item.item_count + category.gross;
+			data.comment = item.item_count.ToString();
 			// 名前と画像はカテゴリのテーブルから(虹玉・コインはカテゴリ名、画像は Item)
 			data.name = category.name;
 			switch (category.table_name) {

@@ -188,7 +188,7 @@ namespace Tests
 				// Event 2's point tab: its point rewards by rising points, and the next one to reach.
 				string points = Play.Shown(output, 1);
 				Assert.Contains("grid/item_5/name \"虹玉\"", points);
-				Assert.Contains("grid/item_5/comment \"10個\"", points);
+				Assert.Contains("grid/item_5/comment \"10\"", points);
 				Assert.Contains("grid/item_5/point \"収穫ポイント           50 Pt\"", points);
 				Assert.Contains("grid/item_6/name \"覚醒の宝珠\"", points);
 				Assert.Contains("point_name/point_name \"あと50 Ptで\\n虹玉 獲得\"", points);
