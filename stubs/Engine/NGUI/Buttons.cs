@@ -8,7 +8,6 @@ public partial class UIButton : MonoBehaviour
     public static UIButton current;
 
     EventDelegate.Owned mOnClick;
-    string mNormalSprite;
 
     public UIButton() { mOnClick = new EventDelegate.Owned(this); }
 
@@ -17,10 +16,8 @@ public partial class UIButton : MonoBehaviour
     /// <summary>The sprite shown when the button is idle; setting it shows it on the button's sprite.</summary>
     public string normalSprite
     {
-        get { return mNormalSprite; }
         set
         {
-            mNormalSprite = value;
             UISprite sprite = NGUITools.Existing<UISprite>(gameObject);
             if (sprite != null) sprite.spriteName = value;
         }
@@ -50,11 +47,6 @@ public partial class UIImageButton : MonoBehaviour
 {
     public bool isEnabled
     {
-        get
-        {
-            Collider c = NGUITools.Existing<Collider>(gameObject);
-            return c != null && c.enabled;
-        }
         set
         {
             Collider c = NGUITools.Existing<Collider>(gameObject);
@@ -89,24 +81,4 @@ public partial class UIButtonMessage : MonoBehaviour
         GameObject receiver = target != null ? target : gameObject;
         receiver.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
     }
-}
-
-/// <summary>Relays the press and click messages its object gets to delegates set from code.</summary>
-public partial class UIEventListener : MonoBehaviour
-{
-    public delegate void VoidDelegate(GameObject go);
-    public delegate void BoolDelegate(GameObject go, bool state);
-
-    public VoidDelegate onClick;
-    public BoolDelegate onPress;
-
-    /// <summary>The listener on go, added if it has none.</summary>
-    public static UIEventListener Get(GameObject go)
-    {
-        UIEventListener listener = NGUITools.Existing<UIEventListener>(go);
-        return listener != null ? listener : go.AddComponent<UIEventListener>();
-    }
-
-    void OnClick() { if (onClick != null) onClick(gameObject); }
-    void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
 }

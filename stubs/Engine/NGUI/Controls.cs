@@ -41,23 +41,18 @@ public partial class UISlider : UIProgressBar
     public float sliderValue { get { return value; } set { this.value = value; } }
 }
 
-/// <summary>A text field. Its value shows on its label (its own or the first below it); Submit runs onSubmit.</summary>
+/// <summary>A text field. Its value shows on its label (its own or the first below it).</summary>
 public partial class UIInput : MonoBehaviour
 {
     public static UIInput current;
 
     public UILabel label;
     string mValue = "";
-    EventDelegate.Owned mOnChange, mOnSubmit;
+    EventDelegate.Owned mOnChange;
 
-    public UIInput()
-    {
-        mOnChange = new EventDelegate.Owned(this);
-        mOnSubmit = new EventDelegate.Owned(this);
-    }
+    public UIInput() { mOnChange = new EventDelegate.Owned(this); }
 
     public List<EventDelegate> onChange { get { return EventDelegate.Own(this, ref mOnChange); } }
-    public List<EventDelegate> onSubmit { get { return EventDelegate.Own(this, ref mOnSubmit); } }
 
     public string value
     {
@@ -72,8 +67,6 @@ public partial class UIInput : MonoBehaviour
             Run(onChange);
         }
     }
-
-    public void Submit() { Run(onSubmit); }
 
     void Run(List<EventDelegate> list)
     {

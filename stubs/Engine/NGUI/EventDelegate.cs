@@ -30,8 +30,8 @@ public partial class EventDelegate
     public EventDelegate(Callback call) { mCallback = call; }
     public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
 
-    public MonoBehaviour target { get { return mTarget; } set { mTarget = value; mCallback = null; mCached = false; } }
-    public string methodName { get { return mMethodName; } set { mMethodName = value; mCallback = null; mCached = false; } }
+    public MonoBehaviour target { set { mTarget = value; mCallback = null; mCached = false; } }
+    public string methodName { set { mMethodName = value; mCallback = null; mCached = false; } }
 
     /// <summary>One entry for each argument the named method takes; null when it takes none.</summary>
     public Parameter[] parameters { get { Cache(); return mParameters; } }

@@ -134,14 +134,11 @@ public partial class UIGrid : MonoBehaviour
     }
 }
 
-/// <summary>Moves a panel to a target position, slowing as it nears it, then calls onFinished.</summary>
+/// <summary>Moves a panel to a target position, slowing as it nears it.</summary>
 public partial class SpringPanel : MonoBehaviour
 {
-    public delegate void OnFinished();
-
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
-    public OnFinished onFinished;
     float mStopWithin = -1f;
 
     public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
@@ -150,7 +147,6 @@ public partial class SpringPanel : MonoBehaviour
         if (sp == null) sp = go.AddComponent<SpringPanel>();
         sp.target = pos;
         sp.strength = strength;
-        sp.onFinished = null;
         sp.mStopWithin = -1f;
         sp.enabled = true;
         return sp;
@@ -169,7 +165,6 @@ public partial class SpringPanel : MonoBehaviour
         if (!done) return;
         enabled = false;
         mStopWithin = -1f;
-        if (onFinished != null) onFinished();
     }
 }
 

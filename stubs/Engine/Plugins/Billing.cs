@@ -4,12 +4,10 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A purchase the store holds. There are none unless a test asked for a bought result.</summary>
+/// <summary>A purchase the store holds. There are none: no purchase is ever paid.</summary>
 public class GooglePurchase
 {
 	public string productId;
-	public string purchaseData = "";
-	public string signature = "";
 }
 
 /// <summary>The store's shared state and its way of answering: set status, then SendMessage to the delegate object.</summary>
@@ -58,18 +56,12 @@ public class BaseIStore
 	}
 }
 
-/// <summary>The Android side. Answers come one frame later. A purchase ends in the cancel status (100) unless a test sets testPurchaseResult.</summary>
+/// <summary>The Android side. Answers come one frame later. A purchase always ends in the cancel status (100).</summary>
 public class IStore_android : MonoBehaviour
 {
 	// The status codes the game's DpStoreHelper and shop screens switch on.
-	const int OK_INIT = 1, OK_PRICES = 2, OK_BUY = 3;
-	const int NG_BUY = -3, CANCEL = 100, ERROR = 102;
-	const int OK_CONSUME = 200, NG_CONSUME = -200, OK_NONCONSUMES = 201;
-
-	/// <summary>TEST HOOK, for a test's own code only: how a purchase ends.
-	/// "cancel" (the default) answers 100, "error" answers 102, "failed" answers -3,
-	/// "bought" answers 3 with fake purchase data and holds the purchase until it is consumed.</summary>
-	public static string testPurchaseResult = "cancel";
+	const int OK_INIT = 1, OK_PRICES = 2, CANCEL = 100;
+	const int NG_CONSUME = -200, OK_NONCONSUMES = 201;
 
 	/// <summary>Prices to report by product id: the store's catalogue of the game's gem packs (the server stand-in's
 	/// SHOP table); a product not listed here is reported at 0.</summary>
@@ -82,25 +74,16 @@ public class IStore_android : MonoBehaviour
 		{ "com.example.game.gem052", 4800 },
 	};
 
-	/// <summary>Every call made to the store, for tests to read, e.g. "Buy(id)"; each is logged too.</summary>
-	public static readonly List<string> calls = new List<string>();
-
-	/// <summary>Keeps a call in calls and logs it ("IStore: Buy(id)"), for a test that plays the program to read.</summary>
-	static void Record(string call)
-	{
-		calls.Add(call);
-		Debug.Log("IStore: " + call);
-	}
+	/// <summary>Logs a call made to the store ("IStore: Buy(id)"), for a test that plays the program to read.</summary>
+	static void Record(string call) { Debug.Log("IStore: " + call); }
 
 	static bool connected;
-	static string licenceKey = "";
 
 	public static void Create(GameObject obj, string method, string key)
 	{
 		Record("Create(" + method + ")");
 		BaseIStore.delegateObj = obj;
 		BaseIStore.methodName = method;
-		licenceKey = key;
 		connected = true;
 		Answer(OK_INIT);
 	}
@@ -132,54 +115,29 @@ public class IStore_android : MonoBehaviour
 	public static void Buy(string product)
 	{
 		Record("Buy(" + product + ")");
-		switch (testPurchaseResult)
-		{
-		case "bought":
-			var p = new GooglePurchase
-			{
-				productId = product,
-				purchaseData = "{\"productId\":\"" + product + "\",\"purchaseToken\":\"test-token\"}",
-				signature = "test-signature"
-			};
-			BaseIStore.nonconsumeList.Add(p);
-			Answer(OK_BUY, () => { BaseIStore.buyData.android.purchaseData = p.purchaseData; BaseIStore.buyData.android.signature = p.signature; });
-			break;
-		case "error": Answer(ERROR); break;
-		case "failed": Answer(NG_BUY); break;
-		default: Answer(CANCEL); break;
-		}
+		Answer(CANCEL);
 	}
 
-	/// <summary>Consumes a held purchase; with none held for the product it answers the consume failure.</summary>
+	/// <summary>Answers the consume failure: no purchase is held to consume.</summary>
 	public static void Consume(string product)
 	{
 		Record("Consume(" + product + ")");
-		foreach (GooglePurchase p in BaseIStore.nonconsumeList)
-			if (p.productId == product)
-			{
-				BaseIStore.nonconsumeList.Remove(p);
-				BaseIStore.consumeList = new ArrayList { p };
-				Answer(OK_CONSUME);
-				return;
-			}
 		BaseIStore.consumeList = new ArrayList();
 		Answer(NG_CONSUME);
 	}
 
-	/// <summary>Reports the purchases still held: none, unless a test bought one.</summary>
+	/// <summary>Reports the purchases still held: none.</summary>
 	public static void Restore(string[] products)
 	{
 		Record("Restore(" + string.Join(",", products ?? new string[0]) + ")");
 		Answer(OK_NONCONSUMES);
 	}
 
-	static void Answer(int result, Action before = null)
+	static void Answer(int result)
 	{
 		PluginCallbacks.Later(() =>
 		{
-			if (!connected) return;
-			if (before != null) before();
-			BaseIStore.CallBack(result);
+			if (connected) BaseIStore.CallBack(result);
 		});
 	}
 }

@@ -1,10 +1,9 @@
 // Stand-in for the Facebook SDK (FB, FBResult, Facebook.HttpMethod): initialises, but no one is ever signed in.
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Facebook
 {
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { POST }
 }
 
 public delegate void InitDelegate();
@@ -23,15 +22,11 @@ public class FBResult
 /// <summary>Init completes a frame later; Login and API answer a frame later with an error, and IsLoggedIn stays false.</summary>
 public static class FB
 {
-	/// <summary>Every call made, for tests to read, e.g. "Login(publish_actions)".</summary>
-	public static readonly List<string> calls = new List<string>();
-
 	public static bool IsInitialized { get; private set; }
 	public static bool IsLoggedIn { get { return false; } }
 
 	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
 	{
-		calls.Add("Init()");
 		PluginCallbacks.Later(() =>
 		{
 			IsInitialized = true;
@@ -41,15 +36,13 @@ public static class FB
 
 	public static void Login(string scope = "", FacebookDelegate callback = null)
 	{
-		calls.Add("Login(" + scope + ")");
 		Answer(callback, "Login cancelled: there is no Facebook sign-in here");
 	}
 
-	public static void Logout() { calls.Add("Logout()"); }
+	public static void Logout() { }
 
 	public static void API(string query, Facebook.HttpMethod method, FacebookDelegate callback = null, WWWForm formData = null)
 	{
-		calls.Add("API(" + method + " " + query + ")");
 		Answer(callback, "Not logged in");
 	}
 

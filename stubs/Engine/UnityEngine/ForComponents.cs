@@ -24,7 +24,6 @@ namespace UnityEngine
             Collider collider = go && go.activeInHierarchy ? go.GetComponents<Collider>().FirstOrDefault() : null;
             if (collider == null || !collider.enabled) return false;
             hit.collider = collider;
-            hit.point = go.transform.position;
             return true;
         }
     }

@@ -18,23 +18,19 @@ namespace UnityEngine
         public byte[] bytes { get; private set; }
         public bool isDone { get { return true; } }
         public float progress { get { return 1f; } }
-        public float uploadProgress { get { return 1f; } }
-        public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
+        public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
         public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture { get { return new Texture2D(2, 2); } }
-        public AudioClip audioClip { get { return new AudioClip(); } }
         public AssetBundle assetBundle { get { return error == null && bytes != null ? new AssetBundle { name = url } : null; } }
 
         public WWW(string url) { Send(url, null, null); }
         public WWW(string url, WWWForm form) { Send(url, form.data, form.headers); }
-        public WWW(string url, byte[] postData) { Send(url, postData, null); }
         public WWW(string url, byte[] postData, Hashtable headers)
         {
             var h = new Dictionary<string, string>();
             if (headers != null) foreach (DictionaryEntry e in headers) h[e.Key.ToString()] = e.Value.ToString();
             Send(url, postData, h);
         }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers) { Send(url, postData, headers); }
 
         public static string Redirect(string url)
         {
@@ -90,12 +86,9 @@ namespace UnityEngine
             if (w.error == null) Caching.Add(url, version);
             return w;
         }
-        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return LoadFromCacheOrDownload(url, version); }
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
         public static string EscapeURL(string s, Encoding e) { return Uri.EscapeDataString(s); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
         public static string UnEscapeURL(string s, Encoding e) { return Uri.UnescapeDataString(s); }
-        public void LoadImageIntoTexture(Texture2D t) { }
         public void Dispose() { }
     }
 
@@ -105,7 +98,6 @@ namespace UnityEngine
         readonly List<byte[]> parts = new List<byte[]>();
         public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "multipart/form-data; boundary=" + boundary } }; } }
         public void AddField(string name, string value) { Part("Content-Disposition: form-data; name=\"" + name + "\"\r\n\r\n", Encoding.UTF8.GetBytes(value ?? "")); }
-        public void AddField(string name, int value) { AddField(name, value.ToString()); }
         public void AddBinaryData(string name, byte[] data, string fileName = "file.dat", string mime = "application/octet-stream")
         {
             Part("Content-Disposition: form-data; name=\"" + name + "\"; filename=\"" + fileName + "\"\r\nContent-Type: " + mime + "\r\n\r\n", data);
@@ -117,43 +109,30 @@ namespace UnityEngine
     /// <summary>A downloaded bundle: its assets are blank placeholders (missing art).</summary>
     public partial class AssetBundle : Object
     {
-        public Object mainAsset { get { return Load("main"); } }
         public Object Load(string name) { return Resources.Load("Bundle/" + name, typeof(GameObject)); }
         public Object Load(string name, Type type) { return Resources.Load("Bundle/" + name, type); }
-        public Object LoadAsset(string name) { return Load(name); }
-        public Object LoadAsset(string name, Type type) { return Load(name, type); }
-        public T LoadAsset<T>(string name) where T : Object { return (T)Load(name, typeof(T)); }
-        public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { asset = Load(name, type), isDone = true, progress = 1 }; }
         public Object[] LoadAll() { return new Object[0]; }
-        public Object[] LoadAll(Type type) { return new Object[0]; }
         public bool Contains(string name) { return true; }
         public void Unload(bool all) { }
-        public static AssetBundle CreateFromMemoryImmediate(byte[] b) { return new AssetBundle(); }
     }
-    public partial class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } }
 
-    /// <summary>The Android bridge: records each call and logs it, and runs a runnable handed to it (runOnUiThread);
+    /// <summary>The Android bridge: logs each call, and runs a runnable handed to it (runOnUiThread);
     /// calls and fields that give a Java object give one named by the call, others the type's default.</summary>
     public partial class AndroidJavaObject : IDisposable
     {
-        public static readonly List<string> calls = new List<string>();
         readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-        void Record(string kind, string method, object[] args)
+        void Record(string method, object[] args)
         {
-            calls.Add(className + "." + method + "(" + string.Join(",", args.Select(a => a == null ? "null" : a.ToString())) + ")");
-            Debug.Log("Android: " + calls[calls.Count - 1]);
+            Debug.Log("Android: " + className + "." + method + "(" + string.Join(",", args.Select(a => a == null ? "null" : a.ToString())) + ")");
             foreach (var runnable in args.OfType<AndroidJavaRunnable>()) runnable();
         }
         T Java<T>(string name) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + name) : default(T); }
-        public void Call(string method, params object[] args) { Record("call", method, args); }
-        public T Call<T>(string method, params object[] args) { Record("call", method, args); return Java<T>(method); }
-        public void CallStatic(string method, params object[] args) { Record("static", method, args); }
-        public T CallStatic<T>(string method, params object[] args) { Record("static", method, args); return Java<T>(method); }
-        public T Get<T>(string field) { return Java<T>(field); }
+        public void Call(string method, params object[] args) { Record(method, args); }
+        public T Call<T>(string method, params object[] args) { Record(method, args); return Java<T>(method); }
+        public void CallStatic(string method, params object[] args) { Record(method, args); }
+        public T CallStatic<T>(string method, params object[] args) { Record(method, args); return Java<T>(method); }
         public T GetStatic<T>(string field) { return Java<T>(field); }
-        public void Set<T>(string field, T value) { }
-        public void SetStatic<T>(string field, T value) { }
         public void Dispose() { }
     }
     public partial class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }

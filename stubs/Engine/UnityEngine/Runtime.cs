@@ -165,7 +165,7 @@ namespace StandIn
             var routine = result as IEnumerator;
             if (routine != null && !returnRoutine && target is MonoBehaviour)
             {
-                StartCoroutine((MonoBehaviour)target, routine, name);
+                StartCoroutine((MonoBehaviour)target, routine);
                 return null;
             }
             return result;
@@ -339,11 +339,10 @@ namespace StandIn
         // ---- invokes and coroutines ----
         internal static void AddInvoke(MonoBehaviour mb, string name, float t, float repeat) { invokes.Add(new Invocation { owner = mb, method = name, due = time + t, repeat = repeat }); }
         internal static void CancelInvoke(MonoBehaviour mb, string name) { invokes.RemoveAll(i => i.owner == mb && (name == null || i.method == name)); }
-        internal static bool IsInvoking(MonoBehaviour mb, string name) { return invokes.Any(i => i.owner == mb && (name == null || i.method == name)); }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
-            var co = new Coroutine { owner = mb, name = name };
+            var co = new Coroutine { owner = mb };
             co.stack.Push(routine);
             if (!mb.gameObject.activeInHierarchy)
             {
@@ -354,12 +353,6 @@ namespace StandIn
             Advance(co);
             if (!co.done) coroutines.Add(co);
             return co;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour mb, string name, IEnumerator routine)
-        {
-            foreach (var co in coroutines.Where(c => c.owner == mb && (name == null || c.name == name) && (routine == null || c.stack.Contains(routine))))
-                co.stopped = true;
         }
 
         static void Advance(Coroutine co)
@@ -417,7 +410,6 @@ namespace StandIn
         }
 
         public static int LevelIndex(string name) { return sceneOrder.IndexOf(name); }
-        public static string LevelName(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
 
         static void DoLoad(LevelLoad l)
         {
@@ -498,7 +490,6 @@ namespace UnityEngine
     public sealed partial class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal string name;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal float waitStart;
@@ -506,12 +497,9 @@ namespace UnityEngine
     }
     public sealed partial class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed partial class WaitForEndOfFrame : YieldInstruction { }
-    public sealed partial class WaitForFixedUpdate : YieldInstruction { }
     public partial class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 }
