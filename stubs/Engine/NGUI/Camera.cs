@@ -14,15 +14,10 @@ public partial class UICamera : MonoBehaviour
     /// <summary>Whether more than one finger may touch at once; the player front taps with one.</summary>
     public static bool allowMultiTouch = true;
 
-    /// <summary>Gets a copy of every message Notify sends.</summary>
-    public static GameObject genericEventHandler;
-
-    /// <summary>Sends funcName, with obj, to go if it is active, and to the generic event handler.</summary>
+    /// <summary>Sends funcName, with obj, to go if it is active.</summary>
     public static void Notify(GameObject go, string funcName, object obj)
     {
         if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
-        if (genericEventHandler != null && genericEventHandler != go)
-            genericEventHandler.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
     }
 }
 
