@@ -77,7 +77,7 @@ namespace Tests
 			{
 				// Eleven presents of a gem each, a card that the full card box (10 of 10) has no room for, and, newest, a
 				// gem past its date.
-				string presents = string.Join(",", Enumerable.Range(1, 13).Select(i => "{\"id\":" + i + ",\"category_id\":" + (i == 12 ? 4 : 1)
+				string presents = string.Join(",", Enumerable.Range(1, 13).Select(i => "{\"id\":" + i + ",\"category_id\":" + (i == 12 ? 3 : 1)
 					+ ",\"item_id\":" + (i == 12 ? 1 : 0) + ",\"item_cnt\":1,\"text\":\"gift " + i + "\",\"expiration_at\":\"" + (i == 13 ? "2000" : "2099")
 					+ "-12-31 23:59:59\",\"received_at\":\"\"}"));
 				play.EditPlayers(s => s.Replace("\"presents\":[]", "\"presents\":[" + presents + "]").Replace("\"next_present\":1", "\"next_present\":14").Replace("\"max_card\":100", "\"max_card\":10"));

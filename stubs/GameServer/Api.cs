@@ -117,8 +117,8 @@ public static partial class Handlers
 	// The opening's starter decks 1 to 3 (deck_info) and their MYCHAR: the client sends the carousel's
 	// first two characters as decks 2 and 1 (OpeningStory.OpeningEnd).
 	static readonly int[] StarterChars = { 2, 1, 3 };
-	// ITEM_CATEGORY 3 (AP points) is an item_master category, but it is kept as a balance.
-	const int ApCategory = 3;
+	// ITEM_CATEGORY 4 (AP points) is an item_master category, but it is kept as a balance.
+	const int ApCategory = 4;
 	static readonly string[] OtherBundles = { "BGM", "BGM_MENU", "SE", "VOICE", "skillEff", "dungeonicon", "Map", "Mychara", "MycharaIcon", "CM", "RaidIcon", "MycharaSkill", "Item" };
 
 	public static readonly Dictionary<string, Handler> Table = new Dictionary<string, Handler>

@@ -17,7 +17,7 @@ public static partial class Handlers
 	// Cards one draw gives, by GACHA.type_id: the gem ten-draw gives eleven (MenuGacha counts 11 for it), the AP
 	// ten-draw ten; the singles (1 gem, 10 AP) and the ticket draws (4) one.
 	static readonly Dictionary<int, int> DrawCount = new Dictionary<int, int> { { 1, 1 }, { 2, 11 }, { 4, 1 }, { 10, 1 }, { 11, 10 } };
-	const int CardCategory = 4;
+	const int CardCategory = 3;
 	// The tutorial progress the client sends after its gacha step (TutorialMenu.ProgressSend).
 	const int TutorialGachaDone = 5;
 	static readonly Random GachaRandom = new Random();
