@@ -118,6 +118,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void WithTheGrasslandsQuestsClearedTheMapShowsThemClearedAndTheForestsFirstQuestOpenAndItStarts()
+		{
+			using (Play play = TwoPlayers())
+			{
+				EditPlayer(play, "Tester", "\"cleared_quests\":\\[\\]", "\"cleared_quests\":[1,2]");
+				string output = play.Run(Play.Handover + ToQuestMap + "; tap map01_0001; wait 2; show; tap BackButton; wait 2; tap map01_0002; wait 2; show"
+					+ "; tap item_3/quest; wait 2; tap item_0/helper; wait 2; tap questStart; wait 10");
+				string grasslands = Play.Shown(output, 1);
+				Assert.Contains("grid/item_1/quest/clear \"CLEAR\"", grasslands);
+				Assert.Contains("grid/item_2/quest/clear \"CLEAR\"", grasslands);
+				// In the forest only its first quest shows, open and not cleared, and it starts.
+				string forest = Play.Shown(output, 2);
+				Assert.Contains("quest_questSelect/scroll/grid/item_3/quest/name \"森の入口\"", forest);
+				Assert.DoesNotContain("item_3/quest/clear", forest);
+				Assert.DoesNotContain("grid/item_4/", forest);
+				Assert.Contains("POST /quest/start/ user=2 cod=0", play.ServerLog);
+				Assert.Contains("LoadLevel: QuestMain", Play.After(output, "tap questStart"));
+			}
+		}
+
+		[Fact]
 		public void AnEventQuestIsWonAndItsPointsAppearInTheEventsRanking()
 		{
 			using (Play play = TwoPlayers())

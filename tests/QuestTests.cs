@@ -38,8 +38,8 @@ namespace Tests
 			return "; tap Footer/quest; wait 6; tap map01_0001; wait 3; tap item_" + quest + "/quest; wait 3; tap item_0/helper; wait 3; tap questStart; wait 15";
 		}
 
-		// The forest's first quest (3), on the normal level: the map opens on the highest level open, here the hard one.
-		const string ToQuest3 = "; tap Footer/quest; wait 6; tap levelButton; wait 2; tap map01_0002; wait 3; tap item_3/quest; wait 3; tap item_0/helper; wait 3; tap questStart; wait 15";
+		// The forest's first quest (3), the one open.
+		const string ToQuest3 = "; tap Footer/quest; wait 6; tap map01_0002; wait 3; tap item_3/quest; wait 3; tap item_0/helper; wait 3; tap questStart; wait 15";
 
 		// Plays a card a turn until the iron dragon of quest 3's first wave (its defence takes every hit as 1) bites once.
 		const string Lose = "; tap root_1; wait 10; tap root_1; wait 10";

@@ -18,9 +18,11 @@ public static partial class Handlers
 	const int GroupEnemies = 3;
 	static readonly Random StageDraw = new Random();
 
+	static int QuestMap(Call c, Row quest) { return c.M.Find("QUEST_DUNGEON", "dungeon_id", quest.Int("dungeon_id")).Int("map_id"); }
+
 	// A dungeon that no quest releases is open from the start, another once a cleared quest names it as
 	// release_dungeon_id. Its first level opens with it, a higher level once every quest of the level below
-	// is cleared; within a level the quests open in order, each once the one before it is cleared.
+	// on its map is cleared; within a level the quests open in order, each once the one before it is cleared.
 	public static bool QuestOpen(Call c, Player p, Row quest)
 	{
 		int dungeon = quest.Int("dungeon_id");
@@ -28,7 +30,7 @@ public static partial class Handlers
 		List<Row> quests = c.M.Rows("QUEST");
 		if (quests.Any(q => q.Int("release_dungeon_id") == dungeon) && !quests.Any(q => q.Int("release_dungeon_id") == dungeon && p.cleared_quests.Contains(q.Int("id"))))
 			return false;
-		if (level > 0 && quests.Any(q => q.Int("dungeon_id") == dungeon && q.Int("dungeon_level") == level - 1 && !p.cleared_quests.Contains(q.Int("id"))))
+		if (level > 0 && quests.Any(q => QuestMap(c, q) == QuestMap(c, quest) && q.Int("dungeon_level") == level - 1 && !p.cleared_quests.Contains(q.Int("id"))))
 			return false;
 		return !quests.Any(q => q.Int("dungeon_id") == dungeon && q.Int("dungeon_level") == level && q.Int("order") < quest.Int("order") && !p.cleared_quests.Contains(q.Int("id")));
 	}
@@ -48,8 +50,10 @@ public static partial class Handlers
 			"total_level", m == null ? 0 : m.lv, "char_sk", skill == null ? 0 : skill.Int("property_id"), "limitOver", 0, "cool_down", "");
 	}
 
-	// For each map with an open quest, the furthest open quest of each dungeon level, from level 0 on; and the
-	// other players who can help, those with a character, last seen first.
+	// For each map with an open quest, the furthest open quest of each dungeon level, from level 0 on: the
+	// code takes every quest of the map up to the last level's one as cleared, that one as open (so a map's
+	// quests open one at a time, a level once the level below is cleared). And the other players who can help,
+	// those with a character: the followed ones, and others last seen first.
 	[Endpoint("/quest/info/")]
 	static JSONObject QuestInfo(Call c)
 	{
@@ -57,16 +61,17 @@ public static partial class Handlers
 		JSONObject clear = Obj();
 		foreach (Row map in c.M.Rows("MAP"))
 		{
-			List<Row> open = c.M.Rows("QUEST").Where(q => c.M.Find("QUEST_DUNGEON", "dungeon_id", q.Int("dungeon_id")).Int("map_id") == map.Int("id") && QuestOpen(c, p, q)).ToList();
+			List<Row> open = c.M.Rows("QUEST").Where(q => QuestMap(c, q) == map.Int("id") && QuestOpen(c, p, q)).ToList();
 			List<object> reached = new List<object>();
 			for (int level = 0; open.Any(q => q.Int("dungeon_level") == level); level++)
 				reached.Add(open.Where(q => q.Int("dungeon_level") == level).Max(q => q.Int("id")));
 			if (reached.Count > 0)
 				clear.AddField(map["id"], Arr(reached));
 		}
-		IEnumerable<Player> helpers = c.Store.players.Where(x => x != p && LentDeck(x) != null && LentDeck(x).mychar != 0)
-			.OrderByDescending(x => x.last_login, StringComparer.Ordinal).Take(HelperOffer);
-		return Obj("clear", clear, "follow", Obj("user_data", Arr(new object[0])), "nora", Arr(helpers.Select(x => HelperJson(c, x))));
+		List<Player> helpers = c.Store.players.Where(x => x != p && LentDeck(x) != null && LentDeck(x).mychar != 0).ToList();
+		IEnumerable<Player> others = helpers.Where(x => !p.follows.Contains(x.user_id)).OrderByDescending(x => x.last_login, StringComparer.Ordinal).Take(HelperOffer);
+		return Obj("clear", clear, "follow", Obj("user_data", Arr(helpers.Where(x => p.follows.Contains(x.user_id)).Select(x => HelperJson(c, x)))),
+			"nora", Arr(others.Select(x => HelperJson(c, x))));
 	}
 
 	// A player as another sees them: the lent deck's cards by slot (false where empty) and characters.
