@@ -139,6 +139,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AGoblinsDropIsShownOnTheQuestsResultAndHeldByThePlayer()
+		{
+			using (Play play = TwoPlayers())
+			{
+				EditPlayer(play, "Tester", "\"cleared_quests\":\\[\\]", "\"cleared_quests\":[1]");
+				play.StopServer();
+				play.WithServer("--raid-ratio 0");
+				int crystals = Crystals(play);
+				string output = play.Run(Play.Handover + ToQuestMap + "; tap map01_0001; wait 2; tap item_2/quest; wait 2; tap item_0/helper; wait 2; tap questStart; wait 10; "
+					+ Play.Battle(300) + "show");
+				// Quest 2's last stage has a goblin, whose drop table gives a 覚醒の結晶 every time: the result shows it first.
+				Assert.Contains("ResultParent/Result/getItem/Item/0/num \"×1\"", Play.After(output, "show"));
+				Assert.Equal(crystals + 1, Crystals(play));
+			}
+		}
+
+		[Fact]
 		public void AnEventQuestIsWonAndItsPointsAppearInTheEventsRanking()
 		{
 			using (Play play = TwoPlayers())

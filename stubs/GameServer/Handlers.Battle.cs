@@ -22,25 +22,28 @@ public static partial class Handlers
 	}
 
 	// Ends the quest being played as cleared: the quest's rank exp and each reported enemy's exp and coins
-	// (by its ENEMY row at its level, straight from base to max over ENEMY_GROW's levels), the coins and
-	// gems the battle reports, and a rank up while the exp reaches the next USER_RANK row.
+	// (by its ENEMY row at its level, straight from base to max over ENEMY_GROW's levels), the coins, gems and
+	// drops the battle reports, and a rank up while the exp reaches the next USER_RANK row.
 	static JSONObject QuestClear(Call c, Player p, Row quest)
 	{
-		int exp, coin, gems;
-		Reward(c, p, quest, out exp, out coin, out gems);
+		int exp, coin;
+		List<object> items = Reward(c, p, quest, out exp, out coin);
 		if (!p.cleared_quests.Contains(quest.Int("id")))
 			p.cleared_quests.Add(quest.Int("id"));
 		p.playing_quest = 0;
 		return Arr(new object[] { Obj("get_exp", exp, "get_coin", coin, "user_rank", p.rank, "user_exp", p.exp, "raidboss_id", RaidFound(c, p, quest),
-			"item", Arr(gems > 0 ? new object[] { Obj("category_id", GemCategory, "item_id", 1, "item_count", gems) } : new object[0])) });
+			"item", Arr(items)) });
 	}
 
 	// What a cleared quest (of QUEST or EVENT_QUEST) gives: its rank exp, each reported enemy's exp and coins by its
-	// level, the coins and gems the battle reports; the rank rises with the exp.
-	static void Reward(Call c, Player p, Row quest, out int exp, out int coin, out int gems)
+	// level, the coins and gems the battle reports (its coin skills and fever), and the other items it reports as far
+	// as the quest's start offered them as drops; the rank rises with the exp. Returns the gems and drops given.
+	static List<object> Reward(Call c, Player p, Row quest, out int exp, out int coin)
 	{
 		exp = quest.Int("rank_exp");
-		coin = gems = 0;
+		coin = 0;
+		int gems = 0;
+		List<object> items = new List<object>();
 		foreach (JSONObject e in c.Req.GetField("enemy").list)
 		{
 			Row enemy = c.M.Find("ENEMY", "id", c.Int(e, "id"));
@@ -55,17 +58,29 @@ public static partial class Handlers
 		foreach (JSONObject i in c.Req.GetField("item").list)
 		{
 			int count = Math.Max(0, c.Int(i, "item_count"));
-			if (c.Int(i, "category_id") == BattleCoinCategory)
+			int category = c.Int(i, "category_id");
+			Drop drop = p.playing_drops.FirstOrDefault(d => d.category_id == category && d.target_id == c.Int(i, "item_id") && d.count == count);
+			if (category == BattleCoinCategory)
 				coin += count;
-			else if (c.Int(i, "category_id") == GemCategory)
+			else if (category == GemCategory)
 				gems += count;
+			else if (drop != null)
+			{
+				p.playing_drops.Remove(drop);
+				GrantItem(c, p, category, drop.target_id, count);
+				items.Add(Obj("category_id", category, "item_id", drop.target_id, "item_count", count));
+			}
 		}
+		p.playing_drops.Clear();
 		p.coin += coin;
 		p.free_ball += gems;
 		p.exp += exp;
 		for (Row next = c.M.Find("USER_RANK", "id", p.rank + 1); next != null && p.exp >= next.Int("total_exp"); next = c.M.Find("USER_RANK", "id", p.rank + 1))
 			p.rank++;
 		c.Changed = true;
+		if (gems > 0)
+			items.Add(Obj("category_id", GemCategory, "item_id", 1, "item_count", gems));
+		return items;
 	}
 
 	[Endpoint("/quest/result/")]

@@ -3,11 +3,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+public class Drop { public int category_id, target_id, count; }
+
 public partial class Player
 {
 	public List<int> cleared_quests = new List<int>();
 	// The quest started and not yet ended (0: none), with its level, deck and helper.
 	public int playing_quest, playing_level, playing_deck, playing_helper;
+	// What the enemies of the quest last started drop, as its start offered it.
+	public List<Drop> playing_drops = new List<Drop>();
 }
 
 public static partial class Handlers
@@ -16,6 +20,8 @@ public static partial class Handlers
 	const int HelperOffer = 10;
 	// ENEMY_GROUP's enemy columns: enemy_id_1..3 and enemy_level_1..3.
 	const int GroupEnemies = 3;
+	// ENEMY_DROP's drop_odds are in this many (Connect's ENEMY_ITEM_DROP_MAX).
+	const int DropOddsMax = 100;
 	static readonly Random StageDraw = new Random();
 
 	static int QuestMap(Call c, Row quest) { return c.M.Find("QUEST_DUNGEON", "dungeon_id", quest.Int("dungeon_id")).Int("map_id"); }
@@ -121,13 +127,16 @@ public static partial class Handlers
 		p.playing_deck = deck.id;
 		p.playing_helper = helper.user_id;
 		c.Changed = true;
-		return Arr(new object[] { Obj("stage", Stages(c, quest)) });
+		return Arr(new object[] { Obj("stage", Stages(c, p, quest)) });
 	}
 
-	// Each stage's enemies, drawn from the quest's ENEMY_GROUP rows of that stage by their odds.
-	static JSONObject Stages(Call c, Row quest)
+	// Each stage's enemies, drawn from the quest's ENEMY_GROUP rows of that stage by their odds, and what they
+	// drop: each ENEMY_DROP row of an enemy's drop_item_group_id whose levels hold the enemy's, drawn by its
+	// drop_odds (the code drops every item offered, from the enemy in slot drop_id); kept for the result.
+	static JSONObject Stages(Call c, Player p, Row quest)
 	{
 		JSONObject stages = Obj();
+		p.playing_drops.Clear();
 		for (int stage = 1; stage <= quest.Int("stage_count"); stage++)
 		{
 			List<Row> groups = c.M.Where("ENEMY_GROUP", "enemy_group_id", quest.Int("enemy_group_id")).Where(g => g.Int("stage_count") == stage).ToList();
@@ -136,12 +145,22 @@ public static partial class Handlers
 			if (group == null)
 				throw new ApiError(Server.NG_SERVER, "no ENEMY_GROUP " + quest.Int("enemy_group_id") + " stage " + stage);
 			JSONObject info = Obj("id", group.Int("id"), "enemy_group_id", group.Int("enemy_group_id"), "stage_count", stage, "odds", group.Int("odds"), "text", quest["text"]);
+			List<object> drops = new List<object>();
 			for (int i = 1; i <= GroupEnemies; i++)
 			{
+				int lv = group.Int("enemy_level_" + i);
 				info.AddField("enemy_id_" + i, group.Int("enemy_id_" + i));
-				info.AddField("enemy_level_" + i, group.Int("enemy_level_" + i));
+				info.AddField("enemy_level_" + i, lv);
+				Row enemy = c.M.Find("ENEMY", "id", group.Int("enemy_id_" + i));
+				foreach (Row d in c.M.Where("ENEMY_DROP", "drop_item_group_id", enemy == null ? 0 : enemy.Int("drop_item_group_id"))
+					.Where(d => d.Int("level_from") <= lv && lv <= d.Int("level_to") && StageDraw.Next(DropOddsMax) < d.Int("drop_odds")))
+				{
+					p.playing_drops.Add(new Drop { category_id = d.Int("category_id"), target_id = d.Int("target_id"), count = d.Int("count") });
+					drops.Add(Obj("drop_item_group_id", d.Int("drop_item_group_id"), "drop_odds", d.Int("drop_odds"), "level_from", d.Int("level_from"),
+						"level_to", d.Int("level_to"), "count", d.Int("count"), "category_id", d.Int("category_id"), "drop_id", i, "target_id", d.Int("target_id")));
+				}
 			}
-			stages.AddField(stage.ToString(), Obj("enemy_info", info, "drop_item", Arr(new object[0])));
+			stages.AddField(stage.ToString(), Obj("enemy_info", info, "drop_item", Arr(drops)));
 		}
 		return stages;
 	}

@@ -153,7 +153,7 @@ public static partial class Handlers
 		p.playing_event = e.Int("id");
 		p.playing_event_helper = helper.user_id;
 		c.Changed = true;
-		return Arr(new object[] { Obj("stage", Stages(c, quest)) });
+		return Arr(new object[] { Obj("stage", Stages(c, p, quest)) });
 	}
 
 	[Endpoint("/event_quest/day_quest/start/")]
@@ -164,7 +164,7 @@ public static partial class Handlers
 
 	// The started event quest is won: it counts as cleared, the event's points grow by the quest's rank_exp
 	// times the event's magnification, and it gives what a quest's clear gives (QuestClear): the quest's rank
-	// exp and each reported enemy's exp and coins, the coins and gems the battle reports, and a rank up. The
+	// exp and each reported enemy's exp and coins, the coins, gems and drops the battle reports, and a rank up. The
 	// reply is a quest result's, which GameMain and QuestResult read alike for every kind of quest; an event
 	// quest finds no raid boss.
 	static JSONObject EventResult(Call c, bool day)
@@ -174,14 +174,13 @@ public static partial class Handlers
 		if (p.playing_event != e.Int("id") || p.playing_event_quest != c.Int("quest_id"))
 			throw new ApiError(NG_EVENT, "quest " + c.Int("quest_id") + " of event " + e["id"] + " was not started");
 		Row quest = c.M.Find("EVENT_QUEST", "id", p.playing_event_quest);
-		int exp, coin, gems;
-		Reward(c, p, quest, out exp, out coin, out gems);
+		int exp, coin;
+		List<object> items = Reward(c, p, quest, out exp, out coin);
 		PlayerEvent(p, e.Int("id")).point += quest.Int("rank_exp") * Math.Max(1, e.Int("magnification"));
 		if (!p.cleared_event_quests.Contains(quest.Int("id")))
 			p.cleared_event_quests.Add(quest.Int("id"));
 		p.playing_event_quest = p.playing_event = p.playing_event_helper = 0;
-		return Arr(new object[] { Obj("get_exp", exp, "get_coin", coin, "user_rank", p.rank, "raidboss_id", 0, "raid_type", 0,
-			"item", Arr(gems > 0 ? new object[] { Obj("category_id", GemCategory, "item_id", 1, "item_count", gems) } : new object[0])) });
+		return Arr(new object[] { Obj("get_exp", exp, "get_coin", coin, "user_rank", p.rank, "raidboss_id", 0, "raid_type", 0, "item", Arr(items)) });
 	}
 
 	[Endpoint("/event_quest/day_quest/result/")]
