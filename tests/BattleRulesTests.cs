@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The rules the quest battle rests on, called in this process on the battle's own components, placed
-	/// on the QuestMain scene's objects (its builder, without frames: nothing of GameMain runs) with only the data
+	/// <summary>The rules the quest battle and the raid rest on, called in this process on the battle's own components, placed
+	/// on the QuestMain (or RaidMain) scene's objects (its builder, without frames: nothing of GameMain runs) with only the data
 	/// each rule reads: the deck and character in Share's param, the master rows in its table manager, and a resumed
 	/// quest's values in Save where the game takes them from there.</summary>
 	public class BattleRulesTests
