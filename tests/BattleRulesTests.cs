@@ -24,12 +24,14 @@ namespace Tests
 			Scenes.RegisterPrefabs();
 		}
 
-		/// <summary>Builds the QuestMain scene (its objects only) and returns its "Controler" without the tutorial.</summary>
-		static GameObject Scene()
+		static GameObject Scene() { return Scene<TutorialQuest>("QuestMain"); }
+
+		/// <summary>Builds the battle's scene (its objects only) and returns its "Controler" without the tutorial.</summary>
+		static GameObject Scene<TTutorial>(string scene) where TTutorial : Component
 		{
-			Runtime.Start("QuestMain");
+			Runtime.Start(scene);
 			GameObject controler = GameObject.Find("Controler");
-			Object.DestroyImmediate(controler.GetComponent<TutorialQuest>());
+			Object.DestroyImmediate(controler.GetComponent<TTutorial>());
 			Share share = Share.get();
 			share.save = new Save();
 			share.param.questGameData = new List<Param.QuestGameData>();
@@ -255,11 +257,8 @@ namespace Tests
 		[Fact]
 		public void ARaidBossUsesTheSkillInWhoseShareOfTheSumOfOddsItsTurnsRollFalls()
 		{
-			Runtime.Start("RaidMain");
-			GameObject controler = GameObject.Find("Controler");
-			Object.DestroyImmediate(controler.GetComponent<TutorialRaid>());
+			GameObject controler = Scene<TutorialRaid>("RaidMain");
 			Share share = Share.get();
-			share.save = new Save();
 			Deck(0, Card(1, TAI, 1, 1, 1, 100));
 			share.param.userDetailData = new Param.UserDetailData { user = share.param.userData };
 			share.sound.bundleBgm = new AssetBundle();
