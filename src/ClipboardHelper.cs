@@ -7,11 +7,13 @@ public class ClipboardHelper
 	static AndroidJavaObject currentActivity;
 	
 	/// <summary>
-	/// Runs on first use of the class on any platform, so touching it outside Android would need
-	/// the Java bridge.
+	/// Runs on first use of the class on any platform, so the Java bridge is only built on
+	/// Android.
 	/// </summary>
 	static ClipboardHelper()
 	{
+		if(Application.platform != RuntimePlatform.Android)
+			return;
 		unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 	}
@@ -55,9 +57,9 @@ public class ClipboardHelper
 			clipboardObjec.Call("setText", stringText);
 			
 			// 破棄
-			currentActivity.Dispose();
-			// Disposing the static references here means a second call on this branch uses
-			// disposed objects.
+			clipboardObjec.Dispose();
+			// The static activity is kept alive so that a second call on this branch can use
+			// it again.
 			unityPlayer.Dispose();
 		}
 		else
