@@ -124,7 +124,7 @@ public class Connect : MonoBehaviour
 				int eskillvalue = 0;
 				// Only the first valid skill's explain text is taken as the template. Later skills
 				// only fill its placeholders.
-				if (skillText == string.Empty)
+				if (skillText == string.Empty && cardSkill != null)
 				{
 					skillText = cardSkill.explain;
 				}
@@ -181,7 +181,10 @@ public class Connect : MonoBehaviour
 				skill.effect_type = effectType;
 				// The attribute is always looked up through GetSkill, whatever table the skill
 				// came from.
-				skill.targetAttribute = SkillUtility.GetSkill(cardSkill.target_id).property_id;
+				if (cardSkill != null)
+				{
+					skill.targetAttribute = SkillUtility.GetSkill(cardSkill.target_id).property_id;
+				}
 
 				//決定的な変数の挿入値
 				skillText = ChangeSkillText(skillText,
