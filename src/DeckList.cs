@@ -85,8 +85,8 @@ public class DeckList : ListController
 	/// </summary>
 	/// <returns>最大ページ数</returns>
 	public int GetMaxPage() {
-		// Integer division: with ITEM_MAX 10, 25 cards give 2 and 20 cards also give 2.
-		return (dataList.Count / ITEM_MAX);
+		// Rounded up: with ITEM_MAX 10, 25 cards give 3 and 20 cards give 2.
+		return ((dataList.Count + ITEM_MAX - 1) / ITEM_MAX);
 	}
 	public object GetList(int i)
 	{
