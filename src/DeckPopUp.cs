@@ -89,6 +89,14 @@ public class DeckPopUp : MonoBehaviour {
 				}
 			}
 		}
+		if (Input.GetMouseButtonUp(0)) {
+			if(mMoveFlg == 1){
+				mMoveFlg = 0;
+			}
+			if(fMoveFlg == 1){
+				fMoveFlg = 0;
+			}
+		}
 		if (Input.GetMouseButton(0)) {
 
 			if(mMoveFlg != 1 && fMoveFlg != 1){
@@ -224,5 +232,8 @@ public class DeckPopUp : MonoBehaviour {
 	void MoveFlgFree()
 	{
 		mMoveFlg = 0;
+		if(fMoveFlg == 2){
+			fMoveFlg = 0;
+		}
 	}
 }
