@@ -84,7 +84,7 @@ public class DialogItem : ListController
         case "Kind":
             // Each comparer falls back to id, so items with equal keys keep a fixed order between
             // sorts.
-            dataList.Sort( CompareId );
+            dataList.Sort( CompareKind );
             SortUpdate();
             break;
 
