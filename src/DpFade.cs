@@ -35,7 +35,7 @@ public	class	DpFade:MonoBehaviour
 
 	void OnGUI()
 	{
-		if(_pause==false){ 
+		if(_pause==false && Event.current.type==EventType.Repaint){ 
 			_timer+=Time.deltaTime;
 			// A sec of zero or less ends at once on a2, so the division below is never reached.
 			if(_timer>=_sec){ 

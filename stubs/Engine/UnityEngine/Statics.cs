@@ -155,6 +155,9 @@ namespace UnityEngine
         public int fontSize;
     }
     public enum ScaleMode { StretchToFill }
+    public enum EventType { Repaint }
+    /// <summary>OnGUI is never called here; the one event there is, is a repaint.</summary>
+    public partial class Event { public static readonly Event current = new Event(); public EventType type; }
 
     /// <summary>Immediate-mode GUI draws nothing here; a button is never pressed.</summary>
     public static partial class GUI
