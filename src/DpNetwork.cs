@@ -279,16 +279,16 @@ public class DpNetwork : MonoBehaviour
 	--------------------------------------------------*/
 	public bool Connect(string url,float sec=0)
 	{
-		_type=Type.NONE;
-		_form=null;
-		_buffer=null;
-
 		if(_start){
 			// This overload has no callbacks, and its default sec of 0 makes the timeout expire on
 			// the first Update.
-			CachePush(url,null,"","",sec,_type,null,null);
+			CachePush(url,null,"","",sec,Type.NONE,null,null);
 			return false;
 		}
+
+		_type=Type.NONE;
+		_form=null;
+		_buffer=null;
 
 		return ConnectSub(url,null,null,null,sec);
 	}
@@ -298,14 +298,14 @@ public class DpNetwork : MonoBehaviour
 	--------------------------------------------------*/
 	public bool Connect(string url,GameObject delegateObj,string methodName,string methodNameNG,float sec=40)
 	{
+		if(_start){
+			CachePush(url,delegateObj,methodName,methodNameNG,sec,Type.NONE,null,null);
+			return false;
+		}
+
 		_type=Type.NONE;
 		_form=null;
 		_buffer=null;
-
-		if(_start){
-			CachePush(url,delegateObj,methodName,methodNameNG,sec,_type,null,null);
-			return false;
-		}
 
 		return ConnectSub(url,delegateObj,methodName,methodNameNG,sec);
 	}
@@ -324,14 +324,14 @@ public class DpNetwork : MonoBehaviour
 	--------------------------------------------------*/
 	public bool ConnectByte(string url,GameObject delegateObj,string methodName,string methodNameNG,byte[] b,float sec=40)
 	{
+		if(_start){
+			CachePush(url,delegateObj,methodName,methodNameNG,sec,Type.BYTE,b,null);
+			return false;
+		}
+
 		_type=Type.BYTE;
 		_form=null;
 		_buffer=b;
-
-		if(_start){
-			CachePush(url,delegateObj,methodName,methodNameNG,sec,_type,b,null);
-			return false;
-		}
 
 		return ConnectSub(url,delegateObj,methodName,methodNameNG,sec);
 	}
@@ -349,14 +349,14 @@ public class DpNetwork : MonoBehaviour
 	--------------------------------------------------*/
 	public bool ConnectForm(string url,GameObject delegateObj,string methodName,string methodNameNG,WWWForm form,float sec=40)
 	{
+		if(_start){
+			CachePush(url,delegateObj,methodName,methodNameNG,sec,Type.FORM,null,form);
+			return false;
+		}
+
 		_type=Type.FORM;
 		_form=form;
 		_buffer=null;
-
-		if(_start){
-			CachePush(url,delegateObj,methodName,methodNameNG,sec,_type,null,form);
-			return false;
-		}
 
 		return ConnectSub(url,delegateObj,methodName,methodNameNG,sec);
 	}
@@ -457,8 +457,10 @@ public class DpNetwork : MonoBehaviour
 			// The headers belong to one request and are cleared with it, so they must be set again
 			// before each call.
 			_headers.Clear();
+			StopCoroutine("Connecting");
 			_www.Dispose();
 			_www=null;
+			_start=false;
 		}
 
 		_connecting=false;
@@ -540,7 +542,7 @@ public class DpNetwork : MonoBehaviour
 
 		yield return _www;
 
-		// _www is null when Disconnect or the timeout ran during the yield; then no second
+		// _www is null only if it was released during the yield; then no second
 		// callback is sent.
 		if(_www!=null){
 			_timeout.active=false;

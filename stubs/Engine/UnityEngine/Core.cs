@@ -178,8 +178,9 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
             var r = (IEnumerator)Runtime.Call(this, methodName, value, true);
-            return r == null ? null : Runtime.StartCoroutine(this, r);
+            return r == null ? null : Runtime.StartCoroutine(this, r, methodName);
         }
+        public void StopCoroutine(string methodName) { Runtime.StopCoroutine(this, methodName); }
         public static void print(object message) { Debug.Log(message); }
     }
 

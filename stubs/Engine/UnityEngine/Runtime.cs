@@ -340,9 +340,12 @@ namespace StandIn
         internal static void AddInvoke(MonoBehaviour mb, string name, float t, float repeat) { invokes.Add(new Invocation { owner = mb, method = name, due = time + t, repeat = repeat }); }
         internal static void CancelInvoke(MonoBehaviour mb, string name) { invokes.RemoveAll(i => i.owner == mb && (name == null || i.method == name)); }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
+        // Only a coroutine started by its method's name can be stopped by that name.
+        internal static void StopCoroutine(MonoBehaviour mb, string name) { foreach (var co in coroutines) if (co.owner == mb && co.method == name) co.stopped = true; }
+
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string method = null)
         {
-            var co = new Coroutine { owner = mb };
+            var co = new Coroutine { owner = mb, method = method };
             co.stack.Push(routine);
             if (!mb.gameObject.activeInHierarchy)
             {
@@ -490,6 +493,7 @@ namespace UnityEngine
     public sealed partial class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
+        internal string method;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal float waitStart;
