@@ -61,12 +61,11 @@ public class EventList : ListController
         {
             DateTime eventEnd = DateTime.Parse(eventData.end_date);
             DateTime nowDate = GameUtility.GetNowDateTime();
-            // TimeSpan.ToString gives "d.hh:mm:ss" once a day or more is left, so the text before
-            // the first ':' is like "3.05" and parses to 3.05; below one day it is "hh" and parses
-            // under 1.
+            // TimeSpan.ToString gives "d.hh:mm:ss" once a day or more is left; the remaining
+            // days are taken from TotalDays, which is under 1 below one day.
             string eventDay = eventEnd.Subtract(nowDate).ToString();
 
-            float day = float.Parse(eventDay.Split(':')[0]);
+            float day = (float)eventEnd.Subtract(nowDate).TotalDays;
             // Under a day left, the countdown is shown; otherwise the fixed end date is shown.
             if(day < 1)
             {
