@@ -54,6 +54,7 @@ public class EventRules : MonoBehaviour {
 
 	public void Close()
 	{
+		CancelInvoke("Opend");
 		AnimationState state = gameObject.GetComponent<Animation>()["DialogMove1"];
 		state.time = state.length;
 		state.speed = -1f;
