@@ -68,9 +68,9 @@ public class FollowList : ListController {
 		nowA.speed = 1;
 		transform.Find("Parent").GetComponent<Animation>().Play();
 		Invoke("Opend" , nowA.length);
-		// Replaced after ChangeDialog, so the callbacks of later search or recommend requests add
-		// to an empty list.
-		recommenFollowerList = new List<HelperData>();
+		// Created on the first Open only, so results added by search or recommend callbacks are
+		// kept.
+		if(recommenFollowerList == null) recommenFollowerList = new List<HelperData>();
 	}
 	void Opend()
 	{
