@@ -248,9 +248,9 @@ public class GachaController : MonoBehaviour
 				cardOpen = true;
 			}
 
-			// Compares normalized time with the clip length in seconds; the next card or the exit
+			// Waits until the clip has played through once; the next card or the exit
 			// is offered only after this passes.
-			if( aniInfo.normalizedTime > aniInfo.length )
+			if( aniInfo.normalizedTime > 1.0f )
 			{
 				// A zero id marks the end of the drawn cards, so the reveal stops at the array end
 				// or the first empty slot.
@@ -277,7 +277,7 @@ public class GachaController : MonoBehaviour
 
 			// A click at any time during a result state ends the scene, even before the last card
 			// appears.
-			if( Input.GetMouseButtonDown( 0 ) )
+			if( Input.GetMouseButtonDown( 0 ) && !isEnd )
 			{
 				isEnd = true;
 				Blind.StartFade( false, gameObject, "EndAction", 0.05f );
