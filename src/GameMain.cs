@@ -1764,7 +1764,7 @@ public class GameMain : MonoBehaviour
                     }
                     else if (skill.skill_type == GameConst.SKILLTYPE_ID.ATK_DEBUF || skill.skill_type == GameConst.SKILLTYPE_ID.DEF_DEBUF)
                     {
-                        if (enemy.CheckDie(skill, enemy.nowTargetEnemyNum))
+                        if (!enemy.CheckDie(skill, enemy.nowTargetEnemyNum))
                         {
                             bDrawWindow = true;
                             bNewSkill = enemy.SetBufDeBufChangeValueStatus(skill, checkSkillNum, 0);
@@ -1792,7 +1792,7 @@ public class GameMain : MonoBehaviour
                     }
                     else if (skill.skill_type == GameConst.SKILLTYPE_ID.ADDTURN)
                     {
-                        if (enemy.CheckDie(skill, enemy.nowTargetEnemyNum))
+                        if (!enemy.CheckDie(skill, enemy.nowTargetEnemyNum))
                         {
                             bDrawWindow = true;
                             enemy.AddTurn(skill);
