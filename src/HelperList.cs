@@ -23,12 +23,12 @@ public class HelperList : ListController
 		dataList.RemoveAt(id);
 		dataList.Insert(id,data);
 
-		// Uses the same index in the shared list, which only matches when dataList and HelperList
-		// are in the same order.
-		data = Share.Instance.param.HelperList[id];
+		// Looks up the matching entry in the shared list by helper id, since the orders may differ.
+		int listNum = GetListNum(id);
+		data = Share.Instance.param.HelperList[listNum];
 		data.coolDown = string.Empty;
-		Share.Instance.param.HelperList.RemoveAt(id);
-		Share.Instance.param.HelperList.Insert(id,data);
+		Share.Instance.param.HelperList.RemoveAt(listNum);
+		Share.Instance.param.HelperList.Insert(listNum,data);
 		SortUpdate();
 	}
 
