@@ -273,6 +273,9 @@ public class ItemList : ListController {
 			} else if(x_data.order < y_data.order){
 				return -1;
 			} else {
+				if(itemX.dayLimit == 0 && itemY.dayLimit == 0){
+					return 0;
+				}
 				System.DateTime x_time = System.DateTime.Parse(x_data.end_at);
 				System.DateTime y_time = System.DateTime.Parse(y_data.end_at);
 				if(x_time > y_time){
