@@ -228,8 +228,8 @@ public class ListController : MonoBehaviour
 			}
 			else
 			{
-				page = listCnt / GetItemMax();
-				listCnt %= GetItemMax();
+				page = (listCnt - 1) / GetItemMax();
+				listCnt = (listCnt - 1) % GetItemMax() + 1;
 			}
 			listOffset = page * GetItemMax();
 		}
@@ -386,7 +386,7 @@ public class ListController : MonoBehaviour
 	{
 		if(pageNum <= 0)
 		{
-			page = 1;
+			page = 0;
 		}
 		else if(dataList.Count % GetItemMax() == 0 && dataList.Count / GetItemMax() <= pageNum)
 		{
