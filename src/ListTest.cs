@@ -214,7 +214,7 @@ public class ListTest : MonoBehaviour {
 		float hope;
 		// If there is a remainder, one more row of height is added so the last part row can be
 		// reached by scrolling.
-		if(dataList.Count * gridHeight % columnCnt > 0){
+		if(dataList.Count % columnCnt > 0){
 			hope = 1;
 		} else {
 			hope = 0;
@@ -387,7 +387,7 @@ public class ListTest : MonoBehaviour {
 			Transform widget = transform.Find("widget");
 
 			float hope;
-			if(dataList.Count * gridHeight % columnCnt > 0){
+			if(dataList.Count % columnCnt > 0){
 				hope = 1;
 			} else {
 				hope = 0;
