@@ -281,7 +281,7 @@ public class MenuController : MonoBehaviour {
             // generic retry is used.
             if (homeConnectKind != MenuController.HOME_CONNECT_KIND.NONE) {
                 homeConnectKind = MenuController.HOME_CONNECT_KIND.USER;
-                ConnectError(true, string.Format("通信エラーです。\n\n(code:{0})", -1), null, "HomeConnect");
+                ConnectError(true, string.Format("通信エラーです。\n\n(code:{0})", -1), this, "HomeConnect");
             }
             else {
                 ConnectError(true, "通信エラーです。\n\n(code:{0})", null, "OnButtonRetray");
