@@ -226,6 +226,7 @@ public class MenuShop : MonoBehaviour
 	void ConnectShopError()
 	{
 		Debug.Log("<color=red>ConnectShopError</color>");
+		Share.get().sceneManager.ConnectScreenFinish();
 	}
 	
 	void SetShopButton()
