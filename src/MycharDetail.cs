@@ -104,12 +104,15 @@ public class MycharDetail : MonoBehaviour
                 // "icon32_element_03". An id of two digits or more gives a name like
                 // "icon32_element_010".
                 trans.Find( "sp" ).GetComponent<UISprite>().spriteName = "icon32_element_0" + ( mychar.skill[i].property_id );
+                trans.Find( "ougi_name" ).gameObject.SetActive( true );
+                trans.Find( "sp" ).gameObject.SetActive( true );
+                trans.Find( "Label" ).gameObject.SetActive( true );
                 trans.Find( "NoItem" ).gameObject.SetActive( false );
             }
             else
             {
-                // Nothing turns these parts back on for a filled slot. If one open hides them, a
-                // later open with more skills keeps them hidden.
+                // A filled slot turns these parts back on, so a later open with more skills shows
+                // them again.
                 trans.Find( "ougi_name" ).gameObject.SetActive( false );
                 trans.Find( "sp" ).gameObject.SetActive( false );
                 trans.Find( "Label" ).gameObject.SetActive( false );
