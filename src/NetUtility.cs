@@ -305,7 +305,7 @@ public class NetUtility
         jsonData = jsonData.GetField("res");
 
         // Fatal codes store status in code and return false. Every other status returns true; a
-        // status of -1 is replaced by the "code" field of res, and code is left unchanged.
+        // status of -1 is replaced by the "code" field of res, which is also stored in code.
         switch (status) {
 			
 			// upadte系 & エラー系> 3000 - 3999 DB_ERROR 
@@ -327,7 +327,7 @@ public class NetUtility
                 return false;
             default:
                 if (status == -1) {
-                    status = GetFieldStr2Int(jsonData, "code");
+                    code = status = GetFieldStr2Int(jsonData, "code");
                     return true;
                 } else {
                     code = status;
