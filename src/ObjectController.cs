@@ -32,15 +32,15 @@ public class ObjectController : MonoBehaviour {
 	/// <param name="table1">Table1.</param>
 	public void UseObjectInit(string[] table0, string[] table1= null) {		// オブジェクト初期化
 
-		// On re-init, the objects found by the previous call are destroyed first, so a scene
-		// object named in the old table disappears even if the new table names it again. Only the
+		// On re-init, the references found by the previous call are cleared first, and the scene
+		// objects themselves stay in the scene so the new table can find them again. Only the
 		// first stUseObjectName.Length slots are visited, so loaded prefab entries are left alone.
 		if (stUseObjectName != null) {
 			for (int i = 0; i < stUseObjectName.Length; i++)
 			{
 				if (goUseObject[i])
 				{
-					Destroy(goUseObject[i]);
+					goUseObject[i] = null;
 				}
 			}
 			stUseObjectName = null;
