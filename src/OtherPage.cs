@@ -674,7 +674,7 @@ public class OtherPage : MonoBehaviour
                 // instead.
                 if (pass1 == pass2 && pass1.Length >= 6 && System.Text.Encoding.GetEncoding("Shift_JIS").GetByteCount(pass1) == pass1.Length)
                 {
-                    GameUtility.SendTakeOverRegist(gameObject, "ConnectDataTakePasswerd", "ConnectDataTakePasswerd", rckId, pass2);
+                    GameUtility.SendTakeOverRegist(gameObject, "ConnectDataTakePasswerd", "ConnectDataTakePasswerdError", rckId, pass2);
                 }
                 else
                 {
@@ -927,6 +927,11 @@ public class OtherPage : MonoBehaviour
 
     void ConnectDataTakeNg()
     {
+    }
+
+    private void ConnectDataTakePasswerdError()
+    {
+        DpUtility.SetColliderInChildren(popupObj, true);
     }
 
     void ConnectDataTakePasswerd()
