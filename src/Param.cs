@@ -206,10 +206,11 @@ public class Param {
         }
 
         /// <summary>
-        /// mode is not copied, so the copy keeps the int default of 0 whatever the source held.
+        /// mode is copied along with the other fields, so the copy keeps the source's mode.
         /// </summary>
         public QuestData(QuestData qd){
             questId = qd.questId;
+            mode = qd.mode;
             clearCount = qd.clearCount;
             questStetus = qd.questStetus;
         }
@@ -694,11 +695,11 @@ public class Param {
             charId = mc.charId;
             mysteryId = mc.mysteryId;
             affinity = mc.affinity;
-            // These three lists are shared with mc rather than duplicated, and tree is not
-            // assigned, so a copy has a null tree list.
+            // These four lists are shared with mc rather than duplicated.
             passiveSkill = mc.passiveSkill;
             mycharctorProperty = mc.mycharctorProperty;
             skill = mc.skill;
+            tree = mc.tree;
 
         }
 
@@ -772,10 +773,11 @@ public class Param {
             dayLimit = 0;
         }
         /// <summary>
-        /// rarety is not copied, so the copy's rarety is 0.
+        /// rarety is copied too, so the copy keeps the source's weight.
         /// </summary>
         public ItemData(ItemData item){
             id = item.id;
+            rarety = item.rarety;
             kind = item.kind;
             param1 = item.param1;
             param2 = item.param2;
@@ -837,6 +839,8 @@ public class Param {
         }
         public MissionData(MissionData md){
             id = md.id;
+            kindId = md.kindId;
+            questId = md.questId;
             releaseMissionId = md.releaseMissionId;
             categoryId = md.categoryId;
             summaryId = md.summaryId;
