@@ -29,6 +29,8 @@ public class PopUpMonster : MonoBehaviour
 
 	public void Open(int uniqueID, GameObject obj = null, string method = "")
 	{
+		delegateObj = obj;
+		methodName = method;
 		Param.CardData cardData = Share.get().param.CardList[uniqueID];
 		StartCoroutine(GetCardTexture(cardData.No));
 		base.transform.Find("PopUpCard_/status").gameObject.SetActive(true);
@@ -75,8 +77,7 @@ public class PopUpMonster : MonoBehaviour
 
 	private void Closed()
 	{
-		// Nothing in this class assigns delegateObj, so the callback runs only if it is set
-		// elsewhere.
+		// The callback runs only if Open was given a target object and method name.
 		if (delegateObj != null && methodName != string.Empty)
 		{
 			delegateObj.SendMessage(methodName);
