@@ -46,6 +46,12 @@ public class PopupNoticeTop : MonoBehaviour {
 		if (noticeArray == null) {
 			noticeArray = new ArrayList();
 		}
+		for (int i=0; i<noticeArray.Count; i++) {
+			GameObject prevObj = ((NoticeData)noticeArray[i]).obj;
+			if (prevObj != null) {
+				Destroy(prevObj);
+			}
+		}
 		// Clearing before ConnectNotice keeps a reopen from appending a second set of ten notices.
 		noticeArray.Clear();
 		ConnectNotice();
