@@ -743,6 +743,16 @@ uilabel.text = GetMaxPage().ToString();
 
 	void ConnectPresentAllOkEnd()
 	{
+		getCardnum = 0;
+		for(int i = 0; i < Share.get().param.GiftList.Count; i++)
+		{
+			//cardだったら
+			if(Share.get().param.GiftList[i].kind == 3)
+			{
+				getCardnum += Share.get().param.GiftList[i].count;
+			}
+		}
+
 		homeRefresh = true;
 		UIButton.current.GetComponent<BoxCollider>().enabled = false;
 		//ページを戻す
