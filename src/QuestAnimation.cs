@@ -209,7 +209,7 @@ public class QuestAnimation : MonoBehaviour {
 			if (-nowStageObj.localPosition.x > 0.0f) {
 				change_position = 0.0f;
 			} else {
-				if (-nowStageObj.localPosition.x < scrollObj.GetComponent<BoxCollider>().size.x - 617f) {
+				if (-nowStageObj.localPosition.x < -(scrollObj.GetComponent<BoxCollider>().size.x - 617f)) {
 					change_position = -(scrollObj.GetComponent<BoxCollider>().size.x - 617f);
 				} else {
 					change_position = -nowStageObj.localPosition.x;
