@@ -948,7 +948,7 @@ public class QuestEnemy : MonoBehaviour
 			{
 				for (int j = 0; j < GameConst.ENEMYSTATUS_MAX; j++)
 				{
-					if (statusType[i, j] == GameConst.SKILLTYPE_ID.ATK_BUF || statusType[i, j] == GameConst.SKILLTYPE_ID.ATK_DEBUF)
+					if (bStatusIcon[i, j] && (statusType[i, j] == GameConst.SKILLTYPE_ID.ATK_BUF || statusType[i, j] == GameConst.SKILLTYPE_ID.ATK_DEBUF))
 					{
 						array[i] = true;
 						array2[i] = j;
@@ -1167,7 +1167,7 @@ public class QuestEnemy : MonoBehaviour
 		bool result = false;
 		for (int i = 0; i < GameConst.ENEMYSTATUS_MAX; i++)
 		{
-			for (int j = 0; j < GameConst.ENEMYSTATUS_MAX; j++)
+			for (int j = 0; j < thisWaveEnemyNum; j++)
 			{
 				if (bStatusIcon[j, i])
 				{
@@ -1186,7 +1186,7 @@ public class QuestEnemy : MonoBehaviour
 				}
 			}
 		}
-		UpdateStatusIcon(true, GameConst.SKILLTYPE_ID.ADD_ABNORMALSTATUS);
+		UpdateStatusIcon(true, -1, GameConst.SKILLTYPE_ID.ADD_ABNORMALSTATUS);
 		return result;
 	}
 
@@ -1244,7 +1244,6 @@ public class QuestEnemy : MonoBehaviour
 									{
 										statusIcon[i, k - 1].GetComponent<UISprite>().spriteName = statusIcon[i, k].GetComponent<UISprite>().spriteName;
 										bStatusIcon[i, k - 1] = true;
-										statusIcon[i, k - 1] = statusIcon[i, k];
 										statusType[i, k - 1] = statusType[i, k];
 										statusSubjectType[i, k - 1] = statusSubjectType[i, k];
 										statusValue[i, k - 1] = statusValue[i, k];
@@ -1258,6 +1257,9 @@ public class QuestEnemy : MonoBehaviour
 										statusIcon[i, k].SetActive(false);
 									}
 								}
+								// The slot shifted into this index is ticked on the next pass.
+								j--;
+								continue;
 							}
 						}
 						if (statusSubjectType[i, j] == GameConst.SKILLSUBJECTTYPE_ID.DOKU)
@@ -1533,7 +1535,7 @@ public class QuestEnemy : MonoBehaviour
 	}
 
 	/// <summary>
-	/// FIXEDVALUE heals by the value. MAGNI heals by value times max HP. The heal amount is shown
+	/// FIXEDVALUE heals by the value. MAGNI heals by value percent of max HP. The heal amount is shown
 	/// with the HEAL animation.
 	/// </summary>
 	public void Heal(Param.Skill _skill, int _pos)
@@ -1546,7 +1548,7 @@ public class QuestEnemy : MonoBehaviour
 		}
 		else if (effect_type == GameConst.EFFECT_TYPE.MAGNI)
 		{
-			num = _skill.value * hp[_pos].getMax();
+			num = (int)(_skill.value * (0.01f * hp[_pos].getMax()));
 		}
 		hp[_pos].AddNum(num);
 		SetDamageLabel(_pos, num);
@@ -1928,7 +1930,7 @@ public class QuestEnemy : MonoBehaviour
 				int num = Share.get().param.questGameData[QuestManager.waveNum - 1].item[m].param2 - 1;
 				if (num == j)
 				{
-					dropTreasureBox[j] = true;
+					dropTreasureBox[j] = !die[j];
 					// In the current wave only boxes of already-dead enemies are counted. The rest
 					// are counted when those enemies die.
 					if (die[j])
