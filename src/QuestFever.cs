@@ -106,7 +106,7 @@ public class QuestFever : MonoBehaviour {
     */
     public bool IsKoukaku(){
         if (reStartTurn) {
-            bKoukaku = (Share.get().save.Koukaku == 2)? true : false;
+            bKoukaku = (Share.get().save.Koukaku == 1)? true : false;
         }
         return bKoukaku;
     }
