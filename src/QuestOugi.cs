@@ -324,7 +324,7 @@ public class QuestOugi : MonoBehaviour
 		{
 			// val may be longer than the slot arrays; slots without an effect object are skipped
 			// before indexing further.
-			if( ougiEffObj[ i ] == null )
+			if( ougiEffObj.Length <= i || ougiEffObj[ i ] == null )
 			{
 				continue;
 			}
