@@ -1509,15 +1509,15 @@ public class QuestPlayer : MonoBehaviour
                         {
                             bStatusIcon[i] = false;
                             statusType[i] = -1;
-                            statusSubjectType[i] = -1;
-                            if(_subjectType == GameConst.SKILLSUBJECTTYPE_ID.FUUIN)
+                            if(statusSubjectType[i] == GameConst.SKILLSUBJECTTYPE_ID.FUUIN)
                             {
                                 this.bFuuin = false;
                             }
+                            statusSubjectType[i] = -1;
 
                             // When a slot expires, later active slots shift down to fill the gap.
-                            // The method then returns at once, so the rest of the slots are not
-                            // processed this call.
+                            // The same index is then checked again, so the shifted slots are
+                            // still processed this call.
                             for (int j = 1; j < GameConst.PLAYERSTATUS_MAX; j++)
                             {
                                 if (bStatusIcon[j] == true)
@@ -1529,7 +1529,6 @@ public class QuestPlayer : MonoBehaviour
                                         // a shifted slot keeps only the attribute part.
                                         Share.get().save.stetusIconNum[j - 1] = spriteNum + statusAttribute[j];
                                         bStatusIcon[j - 1] = true;
-                                        statusIcon[j - 1] = statusIcon[j];
                                         statusType[j - 1] = statusType[j];
                                         statusSubjectType[j - 1] = statusSubjectType[j];
                                         statusValue[j - 1] = statusValue[j];
@@ -1545,9 +1544,9 @@ public class QuestPlayer : MonoBehaviour
                                     }
                                 }
                             }
-                            // This returns false even though a slot matched and the turn was
-                            // counted.
-                            return false;
+                            // The slot now at this index is processed on the next pass.
+                            i--;
+                            continue;
                         }
                     }
 
@@ -1942,16 +1941,16 @@ public class QuestPlayer : MonoBehaviour
             }
             else if (skill.subject_type == GameConst.SKILLSUBJECTTYPE_ID.PSV_DEF_BUFSKILL)
             {
-                if (skillType[_pos] == GameConst.SKILLTYPE_ID.ATK_DEBUF
-                    || skillType[_pos] == GameConst.SKILLTYPE_ID.DEF_DEBUF)
+                if (skillType[_pos] == GameConst.SKILLTYPE_ID.ATK_BUF
+                    || skillType[_pos] == GameConst.SKILLTYPE_ID.DEF_BUF)
                 {
                     appry = true;
                 }
             }
             else if (skill.subject_type == GameConst.SKILLSUBJECTTYPE_ID.PSV_ATK_DEBUFSKILL)
             {
-                if (skillType[_pos] == GameConst.SKILLTYPE_ID.ATK_BUF
-                    || skillType[_pos] == GameConst.SKILLTYPE_ID.DEF_BUF)
+                if (skillType[_pos] == GameConst.SKILLTYPE_ID.ATK_DEBUF
+                    || skillType[_pos] == GameConst.SKILLTYPE_ID.DEF_DEBUF)
                 {
                     appry = true;
                 }
@@ -2500,10 +2499,12 @@ public class QuestPlayer : MonoBehaviour
 
         for (int i = 0; i < 3; i++)
         {
-            // Each slot has a 5% chance. Hits are packed to the front, while misses clear their
-            // own index, so packed flags and cleared slots can overlap.
+            // Each slot has a 5% chance. Every slot clears its own index first, and hits are
+            // then packed to the front.
             if (UnityEngine.Random.Range(0, 100) < 5)
             {
+                spCardId[i] = -1;
+                bSpCard[i] = false;
                 bSpCard[thisTurnSpCardNum] = true;
                 thisTurnSpCardNum++;
             }
@@ -2559,6 +2560,8 @@ public class QuestPlayer : MonoBehaviour
             {
                 if (UnityEngine.Random.Range(0, 100) < 5)
                 {
+                    spCardId[i] = -1;
+                    bSpCard[i] = false;
                     bSpCard[thisTurnSpCardNum] = true;
                     thisTurnSpCardNum++;
                 }
