@@ -310,7 +310,7 @@ public class RaidResult : MonoBehaviour {
             Share.get().missionController.missionCheckRaidBuster();
         }
         else {
-            phase = PHASE_RESULT.init;
+            phase = PHASE_RESULT.mission;
         }
 
         GameUtility.SendPictureBooks(gameObject, "picBookCompleteRaid", "Error");
