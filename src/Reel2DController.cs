@@ -185,21 +185,21 @@ public class Reel2DController : MonoBehaviour {
 			{
 				int s_idx = symble[reel][s];
 
-				if (s == 0)
+				if (reel == 0)
 				{
-					gReelTableSinario[reel][symble[reel].Length-2] = s_idx;
+					gReelTableSinario[symble.Length + 2][s] = s_idx;
 				}
-				else if(s == 1)
+				else if(reel == 1)
 				{
-					gReelTableSinario[reel][symble[reel].Length-1] = s_idx;
+					gReelTableSinario[symble.Length + 3][s] = s_idx;
 				}
-				else if (s == symble[reel].Length - 1)
+				if (reel == symble.Length - 1)
 				{
-					gReelTableSinario[reel][1] = s_idx;
+					gReelTableSinario[1][s] = s_idx;
 				}
-				else if (s == symble[reel].Length - 2)
+				else if (reel == symble.Length - 2)
 				{
-					gReelTableSinario[reel][0] = s_idx;
+					gReelTableSinario[0][s] = s_idx;
 				}
 
 				gReelTableSinario[reel+2][s] = s_idx;
@@ -211,6 +211,12 @@ public class Reel2DController : MonoBehaviour {
 	{
 		
 		gReelTable = gReelTableSinario;
+
+		gReelTableMaster = new int[gReelTable.Length][];
+		for (int i = 0; i < gReelTable.Length; i++)
+		{
+			gReelTableMaster[i] = (int[])gReelTable[i].Clone();
+		}
 
 		// The four padding rows are not part of the spin length. Rotation wraps after
 		// REEL_SYMBLE_MAX rows.
@@ -597,6 +603,7 @@ public class Reel2DController : MonoBehaviour {
 				sym.transform.localPosition = new Vector3(0.0F, KOMA_LENGTH * j, 0.0F);
 				sym.transform.localScale = Vector3.one;
 				sym.transform.localRotation = new Quaternion(0.0F, 0.0F, 0.0F, 0.0F);
+				goReelDispTable[gReelTable.Length * i + j] = sym;
 			}
 
 			for (int j = 0; j < gReelTable.Length; j++)
@@ -954,7 +961,7 @@ public class Reel2DController : MonoBehaviour {
 			gReelTenpaiLineData[i] = -1;
 
 			//ラインの先頭と同じ図柄があればテンパイ
-			if (Hit[i * 3] == Hit[i * 3 + 1] || Hit[i * 3] == Hit[i * 3 + 2])
+			if (Hit[i * 3] >= 0 && (Hit[i * 3] == Hit[i * 3 + 1] || Hit[i * 3] == Hit[i * 3 + 2]))
 			{
 				//テンパイラインチェック
 				gReelTenpaiLineData[i] = Hit[i * 3];
@@ -1149,10 +1156,13 @@ public class Reel2DController : MonoBehaviour {
 
 		VaibSpeed[n] = VaibSpeed[n] * (float)0.3;
 
-		// The Invoke is queued again every frame while the reel waits. The method name is built
+		// The Invoke is queued once while the reel waits. The method name is built
 		// from the reel number, so only reels 0 to 2 have a handler. That handler puts the reel
 		// back at its resting position and marks it stopped.
-		this.Invoke("RotationVibrationEnd" + n, (float)0.2);
+		if (!this.IsInvoking("RotationVibrationEnd" + n))
+		{
+			this.Invoke("RotationVibrationEnd" + n, (float)0.2);
+		}
 	}
 
 	void _RotationVibrationEnd(int n)

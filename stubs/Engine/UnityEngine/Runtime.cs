@@ -339,6 +339,7 @@ namespace StandIn
         // ---- invokes and coroutines ----
         internal static void AddInvoke(MonoBehaviour mb, string name, float t, float repeat) { invokes.Add(new Invocation { owner = mb, method = name, due = time + t, repeat = repeat }); }
         internal static void CancelInvoke(MonoBehaviour mb, string name) { invokes.RemoveAll(i => i.owner == mb && (name == null || i.method == name)); }
+        internal static bool IsInvoking(MonoBehaviour mb, string name) { return invokes.Exists(i => i.owner == mb && i.method == name); }
 
         // Only a coroutine started by its method's name can be stopped by that name.
         internal static void StopCoroutine(MonoBehaviour mb, string name) { foreach (var co in coroutines) if (co.owner == mb && co.method == name) co.stopped = true; }
