@@ -259,6 +259,7 @@ public class ResourceController : MonoBehaviour
             
                 //計測様の保存先
             	loadListAssetsCount++;
+                isAllDownload = !isRetry && loadListAssetsCount == Share.get().asset.Length;
             }
 
             
@@ -348,8 +349,8 @@ public class ResourceController : MonoBehaviour
 	public void CleanCash()
 	{
         for (int i = 0; i < Share.get().asset.Length; i++) {
-            // Each slot's bundle is unloaded before the cache is wiped. This assumes every slot
-            // and bundle exists.
+            // Each loaded bundle is unloaded before the cache is wiped. Empty slots are skipped.
+            if (Share.get().asset [i] == null || Share.get().asset [i].bundle == null) continue;
             Share.get().asset [i].bundle.Unload(true);
             Share.get().asset [i].bundle = null;
         }
@@ -715,7 +716,7 @@ public class ResourceController : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error) || _timeOutFlg) {
             Debug.LogError(www.error + " .. Error:" + pash);
             dataDownLoadCsvError = true;
-			yield return false;
+			yield break;
         }
 		// The file name is encrypted as well as the content, so the saved file cannot be found by
 		// the table name.
@@ -881,6 +882,14 @@ public class ResourceController : MonoBehaviour
         }
         while (Share.get().asset[num].bundle == null)
         {
+            if (isOpen)
+            {
+                Share.get().asset[num].loadCount = 0;
+            }
+            if (Share.get().asset[num].loadCount == 0)
+            {
+                yield break;
+            }
             yield return null;
         }
 
@@ -937,7 +946,7 @@ public class ResourceController : MonoBehaviour
         yield return StartCoroutine(Share.get().resource.GetAssetBundle(num));
         AssetBundle asset = Share.get().resource.GetAssetBundle(name);
         // The background number is padded to four digits, so 7 looks up the asset "0007".
-        if (asset.Contains(string.Format("{0:D4}", bgNumber)))
+        if (asset != null && asset.Contains(string.Format("{0:D4}", bgNumber)))
         {
             //Create
             DpUtility.Clone(asset.Load(string.Format("{0:D4}", bgNumber)) as GameObject, tra, false);
