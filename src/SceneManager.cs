@@ -215,9 +215,9 @@ public class SceneManager : MonoBehaviour
 			}
 			else{
 				if(lodingSubString){
-					connectObj.transform.Find("Camera/Connecting/SubLavel").gameObject.SetActive(true);
+					connectObj.transform.Find("Camera/Connecting/SubLabel").gameObject.SetActive(true);
 				}else{
-					connectObj.transform.Find("Camera/Connecting/SubLavel").gameObject.SetActive(false);
+					connectObj.transform.Find("Camera/Connecting/SubLabel").gameObject.SetActive(false);
 				}
 				connectObj.transform.Find("Camera/Connecting/Label").GetComponent<UILabel>().text = loadingString;
 				connectObj.transform.Find("Camera/Connecting/SubLabel").GetComponent<UILabel>().text = loadingSubString;
@@ -258,14 +258,14 @@ public class SceneManager : MonoBehaviour
 		connectObj.GetComponent<TweenAlpha>().Play();
 		// Renamed so that a new overlay's Find call does not pick up the one that is fading out.
 		connectObj.name = "Destroy";
-		Invoke("InvokeDestory",connectObj.GetComponent<TweenAlpha>().duration);
+		GameObject fadeObj = connectObj;
+		yield return new WaitForSeconds(fadeObj.GetComponent<TweenAlpha>().duration);
+		Destroy(fadeObj);
+		if(connectObj == fadeObj){
+			connectObj = null;
+		}
 	}
 
-	void InvokeDestory(){
-		Destroy(connectObj);
-		connectObj = null;
-	}
-	
 	/// <summary>
 	/// Configures the shutter: hides the other widgets and loads the atlas for the given type, e.g.
 	/// type 2 loads "Prefab/Atlas/SceneChangeShutter02p".

@@ -96,7 +96,6 @@ public static partial class Scenes
 		Make("LoadingBar/Progress Bar", camera).AddComponent<UISlider>();
 		Make("Connecting/Label", camera).AddComponent<UILabel>();
 		Make("Connecting/SubLabel", camera).AddComponent<UILabel>();
-		Make("Connecting/SubLavel", camera).AddComponent<UILabel>();
 		Make("sabohani", camera);
 		Hidden("SceneChangeShutter", camera).AddComponent<Animator>();
 	}
