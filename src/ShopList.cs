@@ -79,6 +79,7 @@ public class ShopList : ListController {
 		Transform parent = obj.transform.Find ("bar_item00");
 
 		if (!iterm.sale) {
+			parent.Find ("nameAddition").gameObject.SetActive (false);
 			parent.Find ("comment").gameObject.SetActive (false);
 			GameUtility.SetItemTexture (iterm.itemCount<30? 1 : 2, parent.Find ("Item").GetComponent<UITexture> ());
 			parent.Find ("name").GetComponent<UILabel> ().text = iterm.itemBuyName.ToString ();
