@@ -674,7 +674,7 @@ public class SkillTreeController : MonoBehaviour
 		// A move that would land at 700 or 3000 or past them is ignored as a whole, not clamped to
 		// the limit.
 		if(y > (TREE_PINCH_MIN_POS ) && y < (TREE_PINCH_MAX_POS )){
-			parent3d.localPosition = new Vector3(pos.x ,pos.x ,y);
+			parent3d.localPosition = new Vector3(pos.x ,pos.y ,y);
 			Vector4 oldRegion = parent3d.Find ("Scroll View").GetComponent<UIPanel> ().baseClipRegion;
 			// value goes from 0 at depth 700 to 1 at 3000; at the start depth of 1000 it is about
 			// 0.13.
