@@ -158,7 +158,7 @@ public class SkillUtility
         int limit_level = 0;
         int value       = 0;
 
-        SKILL skillData = GetSkill(cardSkillData.target_id, pos);
+        SKILL skillData = GetSkill(cardSkillData.target_id);
         // The whole span the growth steps share, for example 100 - 40 = 60.
         skillRange = skillData.max_value - skillData.base_value;
 
@@ -343,7 +343,10 @@ public class SkillUtility
         if (obj == null)
         {
             UnityEngine.Object objOrg = skillEff.bundle.Load(string.Format("{0:D3}", skillId));
-            skillEff.obj.Add(objOrg);
+            if (objOrg != null)
+            {
+                skillEff.obj.Add(objOrg);
+            }
             obj = objOrg as GameObject;
         }
         return obj;
