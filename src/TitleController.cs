@@ -220,9 +220,11 @@ public class TitleController : MonoBehaviour
 	// ユーザー登録が失敗
 	private void RegistNG()
 	{
-		Blind.StartFade(false, this.gameObject, "FirstCheck", 0.05f);
+		Blind.StartFade(true, this.gameObject, string.Empty, 0.05f);
 		CloseConnectPopup();
 		ChangePage("Title");
+		Share.get().sceneManager.ConnectScreenFinish();
+		DpUtility.SetColliderInChildren(startObj, true);
 	}
 
 	// ログイン時にエラーがはっせいしたらタイトルに戻る
@@ -357,7 +359,7 @@ public class TitleController : MonoBehaviour
 			string pas = popupBase.transform.Find("Inheriting/popupBody/name/BG/Field").GetComponent<UIInput>().value;
 			startObj = GameObject.Find("Camera");
 			// 切り替え実行
-			GameUtility.SendNewDevice(this.gameObject, "ConnectNewDevice", "ConnectNewDevice", code, pas);
+			GameUtility.SendNewDevice(this.gameObject, "ConnectNewDevice", "ConnectNewDeviceNg", code, pas);
 
 			DpUtility.SetColliderInChildren(startObj, false);
 			#endregion 処理 - ここまで -
@@ -403,6 +405,13 @@ public class TitleController : MonoBehaviour
 		}
 		DpUtility.AnimationPlay(popupBase.transform.Find("Inheriting").gameObject.animation, "DialogMove2", true, 1f);
 		popupBase.transform.Find("Inheriting/back").GetComponent<TweenAlpha>().PlayReverse();
+	}
+
+	//--- 引き継ぎ失敗 ---
+	private void ConnectNewDeviceNg()
+	{
+		Share.get().sceneManager.ConnectScreenFinish();
+		DpUtility.SetColliderInChildren(startObj, true);
 	}
 
 	//--- 引き継ぎ完了後のボタン処理 ---
@@ -573,7 +582,7 @@ public class TitleController : MonoBehaviour
 					{
 						string saveName = Utility.EncryptStrToIntAes((jsonCsv1.keys[i].Split('/')[1] + ".csv"));
 
-						if(!DpFileUtility.IsFile(saveName))
+						if(!DpFileUtility.IsFile(DpUtility.GetDataSavePath(saveName)))
 						{
 							// csvファイル
 							string key = jsonCsv1.keys[i];
