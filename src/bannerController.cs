@@ -81,6 +81,7 @@ public class bannerController : MonoBehaviour {
 		for(int i = 0; i < bannerParent.childCount; i++){
 			Destroy(bannerParent.GetChild(i).gameObject);
 		}
+		bannerList.Clear();
 		obj.gameObject.SetActive (true);
 		for(int i = 0; i < Share.get().param.eventData.bannerData.Count ;i++){
 			Transform v = Instantiate(obj, Vector3.zero, Quaternion.identity) as Transform;
