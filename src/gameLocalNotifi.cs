@@ -103,6 +103,7 @@ public class gameLocalNotifi : MonoBehaviour
 	{
 		if( m_plugin != null )
 		{
+	        m_plugin.Call("stopNotification", 0);
 	        m_plugin.Call("stopNotification", 1);
 		}
 	}
