@@ -85,8 +85,8 @@ public class talkManager : MonoBehaviour {
         int CharNameNo = nowText.LastIndexOf(TAG_CHAR_HEAD);
         if (CharNameNo >= 0)
         {
-            int EndNo = nowText.IndexOf('>');
-            string CharName = nowText.Substring(TAG_CHAR_HEAD.Length, (EndNo - TAG_CHAR_HEAD.Length));
+            int EndNo = nowText.IndexOf('>', CharNameNo);
+            string CharName = nowText.Substring(CharNameNo + TAG_CHAR_HEAD.Length, (EndNo - CharNameNo - TAG_CHAR_HEAD.Length));
             charSpriteName = CharName;
 
             //タグ<CHARCTOR=xxxx>を名前で空文字に置き換える
