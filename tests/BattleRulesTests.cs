@@ -16,6 +16,7 @@ namespace Tests
 		// The game's constants (GameConst is internal to its assembly): attributes, skill and subject types, effect and range types.
 		const int SHIN = 1, GI = 2, TAI = 3, INN = 4;
 		const int ATTACK = 1, HEAL = 2, ATK_BUF = 3, DEF_BUF = 4, ATK_DEBUF = 5, DEF_DEBUF = 6, ADD_ABNORMALSTATUS = 15, DOKU = 17, FUUIN = 18, MAHI = 19;
+		const int PSV_DEF_BUFSKILL = 11, PSV_ATK_DEBUFSKILL = 12;
 		const int FIXEDVALUE = 1, MAGNI = 2, ALL = 1, ONE = 2, DECK = 9, MAXHP = 11;
 
 		static BattleRulesTests()
@@ -140,7 +141,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void HealsRestoreAFixedValueOrAShareOfMaxHpAndAilmentsLandByTheirRateAndTickEachTurn()
+		public void HealsRestoreAFixedValueOrAShareOfMaxHpAndAilmentsLandByTheirRateTickEachTurnAndARecoveryLiftsThemAll()
 		{
 			GameObject controler = Scene();
 			QuestPlayer player = Player(controler, 0, Card(1, TAI, 1, 1, 1, 100));
@@ -183,6 +184,24 @@ namespace Tests
 				Assert.Equal(1250 - 100 * turn, player.getPlayerNowHp());
 			}
 			Assert.False(player.bFuuin);
+
+			// One recovery lifts the poison and a new seal alike, and the seal's hold on the cards with it.
+			Assert.True(player.SetAbnormalStatus(seal));
+			Assert.True(player.RecoveryAbnormalStatus());
+			Assert.False(player.bFuuin);
+			Assert.False(player.UpdateStatusIcon(true, ADD_ABNORMALSTATUS, DOKU));
+			Assert.Equal(750, player.getPlayerNowHp());
+
+			// An enemy's heal of a share of its max HP takes that many percent of it: 10 % of 2000.
+			var enemy = controler.AddComponent<QuestEnemy>();
+			enemy.SetRestart(true);
+			enemy.Init();
+			var enemyHp = ((QuestProgressBar[])typeof(QuestEnemy).GetField("hp", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(enemy))[0];
+			new GameObject("EnemyHp").AddComponent<UIProgressBar>();
+			enemyHp.Init("EnemyHp", 2000);
+			enemyHp.SetValue(100);
+			enemy.Heal(heal, 0);
+			Assert.Equal(100 + 200, enemy.getEnemyHp(0));
 		}
 
 		[Fact]
@@ -199,6 +218,29 @@ namespace Tests
 			Assert.Equal(new[] { pair, 100 + flat, pair }, Hand(player, 0, 2, 0));
 			// Three of the same card: its card, character, machine and category lines all count three.
 			Assert.Equal((int)(100 * 1.2f * 1.4f * 1.3f * 1.5f) + flat, Hand(player, 1, 1, 1)[0]);
+		}
+
+		[Fact]
+		public void ACharactersPassiveRaisesTheCardsOfTheSkillTypeItNames()
+		{
+			GameObject controler = Scene();
+			// A defence-buff card and an attack-debuff card that share no line, and passives of 20 % on defence-buff skills
+			// and 10 % on attack-debuff skills (their MYCHAR_PASSIVE rows point at SKILL rows naming the cards they raise).
+			Param.CardData buff = Card(1, TAI, 1, 1, 1, 100), debuff = Card(2, TAI, 2, 2, 2, 100);
+			buff.skill[0] = Skill(DEF_BUF, 100);
+			debuff.skill[0] = Skill(ATK_DEBUF, 100);
+			Deck(0, buff, debuff);
+			List<Param.MycharctorPassiveSkill> passives = Share.get().param.userData.deckData[0].mychar.passiveSkill;
+			passives.Add(new Param.MycharctorPassiveSkill { skill_id = 1, level = 1 });
+			passives.Add(new Param.MycharctorPassiveSkill { skill_id = 2, level = 1 });
+			DataTableManager tables = Share.get().dataTableManager;
+			tables.mycharPassiveTable = new[] { new MYCHAR_PASSIVE { skill_id = 1, level = 1, target_id = 11 }, new MYCHAR_PASSIVE { skill_id = 2, level = 1, target_id = 12 } };
+			tables.skillTabl = tables.skillTabl.Concat(new[] { new SKILL { id = 11, subject_type = PSV_DEF_BUFSKILL, base_value = 20 }, new SKILL { id = 12, subject_type = PSV_ATK_DEBUFSKILL, base_value = 10 } }).ToArray();
+			var player = controler.AddComponent<QuestPlayer>();
+			player.Init();
+
+			int[] power = Hand(player, 0, 1, 2);
+			Assert.Equal(120 - 110, power[0] - power[1]);
 		}
 
 		/// <summary>The hand's card powers when the slot stops on these deck slots (a resumed turn's hand, from Save).</summary>
