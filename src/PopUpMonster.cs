@@ -41,7 +41,7 @@ public class PopUpMonster : MonoBehaviour
 	private IEnumerator GetCardTexture(int id)
 	{
 		Texture tex = null;
-		UITexture cardPic = ((Component)base.transform.GetChild(0).Find("Pic")).GetComponent<UITexture>();
+		UITexture cardPic = base.transform.GetChild(0).Find("Pic").GetComponent<UITexture>();
 		string fileName = "Images/CardL/card_loading";
 		cardPic.mainTexture = (Resources.Load(fileName) as Texture);
 		cardPic.MakePixelPerfect();
@@ -65,7 +65,7 @@ public class PopUpMonster : MonoBehaviour
 
 	public void Close()
 	{
-		AnimationState animationState = ((Component)base.transform).GetComponentInChildren<Animation>()["DialogOpen"];
+		AnimationState animationState = base.transform.GetComponentInChildren<Animation>()["DialogOpen"];
 		// Starting at the end with speed -1 plays the opening animation backwards as the close
 		// effect.
 		animationState.time = animationState.length;
@@ -90,20 +90,20 @@ public class PopUpMonster : MonoBehaviour
 		// Each tap switches between a zoomed 640x800 view with the status panel hidden and a
 		// 320x400 view raised by 197.
 		isCardTap = !isCardTap;
-		GameObject gameObject = base.transform.GetChild(0).Find("Pic").gameObject;
+		GameObject pic = base.transform.GetChild(0).Find("Pic").gameObject;
 		if (isCardTap)
 		{
-			gameObject.GetComponent<UITexture>().height = 800;
-			gameObject.GetComponent<UITexture>().width = 640;
+			pic.GetComponent<UITexture>().height = 800;
+			pic.GetComponent<UITexture>().width = 640;
 			base.transform.Find("PopUpCard_/status").gameObject.SetActive(false);
-			gameObject.transform.localPosition = Vector3.zero;
+			pic.transform.localPosition = Vector3.zero;
 		}
 		else
 		{
-			gameObject.GetComponent<UITexture>().height = 400;
-			gameObject.GetComponent<UITexture>().width = 320;
+			pic.GetComponent<UITexture>().height = 400;
+			pic.GetComponent<UITexture>().width = 320;
 			base.transform.Find("PopUpCard_/status").gameObject.SetActive(true);
-			gameObject.transform.localPosition = new Vector3(0f, 197f, 0f);
+			pic.transform.localPosition = new Vector3(0f, 197f, 0f);
 		}
 	}
 }
