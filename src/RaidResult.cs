@@ -321,13 +321,13 @@ public class RaidResult : MonoBehaviour {
     /// </summary>
     private void picBookCompleteRaid() {
         Connect.ConnectPicBook();
-        int num1 = Share.get().param.picBookNumPre;
-        int num2 = Share.get().param.picBookNum;
+        int beforePic = Share.get().param.picBookNumPre;
+        int afterPic = Share.get().param.picBookNum;
 
         // The difference in picture-book counts before and after the battle is reported as newly
         // collected cards, e.g. 40 before and 43 after gives 3.
-        if (num1 != num2) {
-            Share.get().missionController.missionCheckCardCollect(num2 - num1);
+        if (beforePic != afterPic) {
+            Share.get().missionController.missionCheckCardCollect(afterPic - beforePic);
         }
 
         // ミッションの更新
