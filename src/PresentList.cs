@@ -690,7 +690,7 @@ uilabel.text = GetMaxPage().ToString();
 			{
 				Debug.Log("<color=yellow>GiftList["+i+"] kind:" + Share.get().param.GiftList[i].kind + " count:" + Share.get().param.GiftList[i].count + "</color>");
 				//cardだったら
-				if(Share.get().param.GiftList[i].kind == 3)
+				if(Share.get().param.GiftList[i].kind == ITEM_CATEGORY.CATEGORY_CARD)
 				{
 					getCardnum += Share.get().param.GiftList[i].count;
 				}
@@ -705,7 +705,7 @@ uilabel.text = GetMaxPage().ToString();
 				{
 					Debug.Log("<color=yellow>GiftList["+i+"] kind:" + Share.get().param.GiftList[i].kind + " count:" + Share.get().param.GiftList[i].count + "</color>");
 					//cardだったら
-					if(Share.get().param.GiftList[i].kind == 3)
+					if(Share.get().param.GiftList[i].kind == ITEM_CATEGORY.CATEGORY_CARD)
 					{
 						getCardnum += Share.get().param.GiftList[i].count;
 					}
@@ -747,7 +747,7 @@ uilabel.text = GetMaxPage().ToString();
 		for(int i = 0; i < Share.get().param.GiftList.Count; i++)
 		{
 			//cardだったら
-			if(Share.get().param.GiftList[i].kind == 3)
+			if(Share.get().param.GiftList[i].kind == ITEM_CATEGORY.CATEGORY_CARD)
 			{
 				getCardnum += Share.get().param.GiftList[i].count;
 			}

@@ -240,9 +240,9 @@ public class RaidResult : MonoBehaviour {
                 join.GetField(ref item.kind, "category_id");
                 join.GetField(ref item.count, "item_count");
                 itemList.Add(item);
-                // Category 3 items are counted and passed to the card-get mission check; with none
+                // Card-category items are counted and passed to the card-get mission check; with none
                 // of them, that check is not called.
-                if (item.kind == 3) {
+                if (item.kind == ITEM_CATEGORY.CATEGORY_CARD) {
                     stoneCount++;
                 }
 
@@ -252,7 +252,7 @@ public class RaidResult : MonoBehaviour {
                 joinru.GetField(ref item.kind, "category_id");
                 joinru.GetField(ref item.count, "item_count");
                 itemList.Add(item);
-                if (item.kind == 3) {
+                if (item.kind == ITEM_CATEGORY.CATEGORY_CARD) {
                     stoneCount++;
                 }
 
@@ -262,7 +262,7 @@ public class RaidResult : MonoBehaviour {
                 comp.GetField(ref item.kind, "category_id");
                 comp.GetField(ref item.count, "item_count");
                 itemList.Add(item);
-                if (item.kind == 3) {
+                if (item.kind == ITEM_CATEGORY.CATEGORY_CARD) {
                     stoneCount++;
                 }
 
@@ -272,7 +272,7 @@ public class RaidResult : MonoBehaviour {
                 dis.GetField(ref item.kind, "category_id");
                 dis.GetField(ref item.count, "item_count");
                 itemList.Add(item);
-                if (item.kind == 3) {
+                if (item.kind == ITEM_CATEGORY.CATEGORY_CARD) {
                     stoneCount++;
                 }
 
