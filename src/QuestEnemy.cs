@@ -200,22 +200,22 @@ public class QuestEnemy : MonoBehaviour
 		// to ENEMY_MAX entries, must equal one SIZE_TABLE row exactly. A wave with no matching row
 		// keeps its old entry, and more than ENEMY_MAX enemies overflow the padded array.
 		Array.Resize(ref QuestData.PRE.ENEMY.WAVE_SIZEDATA, Share.get().param.questGameData.Count);
-		for (int k = 0; k < Share.get().param.questGameData.Count; k++)
+		for (int wave = 0; wave < Share.get().param.questGameData.Count; wave++)
 		{
 			int[] c = Enumerable.ToArray(Enumerable.Repeat(GameConst.ENEMY_NODRAW, GameConst.ENEMY_MAX));
-			for (int l = 0; l < Share.get().param.questGameData[k].enemy_id.Count; l++)
+			for (int pos = 0; pos < Share.get().param.questGameData[wave].enemy_id.Count; pos++)
 			{
-				ENEMY enemyMaster = Share.get().dataTableManager.GetEnemyMaster(Share.get().param.questGameData[k].enemy_id[l]);
-				c[l] = enemyMaster.size_id;
+				ENEMY enemyMaster = Share.get().dataTableManager.GetEnemyMaster(Share.get().param.questGameData[wave].enemy_id[pos]);
+				c[pos] = enemyMaster.size_id;
 			}
-			for (int m = 0; m < GameConst.SIZE_TABLE.Length; m++)
+			for (int row = 0; row < GameConst.SIZE_TABLE.Length; row++)
 			{
-				if (Enumerable.SequenceEqual(c, GameConst.SIZE_TABLE[m]))
+				if (Enumerable.SequenceEqual(c, GameConst.SIZE_TABLE[row]))
 				{
-					QuestData.PRE.ENEMY.WAVE_SIZEDATA[k] = m;
+					QuestData.PRE.ENEMY.WAVE_SIZEDATA[wave] = row;
 					// Left holding the match of the last wave processed, not necessarily the
 					// current one.
-					thisWaveEnemySizeNum = m;
+					thisWaveEnemySizeNum = row;
 					break;
 				}
 			}
@@ -225,20 +225,20 @@ public class QuestEnemy : MonoBehaviour
 		// SetRestart(true) must come before Init for the saved status slots to be restored here.
 		if (reStartTurn)
 		{
-			for (int n = 0; n < GameConst.ENEMY_MAX; n++)
+			for (int pos = 0; pos < GameConst.ENEMY_MAX; pos++)
 			{
-				for (int num2 = 0; num2 < GameConst.ENEMYSTATUS_MAX; num2++)
+				for (int slot = 0; slot < GameConst.ENEMYSTATUS_MAX; slot++)
 				{
 					// The saved slot arrays are flat. The index here must follow the same formula
 					// as EnemySave, or the slots load into the wrong places.
-					bStatusIcon[n, num2] = Share.get().save.enemy_bStatusIcon[n * GameConst.ENEMY_MAX + num2];
-					statusType[n, num2] = Share.get().save.enemy_statusType[n * GameConst.ENEMY_MAX + num2];
-					statusSubjectType[n, num2] = Share.get().save.enemy_statusSubjectType[n * GameConst.ENEMY_MAX + num2];
-					statusTurn[n, num2] = Share.get().save.enemy_statusTurn[n * GameConst.ENEMY_MAX + num2];
-					statusAttribute[n, num2] = Share.get().save.enemy_statusAttribute[n * GameConst.ENEMY_MAX + num2];
-					statusValue[n, num2] = Share.get().save.enemy_statusValue[n * GameConst.ENEMY_MAX + num2];
-					statusRange[n, num2] = Share.get().save.enemy_statusRange[n * GameConst.ENEMY_MAX + num2];
-					statusEffectType[n, num2] = Share.get().save.enemy_statusEffectType[n * GameConst.ENEMY_MAX + num2];
+					bStatusIcon[pos, slot] = Share.get().save.enemy_bStatusIcon[pos * GameConst.ENEMY_MAX + slot];
+					statusType[pos, slot] = Share.get().save.enemy_statusType[pos * GameConst.ENEMY_MAX + slot];
+					statusSubjectType[pos, slot] = Share.get().save.enemy_statusSubjectType[pos * GameConst.ENEMY_MAX + slot];
+					statusTurn[pos, slot] = Share.get().save.enemy_statusTurn[pos * GameConst.ENEMY_MAX + slot];
+					statusAttribute[pos, slot] = Share.get().save.enemy_statusAttribute[pos * GameConst.ENEMY_MAX + slot];
+					statusValue[pos, slot] = Share.get().save.enemy_statusValue[pos * GameConst.ENEMY_MAX + slot];
+					statusRange[pos, slot] = Share.get().save.enemy_statusRange[pos * GameConst.ENEMY_MAX + slot];
+					statusEffectType[pos, slot] = Share.get().save.enemy_statusEffectType[pos * GameConst.ENEMY_MAX + slot];
 				}
 			}
 			UpdateStatusIcon();
@@ -307,15 +307,15 @@ public class QuestEnemy : MonoBehaviour
 		}
 		raidFriendDamageLabel = GameObject.Find(GameConst.OBJPATH.EFFECT2D_CAMERA + "/raid_damage_counter");
 		raidFriendDamageLabel.SetActive(false);
-		int[] wAVE_SIZEDATA = Enumerable.ToArray(Enumerable.Repeat(GameConst.ENEMY_NODRAW, GameConst.ENEMY_MAX));
+		int[] sizeIds = Enumerable.ToArray(Enumerable.Repeat(GameConst.ENEMY_NODRAW, GameConst.ENEMY_MAX));
 		ENEMY enemyMaster = Share.get().dataTableManager.GetEnemyMaster(Share.get().param.raidBossData.id);
-		wAVE_SIZEDATA[0] = enemyMaster.size_id;
-		for (int k = 0; k < GameConst.SIZE_TABLE.Length; k++)
+		sizeIds[0] = enemyMaster.size_id;
+		for (int row = 0; row < GameConst.SIZE_TABLE.Length; row++)
 		{
-			if (Enumerable.SequenceEqual(wAVE_SIZEDATA, GameConst.SIZE_TABLE[k]))
+			if (Enumerable.SequenceEqual(sizeIds, GameConst.SIZE_TABLE[row]))
 			{
-				QuestData.PRE.ENEMY.WAVE_SIZEDATA[0] = k;
-				thisWaveEnemySizeNum = k;
+				QuestData.PRE.ENEMY.WAVE_SIZEDATA[0] = row;
+				thisWaveEnemySizeNum = row;
 				break;
 			}
 		}
@@ -434,8 +434,8 @@ public class QuestEnemy : MonoBehaviour
 	/// </summary>
 	public int CalcBufDebuf(int _skillType, int _baseValue, int _pos)
 	{
-		int num = _baseValue;
-		bool flag = false;
+		int result = _baseValue;
+		bool inRange = false;
 		for (int i = 0; i < GameConst.ENEMYSTATUS_MAX; i++)
 		{
 			if (!bStatusIcon[_pos, i] || _skillType != statusType[_pos, i])
@@ -446,28 +446,28 @@ public class QuestEnemy : MonoBehaviour
 			{
 				if (data[_pos].attribute == statusAttribute[_pos, i])
 				{
-					flag = true;
+					inRange = true;
 				}
 			}
 			else if (statusRange[_pos, i] == GameConst.RANGE_TYPE.ALL || statusRange[_pos, i] == GameConst.RANGE_TYPE.ONE)
 			{
-				flag = true;
+				inRange = true;
 			}
-			if (flag)
+			if (inRange)
 			{
 				if (statusEffectType[_pos, i] == GameConst.EFFECT_TYPE.FIXEDVALUE)
 				{
 					if (_skillType == GameConst.SKILLTYPE_ID.ATK_BUF || _skillType == GameConst.SKILLTYPE_ID.DEF_BUF)
 					{
 						GameMain.debugRightStr = GameMain.debugRightStr + "BUF + [" + statusValue[_pos, i] + "]";
-						num += statusValue[_pos, i];
-						GameMain.debugRightStr = GameMain.debugRightStr + "]val= [" + num + "]";
+						result += statusValue[_pos, i];
+						GameMain.debugRightStr = GameMain.debugRightStr + "]val= [" + result + "]";
 					}
 					else if (_skillType == GameConst.SKILLTYPE_ID.ATK_DEBUF || _skillType == GameConst.SKILLTYPE_ID.DEF_DEBUF)
 					{
 						GameMain.debugRightStr = GameMain.debugRightStr + "DEBUF - [" + statusValue[_pos, i] + "]";
-						num -= statusValue[_pos, i];
-						GameMain.debugRightStr = GameMain.debugRightStr + "]val= [" + num + "]";
+						result -= statusValue[_pos, i];
+						GameMain.debugRightStr = GameMain.debugRightStr + "]val= [" + result + "]";
 					}
 					continue;
 				}
@@ -477,21 +477,21 @@ public class QuestEnemy : MonoBehaviour
 				}
 				if (_skillType == GameConst.SKILLTYPE_ID.ATK_BUF || _skillType == GameConst.SKILLTYPE_ID.DEF_BUF)
 				{
-					GameMain.debugRightStr = GameMain.debugRightStr + "BUF * [" + ((float)statusValue[_pos, i] * 0.01f).ToString() + "]";
-					GameMain.debugRightStr = GameMain.debugRightStr + "]val= [" + num + "]";
+					GameMain.debugRightStr = GameMain.debugRightStr + "BUF * [" + (statusValue[_pos, i] * 0.01f).ToString() + "]";
+					GameMain.debugRightStr = GameMain.debugRightStr + "]val= [" + result + "]";
 					// The int product is formed before the 0.01 scale, so a very large base times
 					// value can overflow int before scaling.
-					num = (int)((float)(num * statusValue[_pos, i]) * 0.01f);
+					result = (int)((result * statusValue[_pos, i]) * 0.01f);
 				}
 				else if (_skillType == GameConst.SKILLTYPE_ID.ATK_DEBUF || _skillType == GameConst.SKILLTYPE_ID.DEF_DEBUF)
 				{
 					GameMain.debugRightStr = GameMain.debugRightStr + "DEBUF* [" + ((100 - statusValue[_pos, i]) * 0.01f).ToString() + "]";
-					num = (int)((float)(num * (100 - statusValue[_pos, i])) * 0.01f);
-					GameMain.debugRightStr = GameMain.debugRightStr + "]val= [" + num + "]";
+					result = (int)((result * (100 - statusValue[_pos, i])) * 0.01f);
+					GameMain.debugRightStr = GameMain.debugRightStr + "]val= [" + result + "]";
 				}
 			}
 		}
-		return num;
+		return result;
 	}
 
 	/// <summary>
@@ -569,8 +569,8 @@ public class QuestEnemy : MonoBehaviour
 	/// </summary>
 	public void Pop()
 	{
-		int num = QuestData.PRE.ENEMY.WAVE_SIZEDATA[QuestManager.waveNum - 1];
-		for (int i = 0; i < GameConst.ENEMY_NUMLIST[num]; i++)
+		int layout = QuestData.PRE.ENEMY.WAVE_SIZEDATA[QuestManager.waveNum - 1];
+		for (int i = 0; i < GameConst.ENEMY_NUMLIST[layout]; i++)
 		{
 			prefabAddObj[i].GobjSetActive(!die[i]);
 			statusIcon[i, 0] = posParent[i].transform.FindChild("lifegage/" + GameConst.SIZELIST_STR[data[i].size] + "/status_icon/status_icon" + 1).gameObject;
@@ -614,28 +614,28 @@ public class QuestEnemy : MonoBehaviour
 	/// </summary>
 	private IEnumerator DamegeRed(GameObject obj)
 	{
-		UISprite[] componentsInChildren = obj.transform.GetComponentsInChildren<UISprite>();
-		foreach (UISprite val in componentsInChildren)
+		UISprite[] sprites = obj.transform.GetComponentsInChildren<UISprite>();
+		foreach (UISprite sprite in sprites)
 		{
-			val.color = Color.red;
+			sprite.color = Color.red;
 		}
 		yield return new WaitForSeconds(0.1f);
-		componentsInChildren = obj.transform.GetComponentsInChildren<UISprite>();
-		foreach (UISprite obj2 in componentsInChildren)
+		sprites = obj.transform.GetComponentsInChildren<UISprite>();
+		foreach (UISprite sprite in sprites)
 		{
-			obj2.color = Color.white;
+			sprite.color = Color.white;
 		}
 		yield return new WaitForSeconds(0.1f);
-		componentsInChildren = obj.transform.GetComponentsInChildren<UISprite>();
-		foreach (UISprite val2 in componentsInChildren)
+		sprites = obj.transform.GetComponentsInChildren<UISprite>();
+		foreach (UISprite sprite in sprites)
 		{
-			val2.color = Color.red;
+			sprite.color = Color.red;
 		}
 		yield return new WaitForSeconds(0.1f);
-		componentsInChildren = obj.transform.GetComponentsInChildren<UISprite>();
-		foreach (UISprite obj3 in componentsInChildren)
+		sprites = obj.transform.GetComponentsInChildren<UISprite>();
+		foreach (UISprite sprite in sprites)
 		{
-			obj3.color = Color.white;
+			sprite.color = Color.white;
 		}
 	}
 
@@ -796,29 +796,29 @@ public class QuestEnemy : MonoBehaviour
 			{
 				if (_skill.targetAttribute == data[k].attribute && !die[k] && hp[k].getNum() > 0)
 				{
-					int calcDamage2 = 0;
-					calcDamage2 = Damage(k, _skill, _skillNum, _attribute, attributeCount);
-					drawDamage(k, _skill, _skillNum, _attribute, attributeCount, calcDamage2);
+					int calcDamage = 0;
+					calcDamage = Damage(k, _skill, _skillNum, _attribute, attributeCount);
+					drawDamage(k, _skill, _skillNum, _attribute, attributeCount, calcDamage);
 				}
 			}
 		}
 		else if (QuestManager.atkTargetNum != -1)
 		{
-			int calcDamage3 = 0;
-			calcDamage3 = Damage(QuestManager.atkTargetNum, _skill, _skillNum, _attribute, attributeCount);
-			drawDamage(QuestManager.atkTargetNum, _skill, _skillNum, _attribute, attributeCount, calcDamage3);
+			int calcDamage = 0;
+			calcDamage = Damage(QuestManager.atkTargetNum, _skill, _skillNum, _attribute, attributeCount);
+			drawDamage(QuestManager.atkTargetNum, _skill, _skillNum, _attribute, attributeCount, calcDamage);
 			nowTargetEnemyNum = QuestManager.atkTargetNum;
 		}
 		else
 		{
-			for (int l = 0; l < thisWaveEnemyNum; l++)
+			for (int pos = 0; pos < thisWaveEnemyNum; pos++)
 			{
-				if (!die[l] && hp[l].getNum() > 0)
+				if (!die[pos] && hp[pos].getNum() > 0)
 				{
-					int calcDamage4 = 0;
-					calcDamage4 = Damage(l, _skill, _skillNum, _attribute, attributeCount);
-					drawDamage(l, _skill, _skillNum, _attribute, attributeCount, calcDamage4);
-					nowTargetEnemyNum = l;
+					int calcDamage = 0;
+					calcDamage = Damage(pos, _skill, _skillNum, _attribute, attributeCount);
+					drawDamage(pos, _skill, _skillNum, _attribute, attributeCount, calcDamage);
+					nowTargetEnemyNum = pos;
 					break;
 				}
 			}
@@ -831,38 +831,38 @@ public class QuestEnemy : MonoBehaviour
 	/// </summary>
 	private int Damage(int pos, Param.Skill _skill, int _skillNum, int[] _attribute, int attributeCount)
 	{
-		int num = 0;
+		int damage = 0;
 		if (IsTargetAttribute(_skill.targetAttribute, pos))
 		{
-			num = _skill.value;
-			num = CalcDamage(pos, num, _attribute, attributeCount);
-			num = DefCalc(num, pos);
+			damage = _skill.value;
+			damage = CalcDamage(pos, damage, _attribute, attributeCount);
+			damage = DefCalc(damage, pos);
 			GameMain.debugRightStr = GameMain.debugRightStr + " * raidEna[" + energyRatio + "]";
 			// This runs after defence, so the 3.5 energy factor also scales the defended value.
 			// For example, 400 after defence becomes 1400.
-			num = (int)((float)num * energyRatio);
+			damage = (int)(damage * energyRatio);
 			// rangeDamage is a whole percent from SetRange, in -2..2. With 1000 damage and -2 the
 			// result is 1000 + (-20) = 980.
-			num += (int)((float)num * ((float)rangeDamage / 100f));
-			GameMain.debugRightStr = GameMain.debugRightStr + " 上ぶれ下ぶれ[" + (float)rangeDamage / 100f + "] ";
-			GameMain.debugRightStr = GameMain.debugRightStr + " totalDamage = [" + num + "]\n";
+			damage += (int)(damage * (rangeDamage / 100f));
+			GameMain.debugRightStr = GameMain.debugRightStr + " 上ぶれ下ぶれ[" + rangeDamage / 100f + "] ";
+			GameMain.debugRightStr = GameMain.debugRightStr + " totalDamage = [" + damage + "]\n";
 			GameMain.debugRightStr += "  ------------------------ PLAYER ATTACK END ------------------------ \n";
 		}
 		// The cap is applied last, after the energy and spread factors, so no step afterwards can
 		// exceed MAXVALUE.
-		if (num > GameConst.MAXVALUE)
+		if (damage > GameConst.MAXVALUE)
 		{
-			num = GameConst.MAXVALUE;
+			damage = GameConst.MAXVALUE;
 		}
-		lastDamage = num;
-		return num;
+		lastDamage = damage;
+		return damage;
 	}
 
 	private void drawDamage(int pos, Param.Skill _skill, int _skillNum, int[] _attribute, int attributeCount, int calcDamage)
 	{
 		// In the tutorial, until its special move is checked, HP loss follows the tutorial's
 		// percentage instead of the computed damage.
-		if ((bool)GameObject.Find("Controler").GetComponent<TutorialQuest>() && !GameObject.Find("Controler").GetComponent<TutorialQuest>().CheckOugi())
+		if (GameObject.Find("Controler").GetComponent<TutorialQuest>() && !GameObject.Find("Controler").GetComponent<TutorialQuest>().CheckOugi())
 		{
 			int damagePercentage = GameObject.Find("Controler").GetComponent<TutorialQuest>().TutorialDamage();
 			TutorialdrawDamage(pos, _skill, _skillNum, _attribute, attributeCount, calcDamage, damagePercentage);
@@ -875,12 +875,12 @@ public class QuestEnemy : MonoBehaviour
 			hp[pos].SubNum(calcDamage);
 			// The sound depends on damage as a share of max HP: above 70% plays 53, above 40%
 			// plays 54, otherwise 55.
-			float num = (float)calcDamage / (float)hp[pos].getMax();
-			if (num > 0.7f)
+			float damageRatio = (float)calcDamage / hp[pos].getMax();
+			if (damageRatio > 0.7f)
 			{
 				Share.get().sound.PlaySound(0, 53);
 			}
-			else if (num > 0.4f)
+			else if (damageRatio > 0.4f)
 			{
 				Share.get().sound.PlaySound(0, 54);
 			}
@@ -893,39 +893,39 @@ public class QuestEnemy : MonoBehaviour
 
 	public int AtkCalc(int _calcValue, int _pos)
 	{
-		int num = _calcValue;
-		GameMain.debugRightStr = GameMain.debugRightStr + " - 敵攻撃 buf/debuf[" + num + " -> ";
+		int attack = _calcValue;
+		GameMain.debugRightStr = GameMain.debugRightStr + " - 敵攻撃 buf/debuf[" + attack + " -> ";
 		// Buffs are applied before debuffs. With mixed fixed and percent slots the order changes
 		// the result: 100 +50 then *70% gives 105, while *70% then +50 gives 120.
-		num = CalcBufDebuf(GameConst.SKILLTYPE_ID.ATK_BUF, num, _pos);
-		num = CalcBufDebuf(GameConst.SKILLTYPE_ID.ATK_DEBUF, num, _pos);
-		GameMain.debugRightStr = GameMain.debugRightStr + string.Empty + num + "]";
-		if (num > GameConst.MAXVALUE)
+		attack = CalcBufDebuf(GameConst.SKILLTYPE_ID.ATK_BUF, attack, _pos);
+		attack = CalcBufDebuf(GameConst.SKILLTYPE_ID.ATK_DEBUF, attack, _pos);
+		GameMain.debugRightStr = GameMain.debugRightStr + string.Empty + attack + "]";
+		if (attack > GameConst.MAXVALUE)
 		{
-			num = GameConst.MAXVALUE;
+			attack = GameConst.MAXVALUE;
 		}
-		return num;
+		return attack;
 	}
 
 	public int DefCalc(int _calcDamage, int _pos)
 	{
-		int num = _calcDamage;
-		int num2 = data[_pos].defence;
-		GameMain.debugRightStr = GameMain.debugRightStr + " - 敵防御 buf/debuf[" + num2 + " -> ";
+		int damage = _calcDamage;
+		int defence = data[_pos].defence;
+		GameMain.debugRightStr = GameMain.debugRightStr + " - 敵防御 buf/debuf[" + defence + " -> ";
 		// The same buff-then-debuff order as attack, applied to the enemy's defence instead of to
 		// the damage.
-		num2 = CalcBufDebuf(GameConst.SKILLTYPE_ID.DEF_BUF, num2, _pos);
-		num2 = CalcBufDebuf(GameConst.SKILLTYPE_ID.DEF_DEBUF, num2, _pos);
-		GameMain.debugRightStr = GameMain.debugRightStr + " = " + num2 + "]";
+		defence = CalcBufDebuf(GameConst.SKILLTYPE_ID.DEF_BUF, defence, _pos);
+		defence = CalcBufDebuf(GameConst.SKILLTYPE_ID.DEF_DEBUF, defence, _pos);
+		GameMain.debugRightStr = GameMain.debugRightStr + " = " + defence + "]";
 		// Defence is subtracted flat after the buff and debuff rules. A result below zero becomes
 		// 1, but an exact 0 stays 0. For example, 500 damage against 600 defence gives 1, and 500
 		// against 500 gives 0.
-		num -= num2;
-		if (num < 0)
+		damage -= defence;
+		if (damage < 0)
 		{
-			num = 1;
+			damage = 1;
 		}
-		return num;
+		return damage;
 	}
 
 	/// <summary>
@@ -936,12 +936,12 @@ public class QuestEnemy : MonoBehaviour
 	/// </summary>
 	public bool SetBufDeBufChangeValueStatus(Param.Skill _skill, int _skillNum = 0, int _pos = 0)
 	{
-		bool flag = false;
+		bool changed = false;
 		int skill_type = _skill.skill_type;
 		int targetAttribute = _skill.targetAttribute;
 		int range_type = _skill.range_type;
-		bool[] array = new bool[GameConst.ENEMY_MAX];
-		int[] array2 = new int[GameConst.ENEMY_MAX];
+		bool[] hasStatSlot = new bool[GameConst.ENEMY_MAX];
+		int[] statSlot = new int[GameConst.ENEMY_MAX];
 		if (skill_type == GameConst.SKILLTYPE_ID.ATK_BUF || skill_type == GameConst.SKILLTYPE_ID.ATK_DEBUF)
 		{
 			for (int i = 0; i < thisWaveEnemyNum; i++)
@@ -950,44 +950,44 @@ public class QuestEnemy : MonoBehaviour
 				{
 					if (bStatusIcon[i, j] && (statusType[i, j] == GameConst.SKILLTYPE_ID.ATK_BUF || statusType[i, j] == GameConst.SKILLTYPE_ID.ATK_DEBUF))
 					{
-						array[i] = true;
-						array2[i] = j;
+						hasStatSlot[i] = true;
+						statSlot[i] = j;
 					}
 				}
 			}
 		}
 		if (skill_type == GameConst.SKILLTYPE_ID.DEF_BUF || skill_type == GameConst.SKILLTYPE_ID.DEF_DEBUF)
 		{
-			for (int k = 0; k < thisWaveEnemyNum; k++)
+			for (int i = 0; i < thisWaveEnemyNum; i++)
 			{
-				for (int l = 0; l < GameConst.ENEMYSTATUS_MAX; l++)
+				for (int j = 0; j < GameConst.ENEMYSTATUS_MAX; j++)
 				{
-					if (bStatusIcon[k, l] && (statusType[k, l] == GameConst.SKILLTYPE_ID.DEF_BUF || statusType[k, l] == GameConst.SKILLTYPE_ID.DEF_DEBUF))
+					if (bStatusIcon[i, j] && (statusType[i, j] == GameConst.SKILLTYPE_ID.DEF_BUF || statusType[i, j] == GameConst.SKILLTYPE_ID.DEF_DEBUF))
 					{
-						array[k] = true;
-						array2[k] = l;
+						hasStatSlot[i] = true;
+						statSlot[i] = j;
 					}
 				}
 			}
 		}
 		if (range_type == GameConst.RANGE_TYPE.ALL)
 		{
-			for (int m = 0; m < thisWaveEnemyNum; m++)
+			for (int i = 0; i < thisWaveEnemyNum; i++)
 			{
-				if (array[m])
+				if (hasStatSlot[i])
 				{
-					SetStatus(m, array2[m], _skill);
-					array[m] = false;
-					flag = true;
+					SetStatus(i, statSlot[i], _skill);
+					hasStatSlot[i] = false;
+					changed = true;
 					continue;
 				}
-				for (int n = 0; n < GameConst.ENEMYSTATUS_MAX; n++)
+				for (int j = 0; j < GameConst.ENEMYSTATUS_MAX; j++)
 				{
-					if (!bStatusIcon[m, n])
+					if (!bStatusIcon[i, j])
 					{
-						bStatusIcon[m, n] = true;
-						SetStatus(m, n, _skill);
-						flag = true;
+						bStatusIcon[i, j] = true;
+						SetStatus(i, j, _skill);
+						changed = true;
 						break;
 					}
 				}
@@ -995,20 +995,20 @@ public class QuestEnemy : MonoBehaviour
 		}
 		else if (range_type == GameConst.RANGE_TYPE.ONE)
 		{
-			if (array[_pos])
+			if (hasStatSlot[_pos])
 			{
-				SetStatus(_pos, array2[_pos], _skill);
-				flag = true;
+				SetStatus(_pos, statSlot[_pos], _skill);
+				changed = true;
 			}
 			else
 			{
-				for (int num = 0; num < GameConst.ENEMYSTATUS_MAX; num++)
+				for (int j = 0; j < GameConst.ENEMYSTATUS_MAX; j++)
 				{
-					if (!bStatusIcon[_pos, num])
+					if (!bStatusIcon[_pos, j])
 					{
-						bStatusIcon[_pos, num] = true;
-						SetStatus(_pos, num, _skill);
-						flag = true;
+						bStatusIcon[_pos, j] = true;
+						SetStatus(_pos, j, _skill);
+						changed = true;
 						break;
 					}
 				}
@@ -1016,32 +1016,32 @@ public class QuestEnemy : MonoBehaviour
 		}
 		else if (range_type == GameConst.RANGE_TYPE.ATTRIBUTE)
 		{
-			for (int num2 = 0; num2 < thisWaveEnemyNum; num2++)
+			for (int i = 0; i < thisWaveEnemyNum; i++)
 			{
-				if (targetAttribute != data[num2].attribute)
+				if (targetAttribute != data[i].attribute)
 				{
 					continue;
 				}
-				if (array[num2])
+				if (hasStatSlot[i])
 				{
-					SetStatus(num2, array2[num2], _skill);
-					flag = true;
+					SetStatus(i, statSlot[i], _skill);
+					changed = true;
 					continue;
 				}
-				for (int num3 = 0; num3 < GameConst.ENEMYSTATUS_MAX; num3++)
+				for (int j = 0; j < GameConst.ENEMYSTATUS_MAX; j++)
 				{
-					if (!bStatusIcon[num2, num3])
+					if (!bStatusIcon[i, j])
 					{
-						bStatusIcon[num2, num3] = true;
-						SetStatus(num2, num3, _skill);
-						flag = true;
+						bStatusIcon[i, j] = true;
+						SetStatus(i, j, _skill);
+						changed = true;
 						break;
 					}
 				}
 			}
 		}
 		UpdateStatusIcon();
-		return flag;
+		return changed;
 	}
 
 	public void SetStatus(int _enemyPos, int _statusPos, Param.Skill _skill)
@@ -1077,10 +1077,10 @@ public class QuestEnemy : MonoBehaviour
 	/// </summary>
 	public bool SetAbnormalStatus(Param.Skill _skill)
 	{
-		int num = _skill.rate / 100;
+		int threshold = _skill.rate / 100;
 		int range_type = _skill.range_type;
 		bool result = false;
-		bool flag = false;
+		bool singleTarget = false;
 		if (range_type == GameConst.RANGE_TYPE.ONE && QuestManager.atkTargetNum != -1)
 		{
 			for (int i = 0; i < GameConst.ENEMYSTATUS_MAX; i++)
@@ -1090,7 +1090,7 @@ public class QuestEnemy : MonoBehaviour
 					return false;
 				}
 			}
-			if (thisTurnLotNum[QuestManager.atkTargetNum] <= num)
+			if (thisTurnLotNum[QuestManager.atkTargetNum] <= threshold)
 			{
 				result = true;
 				for (int j = 0; j < GameConst.ENEMYSTATUS_MAX; j++)
@@ -1107,36 +1107,36 @@ public class QuestEnemy : MonoBehaviour
 		}
 		else
 		{
-			for (int k = 0; k < thisWaveEnemyNum; k++)
+			for (int pos = 0; pos < thisWaveEnemyNum; pos++)
 			{
 				// For single-target skills with a remembered target, the loop jumps straight to
-				// that enemy. If the roll fails, the flag makes the loop end instead of trying
+				// that enemy. If the roll fails, singleTarget makes the loop end instead of trying
 				// other enemies.
 				if (range_type == GameConst.RANGE_TYPE.ONE && nowTargetEnemyNum != -1)
 				{
-					flag = true;
-					k = nowTargetEnemyNum;
+					singleTarget = true;
+					pos = nowTargetEnemyNum;
 				}
-				if (die[k])
+				if (die[pos])
 				{
 					continue;
 				}
-				for (int l = 0; l < GameConst.ENEMYSTATUS_MAX; l++)
+				for (int slot = 0; slot < GameConst.ENEMYSTATUS_MAX; slot++)
 				{
-					if (bStatusIcon[k, l] && _skill.skill_type == statusType[k, l])
+					if (bStatusIcon[pos, slot] && _skill.skill_type == statusType[pos, slot])
 					{
 						return false;
 					}
 				}
-				if (thisTurnLotNum[k] <= num)
+				if (thisTurnLotNum[pos] <= threshold)
 				{
 					result = true;
-					for (int m = 0; m < GameConst.ENEMYSTATUS_MAX; m++)
+					for (int slot = 0; slot < GameConst.ENEMYSTATUS_MAX; slot++)
 					{
-						if (!bStatusIcon[k, m])
+						if (!bStatusIcon[pos, slot])
 						{
-							bStatusIcon[k, m] = true;
-							SetStatus(k, m, _skill);
+							bStatusIcon[pos, slot] = true;
+							SetStatus(pos, slot, _skill);
 							UpdateStatusIcon();
 							// A single-target skill, or one cast while a target is remembered,
 							// stops after the first enemy it lands on.
@@ -1148,9 +1148,9 @@ public class QuestEnemy : MonoBehaviour
 						}
 					}
 				}
-				else if (flag)
+				else if (singleTarget)
 				{
-					k = thisWaveEnemyNum;
+					pos = thisWaveEnemyNum;
 				}
 			}
 		}
@@ -1196,8 +1196,8 @@ public class QuestEnemy : MonoBehaviour
 	/// </summary>
 	public bool UpdateStatusIcon(bool _bCalcTurn = false, int _pos = -1, int _type = -1, int _subjectType = -1)
 	{
-		int num = 0;
-		int num2 = 0;
+		int iconBase = 0;
+		int element = 0;
 		bool result = false;
 		for (int i = 0; i < thisWaveEnemyNum; i++)
 		{
@@ -1267,11 +1267,11 @@ public class QuestEnemy : MonoBehaviour
 							// Poison deals 5% of max HP per tick, truncated. Max 2000 gives 100.
 							// Death() then runs at once so a poison kill is processed in the same
 							// tick.
-							int num3 = (int)((float)hp[i].getMax() * 0.05f);
-							GameMain.debugRightStr = GameMain.debugRightStr + " enemy[" + _pos + "] poison[" + num3 + "]\n";
-							SetDamageLabel(i, num3);
+							int poison = (int)(hp[i].getMax() * 0.05f);
+							GameMain.debugRightStr = GameMain.debugRightStr + " enemy[" + _pos + "] poison[" + poison + "]\n";
+							SetDamageLabel(i, poison);
 							damageLabel[i].SetTrigger("DAMAGE");
-							hp[i].SubNum(num3);
+							hp[i].SubNum(poison);
 							GameObject.Find(GameConst.OBJPATH.CONSOLE_CAMERA + "/consol").GetComponent<Animator>().SetTrigger("DAMAGE");
 							Death();
 						}
@@ -1291,64 +1291,64 @@ public class QuestEnemy : MonoBehaviour
 					{
 						if (statusAttribute[i, j] == GameConst.SKILLPROPERTY_ID.SHIN)
 						{
-							num2 = GameConst.SKILLPROPERTY_ID.SHIN;
+							element = GameConst.SKILLPROPERTY_ID.SHIN;
 						}
 						else if (statusAttribute[i, j] == GameConst.SKILLPROPERTY_ID.GI)
 						{
-							num2 = GameConst.SKILLPROPERTY_ID.GI;
+							element = GameConst.SKILLPROPERTY_ID.GI;
 						}
 						else if (statusAttribute[i, j] == GameConst.SKILLPROPERTY_ID.TAI)
 						{
-							num2 = GameConst.SKILLPROPERTY_ID.TAI;
+							element = GameConst.SKILLPROPERTY_ID.TAI;
 						}
 						else if (statusAttribute[i, j] == GameConst.SKILLPROPERTY_ID.INN)
 						{
-							num2 = GameConst.SKILLPROPERTY_ID.INN;
+							element = GameConst.SKILLPROPERTY_ID.INN;
 						}
 						else if (statusAttribute[i, j] == GameConst.SKILLPROPERTY_ID.YOU)
 						{
-							num2 = GameConst.SKILLPROPERTY_ID.YOU;
+							element = GameConst.SKILLPROPERTY_ID.YOU;
 						}
 					}
 					else
 					{
-						num2 = 0;
+						element = 0;
 					}
 					if (statusType[i, j] == GameConst.SKILLTYPE_ID.ADD_ABNORMALSTATUS)
 					{
 						if (statusSubjectType[i, j] == GameConst.SKILLSUBJECTTYPE_ID.MAHI)
 						{
-							num = 2;
+							iconBase = 2;
 						}
 						else if (statusSubjectType[i, j] == GameConst.SKILLSUBJECTTYPE_ID.DOKU)
 						{
-							num = 1;
+							iconBase = 1;
 						}
 						else if (statusSubjectType[i, j] == GameConst.SKILLSUBJECTTYPE_ID.FUUIN)
 						{
-							num = 3;
+							iconBase = 3;
 						}
 					}
 					else if (statusSubjectType[i, j] == GameConst.SKILLSUBJECTTYPE_ID.ATK_BUF)
 					{
-						num = 10000;
+						iconBase = 10000;
 					}
 					else if (statusSubjectType[i, j] == GameConst.SKILLSUBJECTTYPE_ID.ATK_DEBUF)
 					{
-						num = 10010;
+						iconBase = 10010;
 					}
 					else if (statusSubjectType[i, j] == GameConst.SKILLSUBJECTTYPE_ID.DEF_BUF)
 					{
-						num = 10020;
+						iconBase = 10020;
 					}
 					else if (statusSubjectType[i, j] == GameConst.SKILLSUBJECTTYPE_ID.DEF_DEBUF)
 					{
-						num = 10030;
+						iconBase = 10030;
 					}
 					// The sprite name is "status" plus five digits of base code plus element.
 					// Ailments use 1 (DOKU), 2 (MAHI) or 3 (FUUIN), giving "status00002" for MAHI.
 					// Stat changes use 10000, 10010, 10020 or 10030 plus the element id.
-					statusIcon[i, j].GetComponent<UISprite>().spriteName = "status" + string.Format("{0:D5}", num + num2);
+					statusIcon[i, j].GetComponent<UISprite>().spriteName = "status" + string.Format("{0:D5}", iconBase + element);
 				}
 				else if (statusIcon[i, j].activeSelf)
 				{
@@ -1404,19 +1404,19 @@ public class QuestEnemy : MonoBehaviour
 	public int CalcDamage(int pos, int _skillAtk, int[] _attribute, int count)
 	{
 		int result = 0;
-		float num = 0f;
+		float bonusSum = 0f;
 		GameMain.debugRightStr += "属性[";
 		for (int i = 0; i < count; i++)
 		{
-			num += CalcAttributeBonus(_attribute[i], pos);
+			bonusSum += CalcAttributeBonus(_attribute[i], pos);
 			GameMain.debugRightStr += CalcAttributeBonus(_attribute[i], pos);
 			GameMain.debugRightStr += ",";
 		}
 		// Averages the per-element multipliers over the first count entries of _attribute. For
 		// example, 1000 attack with multipliers 2 and 0.5 gives 1000 * (2.5 / 2) = 1250, truncated
 		// to int.
-		result = (int)((float)_skillAtk * (num / (float)count));
-		GameMain.debugRightStr = GameMain.debugRightStr + " / " + count + " = " + num / (float)count + "] ";
+		result = (int)(_skillAtk * (bonusSum / count));
+		GameMain.debugRightStr = GameMain.debugRightStr + " / " + count + " = " + bonusSum / count + "] ";
 		return result;
 	}
 
@@ -1433,20 +1433,20 @@ public class QuestEnemy : MonoBehaviour
 	public float CalcAttributeBonus(int _attribute, int _enemyPos)
 	{
 		float result = 1f;
-		int num = _attribute;
-		int num2 = data[_enemyPos].attribute;
-		if (num != GameConst.SKILLPROPERTY_ID.MU && num2 != GameConst.SKILLPROPERTY_ID.MU && num != num2)
+		int atkAttribute = _attribute;
+		int enemyAttribute = data[_enemyPos].attribute;
+		if (atkAttribute != GameConst.SKILLPROPERTY_ID.MU && enemyAttribute != GameConst.SKILLPROPERTY_ID.MU && atkAttribute != enemyAttribute)
 		{
-			if (num == GameConst.SKILLPROPERTY_ID.INN || num == GameConst.SKILLPROPERTY_ID.YOU)
+			if (atkAttribute == GameConst.SKILLPROPERTY_ID.INN || atkAttribute == GameConst.SKILLPROPERTY_ID.YOU)
 			{
-				if (num2 == GameConst.SKILLPROPERTY_ID.INN || num2 == GameConst.SKILLPROPERTY_ID.YOU)
+				if (enemyAttribute == GameConst.SKILLPROPERTY_ID.INN || enemyAttribute == GameConst.SKILLPROPERTY_ID.YOU)
 				{
 					result = 2f;
 				}
 			}
-			else if (num2 != GameConst.SKILLPROPERTY_ID.INN && num2 != GameConst.SKILLPROPERTY_ID.YOU)
+			else if (enemyAttribute != GameConst.SKILLPROPERTY_ID.INN && enemyAttribute != GameConst.SKILLPROPERTY_ID.YOU)
 			{
-				if ((num == GameConst.SKILLPROPERTY_ID.SHIN && num2 == GameConst.SKILLPROPERTY_ID.GI) || (num == GameConst.SKILLPROPERTY_ID.GI && num2 == GameConst.SKILLPROPERTY_ID.TAI) || (num == GameConst.SKILLPROPERTY_ID.TAI && num2 == GameConst.SKILLPROPERTY_ID.SHIN))
+				if ((atkAttribute == GameConst.SKILLPROPERTY_ID.SHIN && enemyAttribute == GameConst.SKILLPROPERTY_ID.GI) || (atkAttribute == GameConst.SKILLPROPERTY_ID.GI && enemyAttribute == GameConst.SKILLPROPERTY_ID.TAI) || (atkAttribute == GameConst.SKILLPROPERTY_ID.TAI && enemyAttribute == GameConst.SKILLPROPERTY_ID.SHIN))
 				{
 					result = 0.5f;
 				}
@@ -1472,28 +1472,28 @@ public class QuestEnemy : MonoBehaviour
 			damageLabel[_pos].GobjSetActive(false);
 		}
 		damageLabel[_pos].GobjSetActive(true);
-		int num = _num;
-		int num2 = 6;
-		bool flag = true;
-		for (int i = 0; i < num2; i++)
+		int rest = _num;
+		int digitCount = 6;
+		bool showDigit = true;
+		for (int i = 0; i < digitCount; i++)
 		{
-			GameObject gameObject = damageLabel[_pos].gObj.transform.FindChild("c" + (i + 1)).gameObject;
-			if (flag)
+			GameObject digit = damageLabel[_pos].gObj.transform.FindChild("c" + (i + 1)).gameObject;
+			if (showDigit)
 			{
-				gameObject.GetComponent<UISprite>().spriteName = "d" + num % 10;
-				gameObject.SetActive(true);
-				if (num < 10)
+				digit.GetComponent<UISprite>().spriteName = "d" + rest % 10;
+				digit.SetActive(true);
+				if (rest < 10)
 				{
-					flag = false;
+					showDigit = false;
 				}
 				else
 				{
-					num /= 10;
+					rest /= 10;
 				}
 			}
 			else
 			{
-				gameObject.SetActive(false);
+				digit.SetActive(false);
 			}
 		}
 	}
@@ -1508,28 +1508,28 @@ public class QuestEnemy : MonoBehaviour
 			raidFriendDamageLabel.SetActive(false);
 		}
 		raidFriendDamageLabel.SetActive(true);
-		int num = _num;
-		int num2 = 12;
-		bool flag = true;
-		for (int i = 0; i < num2; i++)
+		int rest = _num;
+		int digitCount = 12;
+		bool showDigit = true;
+		for (int i = 0; i < digitCount; i++)
 		{
-			GameObject gameObject = raidFriendDamageLabel.transform.Find("base/d" + (i + 1)).gameObject;
-			if (flag)
+			GameObject digit = raidFriendDamageLabel.transform.Find("base/d" + (i + 1)).gameObject;
+			if (showDigit)
 			{
-				gameObject.GetComponent<UISprite>().spriteName = "d" + num % 10;
-				gameObject.SetActive(true);
-				if (num < 10)
+				digit.GetComponent<UISprite>().spriteName = "d" + rest % 10;
+				digit.SetActive(true);
+				if (rest < 10)
 				{
-					flag = false;
+					showDigit = false;
 				}
 				else
 				{
-					num /= 10;
+					rest /= 10;
 				}
 			}
 			else
 			{
-				gameObject.SetActive(false);
+				digit.SetActive(false);
 			}
 		}
 	}
@@ -1540,18 +1540,18 @@ public class QuestEnemy : MonoBehaviour
 	/// </summary>
 	public void Heal(Param.Skill _skill, int _pos)
 	{
-		int num = 0;
+		int amount = 0;
 		int effect_type = _skill.effect_type;
 		if (effect_type == GameConst.EFFECT_TYPE.FIXEDVALUE)
 		{
-			num = _skill.value;
+			amount = _skill.value;
 		}
 		else if (effect_type == GameConst.EFFECT_TYPE.MAGNI)
 		{
-			num = (int)(_skill.value * (0.01f * hp[_pos].getMax()));
+			amount = (int)(_skill.value * (0.01f * hp[_pos].getMax()));
 		}
-		hp[_pos].AddNum(num);
-		SetDamageLabel(_pos, num);
+		hp[_pos].AddNum(amount);
+		SetDamageLabel(_pos, amount);
 		damageLabel[_pos].GobjSetActive(true);
 		damageLabel[_pos].SetTrigger("HEAL");
 	}
@@ -1616,9 +1616,9 @@ public class QuestEnemy : MonoBehaviour
 			hp[i].GobjSetActive(false);
 			posParent[i].GetComponent<BoxCollider>().enabled = false;
 			bTreasure = true;
-			GameObject gameObject = GameObject.Find(GameConst.OBJPATH.EFFECT_CAMERA + "/enemy_effect_parent");
-			gameObject.transform.Find("enemy_effect" + GameConst.ENEMY_DIEEFFECTTABLE[QuestData.PRE.ENEMY.WAVE_SIZEDATA[QuestManager.waveNum - 1], i]).gameObject.SetActive(true);
-			DpUtility.Clone(Resources.Load("Quest/effects/enemy_die") as GameObject, gameObject.transform.Find("enemy_effect" + GameConst.ENEMY_DIEEFFECTTABLE[QuestData.PRE.ENEMY.WAVE_SIZEDATA[QuestManager.waveNum - 1], i]).gameObject.transform).AddComponent<DestroyObject>();
+			GameObject effectParent = GameObject.Find(GameConst.OBJPATH.EFFECT_CAMERA + "/enemy_effect_parent");
+			effectParent.transform.Find("enemy_effect" + GameConst.ENEMY_DIEEFFECTTABLE[QuestData.PRE.ENEMY.WAVE_SIZEDATA[QuestManager.waveNum - 1], i]).gameObject.SetActive(true);
+			DpUtility.Clone(Resources.Load("Quest/effects/enemy_die") as GameObject, effectParent.transform.Find("enemy_effect" + GameConst.ENEMY_DIEEFFECTTABLE[QuestData.PRE.ENEMY.WAVE_SIZEDATA[QuestManager.waveNum - 1], i]).gameObject.transform).AddComponent<DestroyObject>();
 			if (base.gameObject.GetComponent<GameMain>() != null)
 			{
 				base.gameObject.GetComponent<GameMain>().GetQuestSound().PlaySe(QuestData.PRE.SOUND.SE.ID.DEAD);
@@ -1631,17 +1631,17 @@ public class QuestEnemy : MonoBehaviour
 			{
 				Transform parent = GameObject.Find(GameConst.OBJPATH.UIROOT + "/front_Camera").transform;
 				treasureBox[i] = DpUtility.Clone(Resources.Load("Prefab/t_box_parent") as GameObject, parent);
-				LarpObject component = treasureBox[i].GetComponent<LarpObject>();
+				LarpObject larp = treasureBox[i].GetComponent<LarpObject>();
 				// The box starts above the enemy's column at a fixed height and flies to the
 				// treasure icon. That target is the sum of the counter's and the box icon's local
 				// positions.
-				Vector3 val = new Vector3(GameConst.ENEMY_POSTABLE[QuestData.PRE.ENEMY.WAVE_SIZEDATA[QuestManager.waveNum - 1], i], 114f, 1f);
+				Vector3 startPos = new Vector3(GameConst.ENEMY_POSTABLE[QuestData.PRE.ENEMY.WAVE_SIZEDATA[QuestManager.waveNum - 1], i], 114f, 1f);
 				Vector3 a = GameObject.Find(GameConst.OBJPATH.UIROOT + "/front_Camera/treasure").transform.localPosition;
 				a += GameObject.Find(GameConst.OBJPATH.UIROOT + "/front_Camera/treasure/treasure/treasurebox").transform.localPosition;
-				treasureBox[i].transform.localPosition = val;
-				component.SetTarget(val, a);
-				component.SetEndDelegate(base.gameObject, "TreasureBoxEnd");
-				component.StartObject();
+				treasureBox[i].transform.localPosition = startPos;
+				larp.SetTarget(startPos, a);
+				larp.SetEndDelegate(base.gameObject, "TreasureBoxEnd");
+				larp.StartObject();
 				dropTreasureBox[i] = false;
 				// The counter goes up when the box is launched, but the on-screen count changes
 				// only when the flight ends in TreasureBoxEnd.
@@ -1741,11 +1741,11 @@ public class QuestEnemy : MonoBehaviour
 			data[i].attribute = enemyMaster.property_id;
 			posParent[i].transform.FindChild("lifegage/" + GameConst.SIZELIST_STR[data[i].size]).gameObject.SetActive(true);
 			posParent[i].GetComponent<BoxCollider>().enabled = true;
-			GameObject gameObject = GameObject.Find(GameConst.OBJPATH.ENEMYPARENT + "/enemy_control" + (i + 1) + "/lifegage/" + GameConst.SIZELIST_STR[data[i].size] + "/attribute_icon");
-			gameObject.GetComponent<UISprite>().spriteName = "L_element_0" + data[i].attribute;
-			GameObject gameObject2 = GameObject.Find(GameConst.OBJPATH.ENEMYPARENT + "/enemy_control" + (i + 1) + "/lifegage/" + GameConst.SIZELIST_STR[data[i].size]);
-			UIProgressBar uIProgressBar = DpUtility.AddComponentOnce<UIProgressBar>(gameObject2);
-			uIProgressBar.foregroundWidget = gameObject2.transform.Find("life/life_gage").GetComponent<UIWidget>();
+			GameObject attributeIcon = GameObject.Find(GameConst.OBJPATH.ENEMYPARENT + "/enemy_control" + (i + 1) + "/lifegage/" + GameConst.SIZELIST_STR[data[i].size] + "/attribute_icon");
+			attributeIcon.GetComponent<UISprite>().spriteName = "L_element_0" + data[i].attribute;
+			GameObject lifegage = GameObject.Find(GameConst.OBJPATH.ENEMYPARENT + "/enemy_control" + (i + 1) + "/lifegage/" + GameConst.SIZELIST_STR[data[i].size]);
+			UIProgressBar progressBar = DpUtility.AddComponentOnce<UIProgressBar>(lifegage);
+			progressBar.foregroundWidget = lifegage.transform.Find("life/life_gage").GetComponent<UIWidget>();
 			hp[i].Init(GameConst.OBJPATH.ENEMYPARENT + "/enemy_control" + (i + 1) + "/lifegage/" + GameConst.SIZELIST_STR[data[i].size], 10000);
 			hp[i].GobjSetActive(true);
 			// The bar is shown while its HP is reset and then hidden again. Pop() shows it when
@@ -1776,11 +1776,11 @@ public class QuestEnemy : MonoBehaviour
 				statusIcon[i, k] = posParent[i].transform.FindChild("lifegage/" + GameConst.SIZELIST_STR[data[i].size] + "/status_icon/status_icon" + (k + 1)).gameObject;
 				statusIcon[i, k].SetActive(false);
 			}
-			for (int l = 0; l < Share.get().param.questGameData[QuestManager.waveNum - 1].item.Count; l++)
+			for (int itemIndex = 0; itemIndex < Share.get().param.questGameData[QuestManager.waveNum - 1].item.Count; itemIndex++)
 			{
 				// The item's param2 is a 1-based enemy slot: param2 1 marks slot 0 to drop a box.
-				int num = Share.get().param.questGameData[QuestManager.waveNum - 1].item[l].param2 - 1;
-				if (num == i)
+				int dropPos = Share.get().param.questGameData[QuestManager.waveNum - 1].item[itemIndex].param2 - 1;
+				if (dropPos == i)
 				{
 					dropTreasureBox[i] = true;
 				}
@@ -1799,44 +1799,44 @@ public class QuestEnemy : MonoBehaviour
 	/// </summary>
 	public void LoadRaidBoss(bool bReStart)
 	{
-		int num = 0;
+		int pos = 0;
 		QuestManager.waveNum = 1;
 		thisWaveEnemyNum = 1;
-		if (GameConst.ENEMY_NODRAW == GameConst.ENEMY_POSTABLE[7, num])
+		if (GameConst.ENEMY_NODRAW == GameConst.ENEMY_POSTABLE[7, pos])
 		{
-			die[num] = true;
+			die[pos] = true;
 			return;
 		}
 		ENEMY enemyMaster = Share.get().dataTableManager.GetEnemyMaster(Share.get().param.raidBossData.id);
-		data[num].size = enemyMaster.size_id;
-		posParent[num].transform.FindChild("lifegage/" + GameConst.SIZELIST_STR[data[num].size]).gameObject.SetActive(true);
-		string text = GameConst.OBJPATH.ENEMYPARENT + "/enemy_control" + (num + 1) + "/lifegage/" + GameConst.SIZELIST_STR[data[num].size];
-		GameObject gameObject = GameObject.Find(text);
-		UIProgressBar uIProgressBar = DpUtility.AddComponentOnce<UIProgressBar>(gameObject);
-		uIProgressBar.foregroundWidget = gameObject.transform.Find("life/life_gage").GetComponent<UIWidget>();
-		hp[num].Init(GameConst.OBJPATH.ENEMYPARENT + "/enemy_control" + (num + 1) + "/lifegage/" + GameConst.SIZELIST_STR[data[num].size], 9999);
-		hp[num].Reset(Share.get().param.raidBossData.maxHp);
+		data[pos].size = enemyMaster.size_id;
+		posParent[pos].transform.FindChild("lifegage/" + GameConst.SIZELIST_STR[data[pos].size]).gameObject.SetActive(true);
+		string lifegagePath = GameConst.OBJPATH.ENEMYPARENT + "/enemy_control" + (pos + 1) + "/lifegage/" + GameConst.SIZELIST_STR[data[pos].size];
+		GameObject lifegage = GameObject.Find(lifegagePath);
+		UIProgressBar progressBar = DpUtility.AddComponentOnce<UIProgressBar>(lifegage);
+		progressBar.foregroundWidget = lifegage.transform.Find("life/life_gage").GetComponent<UIWidget>();
+		hp[pos].Init(GameConst.OBJPATH.ENEMYPARENT + "/enemy_control" + (pos + 1) + "/lifegage/" + GameConst.SIZELIST_STR[data[pos].size], 9999);
+		hp[pos].Reset(Share.get().param.raidBossData.maxHp);
 		// Damage already dealt to the shared boss is applied as one subtraction. Max 10000 and now
 		// 7000 subtract 3000.
 		if (Share.get().param.raidBossData.maxHp != Share.get().param.raidBossData.nowHp)
 		{
-			hp[num].SubNum(Share.get().param.raidBossData.maxHp - Share.get().param.raidBossData.nowHp);
+			hp[pos].SubNum(Share.get().param.raidBossData.maxHp - Share.get().param.raidBossData.nowHp);
 		}
-		hp[num].GobjSetActive(false);
+		hp[pos].GobjSetActive(false);
 		if (bReStart)
 		{
-			attacktTurnNum[num] = Share.get().save.enemyAttackTurn[num];
+			attacktTurnNum[pos] = Share.get().save.enemyAttackTurn[pos];
 		}
 		else
 		{
-			attacktTurnNum[num] = enemyMaster.wait_count;
+			attacktTurnNum[pos] = enemyMaster.wait_count;
 		}
-		data[num].size = enemyMaster.size_id;
-		data[num].defence = enemyMaster.base_defense_power;
-		data[num].attribute = enemyMaster.property_id;
-		QuestData.PRE.ENEMY.ATTACKTURN[num] = enemyMaster.wait_count;
-		GameObject gameObject2 = gameObject.transform.Find("attribute_icon").gameObject;
-		gameObject2.GetComponent<UISprite>().spriteName = "L_element_0" + data[num].attribute;
+		data[pos].size = enemyMaster.size_id;
+		data[pos].defence = enemyMaster.base_defense_power;
+		data[pos].attribute = enemyMaster.property_id;
+		QuestData.PRE.ENEMY.ATTACKTURN[pos] = enemyMaster.wait_count;
+		GameObject attributeIcon = lifegage.transform.Find("attribute_icon").gameObject;
+		attributeIcon.GetComponent<UISprite>().spriteName = "L_element_0" + data[pos].attribute;
 		int lv = Share.get().param.raidBossData.lv;
 		int id = Share.get().param.raidBossData.id;
 		ENEMY_SKILL[] enemySkill = SkillUtility.GetEnemySkill(id, lv);
@@ -1849,17 +1849,17 @@ public class QuestEnemy : MonoBehaviour
 			data[0].skill[i].odds = enemySkill[i].odds;
 			data[0].skill[i].skill_eff = enemySkill[i].effect_type_id;
 		}
-		StartCoroutine(LoadEnemyObj(string.Format("Enemy/{0:D5}", enemyMaster.enemy_picture_id), enemyPrefab[num], prefabAddObj[num].gObj.transform));
-		posParent[num].transform.localPosition = new Vector3(GameConst.ENEMY_POSTABLE[7, num], 240f, 0f);
+		StartCoroutine(LoadEnemyObj(string.Format("Enemy/{0:D5}", enemyMaster.enemy_picture_id), enemyPrefab[pos], prefabAddObj[pos].gObj.transform));
+		posParent[pos].transform.localPosition = new Vector3(GameConst.ENEMY_POSTABLE[7, pos], 240f, 0f);
 		for (int j = 0; j < GameConst.ENEMYSTATUS_MAX; j++)
 		{
-			statusIcon[num, j] = posParent[num].transform.FindChild("lifegage/" + GameConst.SIZELIST_STR[data[num].size] + "/status_icon/status_icon" + (j + 1)).gameObject;
-			statusIcon[num, j].SetActive(false);
+			statusIcon[pos, j] = posParent[pos].transform.FindChild("lifegage/" + GameConst.SIZELIST_STR[data[pos].size] + "/status_icon/status_icon" + (j + 1)).gameObject;
+			statusIcon[pos, j].SetActive(false);
 		}
-		die[num] = false;
-		damageLabel[num].GobjSetActive(false);
+		die[pos] = false;
+		damageLabel[pos].GobjSetActive(false);
 		raidFriendDamageLabel.SetActive(false);
-		UpdateAttackTurnLabel(num);
+		UpdateAttackTurnLabel(pos);
 	}
 
 	/// <summary>
@@ -1896,15 +1896,15 @@ public class QuestEnemy : MonoBehaviour
 			data[j].attribute = enemyMaster.property_id;
 			posParent[j].transform.FindChild("lifegage/" + GameConst.SIZELIST_STR[data[j].size]).gameObject.SetActive(true);
 			posParent[j].GetComponent<BoxCollider>().enabled = true;
-			GameObject gameObject = GameObject.Find(GameConst.OBJPATH.ENEMYPARENT + "/enemy_control" + (j + 1) + "/lifegage/" + GameConst.SIZELIST_STR[data[j].size]);
-			UIProgressBar uIProgressBar = DpUtility.AddComponentOnce<UIProgressBar>(gameObject);
-			uIProgressBar.foregroundWidget = gameObject.transform.Find("life/life_gage").GetComponent<UIWidget>();
+			GameObject lifegage = GameObject.Find(GameConst.OBJPATH.ENEMYPARENT + "/enemy_control" + (j + 1) + "/lifegage/" + GameConst.SIZELIST_STR[data[j].size]);
+			UIProgressBar progressBar = DpUtility.AddComponentOnce<UIProgressBar>(lifegage);
+			progressBar.foregroundWidget = lifegage.transform.Find("life/life_gage").GetComponent<UIWidget>();
 			hp[j].Init(GameConst.OBJPATH.ENEMYPARENT + "/enemy_control" + (j + 1) + "/lifegage/" + GameConst.SIZELIST_STR[data[j].size], 9999);
 			hp[j].Reset(enemyParamData.hp);
 			hp[j].SetValue(Share.get().save.enemyHp[j]);
 			hp[j].GobjSetActive(false);
-			GameObject gameObject2 = gameObject.transform.Find("attribute_icon").gameObject;
-			gameObject2.GetComponent<UISprite>().spriteName = "L_element_0" + data[j].attribute;
+			GameObject attributeIcon = lifegage.transform.Find("attribute_icon").gameObject;
+			attributeIcon.GetComponent<UISprite>().spriteName = "L_element_0" + data[j].attribute;
 			ENEMY_SKILL[] enemySkill = SkillUtility.GetEnemySkill(enemy_id, enemy_level);
 			for (int k = 0; k < enemySkill.Length; k++)
 			{
@@ -1920,15 +1920,15 @@ public class QuestEnemy : MonoBehaviour
 			{
 				StartCoroutine(LoadEnemyObj(string.Format("Enemy/{0:D5}", enemyMaster.enemy_picture_id), enemyPrefab[j], prefabAddObj[j].gObj.transform));
 			}
-			for (int l = 0; l < GameConst.ENEMYSTATUS_MAX; l++)
+			for (int slot = 0; slot < GameConst.ENEMYSTATUS_MAX; slot++)
 			{
-				statusIcon[j, l] = posParent[j].transform.FindChild("lifegage/" + GameConst.SIZELIST_STR[data[j].size] + "/status_icon/status_icon" + (l + 1)).gameObject;
-				statusIcon[j, l].SetActive(false);
+				statusIcon[j, slot] = posParent[j].transform.FindChild("lifegage/" + GameConst.SIZELIST_STR[data[j].size] + "/status_icon/status_icon" + (slot + 1)).gameObject;
+				statusIcon[j, slot].SetActive(false);
 			}
-			for (int m = 0; m < Share.get().param.questGameData[QuestManager.waveNum - 1].item.Count; m++)
+			for (int itemIndex = 0; itemIndex < Share.get().param.questGameData[QuestManager.waveNum - 1].item.Count; itemIndex++)
 			{
-				int num = Share.get().param.questGameData[QuestManager.waveNum - 1].item[m].param2 - 1;
-				if (num == j)
+				int dropPos = Share.get().param.questGameData[QuestManager.waveNum - 1].item[itemIndex].param2 - 1;
+				if (dropPos == j)
 				{
 					dropTreasureBox[j] = !die[j];
 					// In the current wave only boxes of already-dead enemies are counted. The rest
@@ -1951,8 +1951,8 @@ public class QuestEnemy : MonoBehaviour
 	/// </summary>
 	public void ReStartPop()
 	{
-		int num = QuestData.PRE.ENEMY.WAVE_SIZEDATA[QuestManager.waveNum - 1];
-		for (int i = 0; i < GameConst.ENEMY_NUMLIST[num]; i++)
+		int layout = QuestData.PRE.ENEMY.WAVE_SIZEDATA[QuestManager.waveNum - 1];
+		for (int i = 0; i < GameConst.ENEMY_NUMLIST[layout]; i++)
 		{
 			prefabAddObj[i].GobjSetActive(true);
 			statusIcon[i, 0] = posParent[i].transform.FindChild("lifegage/" + GameConst.SIZELIST_STR[data[i].size] + "/status_icon/status_icon" + 1).gameObject;
@@ -2024,12 +2024,12 @@ public class QuestEnemy : MonoBehaviour
 
 	public int GetOddsRange(int _pos)
 	{
-		int num = 0;
+		int oddsSum = 0;
 		for (int i = 0; i < data[_pos].skill.Length; i++)
 		{
-			num += data[_pos].skill[i].odds;
+			oddsSum += data[_pos].skill[i].odds;
 		}
-		return num;
+		return oddsSum;
 	}
 
 	/// <summary>
@@ -2080,26 +2080,26 @@ public class QuestEnemy : MonoBehaviour
 			}
 			return;
 		}
-		int num = QuestManager.atkTargetNum;
-		if (num == -1)
+		int pos = QuestManager.atkTargetNum;
+		if (pos == -1)
 		{
-			num = 0;
+			pos = 0;
 		}
-		if (die[num])
+		if (die[pos])
 		{
 			for (int k = 0; k < thisWaveEnemyNum; k++)
 			{
 				if (!die[k])
 				{
-					num = k;
+					pos = k;
 					break;
 				}
 			}
 		}
-		SetDamageLabel(num, hp[num].getNum());
-		damageLabel[num].SetTrigger("DAMAGE");
-		hp[num].SubNum(hp[num].getNum());
-		SetTrigger("DAMAGE", num);
+		SetDamageLabel(pos, hp[pos].getNum());
+		damageLabel[pos].SetTrigger("DAMAGE");
+		hp[pos].SubNum(hp[pos].getNum());
+		SetTrigger("DAMAGE", pos);
 	}
 
 	/// <summary>
@@ -2112,26 +2112,26 @@ public class QuestEnemy : MonoBehaviour
 			hp[i].InitEndCalc();
 			damageLabel[i].GobjSetActive(false);
 		}
-		int num = QuestManager.atkTargetNum;
-		if (num == -1)
+		int pos = QuestManager.atkTargetNum;
+		if (pos == -1)
 		{
-			num = 0;
+			pos = 0;
 		}
-		if (die[num])
+		if (die[pos])
 		{
 			for (int j = 0; j < thisWaveEnemyNum; j++)
 			{
 				if (!die[j])
 				{
-					num = j;
+					pos = j;
 					break;
 				}
 			}
 		}
-		SetDamageLabel(num, hp[num].getMax() / 3);
-		damageLabel[num].SetTrigger("DAMAGE");
-		hp[num].SubNum(hp[num].getMax() / 3);
-		SetTrigger("DAMAGE", num);
+		SetDamageLabel(pos, hp[pos].getMax() / 3);
+		damageLabel[pos].SetTrigger("DAMAGE");
+		hp[pos].SubNum(hp[pos].getMax() / 3);
+		SetTrigger("DAMAGE", pos);
 	}
 
 	/// <summary>
@@ -2145,35 +2145,35 @@ public class QuestEnemy : MonoBehaviour
 			hp[i].InitEndCalc();
 			damageLabel[i].GobjSetActive(false);
 		}
-		int num = QuestManager.atkTargetNum;
-		if (num == -1)
+		int pos = QuestManager.atkTargetNum;
+		if (pos == -1)
 		{
-			num = 0;
+			pos = 0;
 		}
-		if (die[num])
+		if (die[pos])
 		{
 			for (int j = 0; j < thisWaveEnemyNum; j++)
 			{
 				if (!die[j])
 				{
-					num = j;
+					pos = j;
 					break;
 				}
 			}
 		}
-		float num2 = (float)hp[num].getNum() / (float)hp[num].getMax();
-		if (num2 > 0.34f)
+		float hpRatio = (float)hp[pos].getNum() / hp[pos].getMax();
+		if (hpRatio > 0.34f)
 		{
-			SetDamageLabel(num, hp[num].getMax() / 3);
-			hp[num].SubNum(hp[num].getMax() / 3);
+			SetDamageLabel(pos, hp[pos].getMax() / 3);
+			hp[pos].SubNum(hp[pos].getMax() / 3);
 		}
 		else
 		{
-			SetDamageLabel(num, hp[num].getNum() - 1);
-			hp[num].SubNum(hp[num].getNum() - 1);
+			SetDamageLabel(pos, hp[pos].getNum() - 1);
+			hp[pos].SubNum(hp[pos].getNum() - 1);
 		}
-		damageLabel[num].SetTrigger("DAMAGE");
-		SetTrigger("DAMAGE", num);
+		damageLabel[pos].SetTrigger("DAMAGE");
+		SetTrigger("DAMAGE", pos);
 	}
 
 	/// <summary>
@@ -2200,15 +2200,15 @@ public class QuestEnemy : MonoBehaviour
 			SetDamageLabel(pos, calcDamage);
 			damageLabel[pos].SetTrigger("DAMAGE");
 			SetTrigger("DAMAGE", pos);
-			float num = (float)hp[pos].getMax() / 100f * (float)damagePercentage;
-			hp[pos].SubNum((int)num);
+			float hpLoss = hp[pos].getMax() / 100f * damagePercentage;
+			hp[pos].SubNum((int)hpLoss);
 			// The sound tier uses calcDamage, not the HP actually removed.
-			float num2 = (float)calcDamage / (float)hp[pos].getMax();
-			if (num2 > 0.7f)
+			float damageRatio = (float)calcDamage / hp[pos].getMax();
+			if (damageRatio > 0.7f)
 			{
 				Share.get().sound.PlaySound(0, 53);
 			}
-			else if (num2 > 0.4f)
+			else if (damageRatio > 0.4f)
 			{
 				Share.get().sound.PlaySound(0, 54);
 			}
@@ -2246,8 +2246,8 @@ public class QuestEnemy : MonoBehaviour
 		{
 			if (Share.get().asset[bundleIndex].obj.Count == 0)
 			{
-				UnityEngine.Object[] array = Share.get().asset[bundleIndex].bundle.LoadAll();
-				foreach (UnityEngine.Object item in array)
+				UnityEngine.Object[] assets = Share.get().asset[bundleIndex].bundle.LoadAll();
+				foreach (UnityEngine.Object item in assets)
 				{
 					Share.get().asset[bundleIndex].obj.Add(item);
 				}
@@ -2255,14 +2255,14 @@ public class QuestEnemy : MonoBehaviour
 			string numberStr = enemyName.Split('/')[1];
 			if (Share.get().asset[bundleIndex].bundle.Contains(numberStr))
 			{
-				int num = 0;
-				while (num < Share.get().asset[bundleIndex].obj.Count)
+				int i = 0;
+				while (i < Share.get().asset[bundleIndex].obj.Count)
 				{
-					if (Share.get().asset[bundleIndex].obj[num].name == "root" && rtnObject == null)
+					if (Share.get().asset[bundleIndex].obj[i].name == "root" && rtnObject == null)
 					{
-						rtnObject = DpUtility.Clone(Share.get().asset[bundleIndex].obj[num] as GameObject, parent, false);
+						rtnObject = DpUtility.Clone(Share.get().asset[bundleIndex].obj[i] as GameObject, parent, false);
 					}
-					num++;
+					i++;
 				}
 			}
 		}
