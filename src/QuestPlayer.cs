@@ -2501,17 +2501,12 @@ public class QuestPlayer : MonoBehaviour
         {
             // Each slot has a 5% chance. Every slot clears its own index first, and hits are
             // then packed to the front.
+            spCardId[i] = -1;
+            bSpCard[i] = false;
             if (UnityEngine.Random.Range(0, 100) < 5)
             {
-                spCardId[i] = -1;
-                bSpCard[i] = false;
                 bSpCard[thisTurnSpCardNum] = true;
                 thisTurnSpCardNum++;
-            }
-            else
-            {
-                spCardId[i] = -1;
-                bSpCard[i] = false;
             }
         }
 
@@ -2558,17 +2553,12 @@ public class QuestPlayer : MonoBehaviour
         {
             for (int i = 0; i < 3; i++)
             {
+                spCardId[i] = -1;
+                bSpCard[i] = false;
                 if (UnityEngine.Random.Range(0, 100) < 5)
                 {
-                    spCardId[i] = -1;
-                    bSpCard[i] = false;
                     bSpCard[thisTurnSpCardNum] = true;
                     thisTurnSpCardNum++;
-                }
-                else
-                {
-                    spCardId[i] = -1;
-                    bSpCard[i] = false;
                 }
             }
 
