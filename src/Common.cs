@@ -13,14 +13,14 @@ public class Common {
 	public const int	RETRY_COUNT			= 3;		//接続リトライ回数
 
 	// リソースアドレス
-	public static string	RESOURCE_URL	= "http://cdn.game.example/pro/resouce/";
+	public static string	RESOURCE_URL	= "https://cdn.game.example/pro/resouce/";
 	/// <summary>
 	/// RESOURCE_URL is a static field set to the release address and can be switched to the DEV or
 	/// TES address at runtime.
 	/// </summary>
-	public const string RESOURCE_URL_RELASE			= "http://cdn.game.example/pro/resouce/";
-	public const string RESOURCE_URL_DEV			= "http://cdn.game.example/dev/resouce/";
-	public const string RESOURCE_URL_TES			= "http://cdn.game.example/tst/resouce/";
+	public const string RESOURCE_URL_RELASE			= "https://cdn.game.example/pro/resouce/";
+	public const string RESOURCE_URL_DEV			= "https://cdn.game.example/dev/resouce/";
+	public const string RESOURCE_URL_TES			= "https://cdn.game.example/tst/resouce/";
 	
 	//ASSETBUNDLEジャンル
 	public class Asset{

@@ -69,9 +69,9 @@ public class TitleController : MonoBehaviour
 		nowPage.transform.Find("obvirex").GetComponent<UISprite>().alpha = 0.0f;
 		nowPage.transform.Find("dp").GetComponent<UISprite>().alpha = 0.0f;
 
-		Common.RESOURCE_URL = "http://cdn.game.example/pro/resouce/";
+		Common.RESOURCE_URL = "https://cdn.game.example/pro/resouce/";
 		NetUtility.domain = "http://api.game.example/";
-		Share.get().save.SetDommein("http://api.game.example/");
+		Share.get().save.SetDommein("https://api.game.example/");
 
 		StartCoroutine("LogoView");
 		DpNGUIUtility.SetMultiTouch(false);

@@ -94,7 +94,7 @@ namespace Tests
 				Assert.Equal(Label(deck, "deck_top/deckbase00/HP/HP_num"), Label(battle, "battle_top/deckbase00/HP/HP_num"));
 				Assert.Equal("1", Label(battle, "battle_top/deckbase00/decknum/num"));
 				Assert.DoesNotContain("deck_top/", battle);
-				Assert.Contains("WebView: http://api.game.example/home/notice/home", home);
+				Assert.Contains("WebView: https://api.game.example/home/notice/home", home);
 				Assert.DoesNotContain("battle_top/", home);
 				Assert.DoesNotContain("Exception", output);
 			}
@@ -117,7 +117,7 @@ namespace Tests
 				Assert.Equal("本日のカレンダーボーナス", Label(calendar, "LoginBonus_ResultItem/parent/title"));
 				Assert.Equal(IssueText(today[3]), Label(calendar, "LoginBonus_ResultItem/parent/Item1/comment"));
 				// Then the news.
-				Assert.Contains("WebView: http://api.game.example/home/notice/main", Play.After(calendar, "tap OkButton"));
+				Assert.Contains("WebView: https://api.game.example/home/notice/main", Play.After(calendar, "tap OkButton"));
 				Assert.Contains("\"login_days\":1,", File.ReadAllText(play.Players));
 				Assert.DoesNotContain("Exception", output);
 			}
