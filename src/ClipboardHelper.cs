@@ -19,15 +19,15 @@ public class ClipboardHelper
 	}
 	
 	/// <summary>
-	/// iOSのバージョンを取得する
+	/// Androidのバージョンを取得する
 	/// </summary>
 	/// <returns>
-	/// iOSのバージョン
+	/// Androidのバージョン
 	/// </returns>
 	public static int GetVersion()
 	{
 		// バージョン文字列を取得する
-		string strVersion = iPhoneSettings.systemVersion;
+		string strVersion = SystemInfo.operatingSystem.Split('/')[0].Replace("Android OS ",string.Empty).Replace(" ",string.Empty);
 		
 		// ドットで区切る
 		int index = int.Parse(strVersion.Split('.')[0]);

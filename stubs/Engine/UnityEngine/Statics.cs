@@ -88,8 +88,6 @@ namespace UnityEngine
         public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
     }
 
-    public static partial class iPhoneSettings { public static string systemVersion { get { return "7.0"; } } }
-
     public static partial class Handheld
     {
         public static void StartActivityIndicator() { }
