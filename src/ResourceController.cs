@@ -583,7 +583,9 @@ public class ResourceController : MonoBehaviour
 	public Texture DownLoadTexture(string str)
 	{
 		IEnumerator ie = DataDownLoadTexture (Common.RESOURCE_URL + str, 0);
-		StartCoroutine (ie);
+		// The download is run to its end here, so the texture is returned and not a waiting step's null.
+		while (ie.MoveNext () && ie.Current == null) {
+		}
 		return ie != null ? (Texture)ie.Current : null;
 	}
 
