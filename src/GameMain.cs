@@ -42,6 +42,7 @@ public class GameMain : MonoBehaviour
     private bool useOugiEff;
     private int thisTurnAttackEnemyPos = 0;
     private int koukakuGameCnt = 0;
+    [SerializeField]
     private GameObject[] doribatoEffect = null;
     private QuestAnimObject koukakuSideEffect = null;
     private QuestFever fever = null;
