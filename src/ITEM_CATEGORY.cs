@@ -51,7 +51,7 @@ public class ITEM_CATEGORY{
 	/// <summary>
 	/// GT+5
 	/// </summary>
-	public const int CATEGORY_GT5 = 9;
+	public const int CATEGORY_GT5 = 10;
 
 	public int		id;
 	public string name;
